@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Drawing.Text;
 using System.Windows.Forms;
 using System.ComponentModel;
-using Torrimex.Navsuite.UI;
 
 namespace Torrimex.Navsuite.Common.UI
 {

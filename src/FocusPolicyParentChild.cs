@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Torrimex.Navsuite.UI;
 
 namespace Torrimex.Navsuite.Common.UI
 {

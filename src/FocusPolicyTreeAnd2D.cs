@@ -1,4 +1,3 @@
-using Torrimex.Navsuite.UI;
 
 namespace Torrimex.Navsuite.Common.UI
 {

@@ -9,14 +9,10 @@ namespace Torrimex.Navsuite.Common.UI
 	using System.Runtime.CompilerServices;
 	using System.Windows.Forms;
 	using Torrimex.Navsuite.Common;
-	using Torrimex.Navsuite.Common.UnitConversion;
 	using Torrimex.Navsuite.UI;
 	using Torrimex.Navsuite.Logging;
 	using Torrimex.Toolkit;
 	using Torrimex.Toolkit.LanguageTranslation;
-	using Torrimex.Toolkit.ManagedServices;
-	using Torrimex.Toolkit.ManagedServices.SettingsManager;
-	using Torrimex.Toolkit.WindowsMobile.ManagedServicesNative;
 
 	/// <summary>
 	/// MultiButton is a generic button purposed for a application's virtual keyboard,
@@ -886,7 +882,7 @@ namespace Torrimex.Navsuite.Common.UI
 
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
-			if (State == ButtonState.Normal)
+			if (State == ButtonState.Enabled)
 			{
 				if (_notImplemented)
 				{
@@ -939,7 +935,7 @@ namespace Torrimex.Navsuite.Common.UI
 			{
 				// A Disabled button may only return to Normal display, so a pressed or hover look
 				// never appears on it.
-				if (State == ButtonState.Normal || newMode == DisplayModeTypes.Normal)
+				if (State == ButtonState.Enabled || newMode == DisplayModeTypes.Normal)
 				{
 					_displayMode = newMode;
 					this.Refresh();
@@ -1073,7 +1069,7 @@ namespace Torrimex.Navsuite.Common.UI
 				}				
 			}
 
-			if (_state == ButtonState.Normal)
+			if (_state == ButtonState.Enabled)
 				currentTextColor = _buttonTextEnabledColor;
 			else
 				currentTextColor = _buttonTextDisabledColor;
@@ -1176,7 +1172,7 @@ namespace Torrimex.Navsuite.Common.UI
 					}
 					break;
 				case 'x':
-					if (State == ButtonState.Normal)
+					if (State == ButtonState.Enabled)
 					{
 						offsetX = this.Width / 2;
 						offsetY = (this.Height * 3) / 4;
@@ -1193,7 +1189,7 @@ namespace Torrimex.Navsuite.Common.UI
 					}
 					break;
 				case 'v':
-					if (State == ButtonState.Normal)
+					if (State == ButtonState.Enabled)
 					{
 						offsetX = this.Width / 2;
 						offsetY = (this.Height * 3) / 4;
@@ -1210,7 +1206,7 @@ namespace Torrimex.Navsuite.Common.UI
 					}
 					break;
 				case '+':
-					if (State == ButtonState.Normal)
+					if (State == ButtonState.Enabled)
 					{
 						offsetX = this.Width / 2;
 						offsetY = (this.Height * 3) / 4;
@@ -1228,7 +1224,7 @@ namespace Torrimex.Navsuite.Common.UI
 					}
 					break;
 				case '-':
-					if (State == ButtonState.Normal)
+					if (State == ButtonState.Enabled)
 					{
 						offsetX = this.Width / 2;
 						offsetY = (this.Height * 3) / 4;
@@ -1765,7 +1761,7 @@ namespace Torrimex.Navsuite.Common.UI
 			{
 				// Return and direct-OK buttons are never focus targets, nor are disabled or hidden
 				// buttons or buttons whose parent is hidden.
-				return ((this.State == ButtonState.Normal) &&
+				return ((this.State == ButtonState.Enabled) &&
 					this.Visible &&
 					this.IsFocusable &&
 					(Parent != null) &&

@@ -307,7 +307,7 @@ namespace Torrimex.Navsuite.Common.UI
 		/// </summary>
 		/// <param name="req">focus request</param>
 		/// <returns>whether or not a request is handled</returns>
-		public bool HandleFocusRequest(Torrimex.Navsuite.UI.FocusRequest req)
+		public bool HandleFocusRequest(FocusRequest req)
 		{
 			return false;//handling of focus requests is left to 
 						//the parent container of that focusitem.

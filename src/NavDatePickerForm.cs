@@ -2,19 +2,8 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using Torrimex.Navsuite.UI;
-using Mat.Integrations.Nav;
-using Mat.Integrations.Nav.Gps;
-using Mat.Integrations.Nav.Gps.Helpers;
-using FocusPanelController;
-using Torrimex.Navsuite.Common.Diagnostics;
-using Torrimex.Navsuite.Common.IPC;
-using Torrimex.Navsuite.Common.UnitConversion;
-using Torrimex.Navsuite.Common;
 using Torrimex.Navsuite.Common.UI;
-using Torrimex.Navsuite.Common.IO;
 using Torrimex.Toolkit.LanguageTranslation;
-using Torrimex.Navsuite.Common.Threading;
-using TraceListenerUtilities;
 
 namespace Torrimex.Navsuite.Common.UI
 {

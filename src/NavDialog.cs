@@ -521,7 +521,7 @@ namespace Torrimex.Navsuite.Common.UI
 					IFocusable[] theControls = FocusManager.FindFocusableControls(_backPanel);
 					foreach(IFocusable c in theControls)
 					{
-						if(c is MultiButton && ((MultiButton)c).State == MultiButton.MultiButtonState.Normal)
+						if(c is MultiButton && ((MultiButton)c).State == ButtonState.Enabled)
 						{
 							DialogLastFocus = c;
 							_LastDialogControlFocus = c;

@@ -7,7 +7,6 @@ namespace Torrimex.Navsuite.Common.UI
     using System.Windows.Forms;
     using Torrimex.Navsuite.UI;
     using Navsuite.Common.UI;
-    using Torrimex.Toolkit.LanguageTranslation;
     
    
     /// <summary>

@@ -262,7 +262,7 @@ namespace Torrimex.Navsuite.Common.UI
 				btnEdit.Enabled = !_readOnly;
 				// The button state is set alongside Enabled so the button also shows its inactive
 				// image.
-				btnEdit.State = _readOnly ? ButtonState.INACTIVE : ButtonState.NORMAL;
+				btnEdit.State = _readOnly ? ButtonState.Disabled : ButtonState.Enabled;
 				Invalidate();
 			}
 		}

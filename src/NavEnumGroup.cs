@@ -10,9 +10,7 @@ namespace Torrimex.Navsuite.Common.UI
     using System.Windows.Forms;
     using Torrimex.Navsuite.Common.UI;
     using Torrimex.Navsuite.Logging;
-    using Torrimex.Navsuite.Resources;
     using Torrimex.Navsuite.UI;
-    using Torrimex.Toolkit;
     using Torrimex.Toolkit.LanguageTranslation;
 
     #endregion

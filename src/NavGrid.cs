@@ -5,7 +5,6 @@ using System.Collections;   // Required for ArrayList
 using System.Runtime.CompilerServices;
 using Torrimex.Navsuite.Common;
 using Torrimex.Navsuite.Common.ImageLoader;
-using Torrimex.Navsuite.Common.UnitConversion;
 using Torrimex.Navsuite.UI;
 
 namespace Torrimex.Navsuite.Common.UI

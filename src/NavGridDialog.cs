@@ -4,9 +4,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 
 using Torrimex.Navsuite.Common.UILogic;
-using Torrimex.Navsuite.Common.Helpers ; 
-using Torrimex.Navsuite.Common.UIStrings ;
-using Torrimex.Navsuite.LogicControllers ; 
 
 
 namespace Torrimex.Navsuite.Common.UI

@@ -2,11 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Torrimex.Navsuite.Common.UI ;
-using Torrimex.Navsuite.Common.UILogic ;
-using Torrimex.Navsuite.Messaging ;
 using Torrimex.Navsuite.UI ;
-using Torrimex.Navsuite.UI.Controls ;
-using Torrimex.Navsuite.LogicControllers;
 
 namespace Torrimex.Navsuite.Common.UI
 {

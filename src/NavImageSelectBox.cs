@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Collections;
 using System.Windows.Forms;
 using System.Drawing;
-using Torrimex.Navsuite.UI;
 
 namespace Torrimex.Navsuite.Common.UI
 {

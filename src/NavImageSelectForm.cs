@@ -1,12 +1,10 @@
 using System;
 using System.Collections;
-using Torrimex.Navsuite.UI;
 using Torrimex.Navsuite.Common.UI;
 using Torrimex.Toolkit.LanguageTranslation;
 
 namespace Torrimex.Navsuite.Common.UI
 {
-	public delegate void ImageSelectedDelegate(object sender, ImageSelectedEventArgs e);
 
 	public class NavImageSelectForm : NavEditDialog
 	{
@@ -20,9 +18,9 @@ namespace Torrimex.Navsuite.Common.UI
 		/// </summary>
 		private Torrimex.Navsuite.Common.UI.NavGrid _grid = new Torrimex.Navsuite.Common.UI.NavGrid();
 		private Torrimex.Navsuite.Common.UI.NavScrollButtons _gridScrollButtons;
-		private Torrimex.Navsuite.UI.MultiButton _btnOK;
-		private Torrimex.Navsuite.UI.MultiButton _btnCancel;
-		private Torrimex.Navsuite.UI.MultiButton _btnColor;
+		private MultiButton _btnOK;
+		private MultiButton _btnCancel;
+		private MultiButton _btnColor;
 
 		private bool						_ColorSelectable;
 		private System.Drawing.Image		_SelectedImage;

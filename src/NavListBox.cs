@@ -4,9 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Torrimex.Navsuite.UI;
-using Torrimex.Navsuite.Geo;
 using Torrimex.Navsuite.UICanvas;
-using Torrimex.Navsuite.Common.UnitConversion;
 
 namespace Torrimex.Navsuite.Common.UI
 {

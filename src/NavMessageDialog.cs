@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using Torrimex.Navsuite.Common.UI;
-using Torrimex.Navsuite.Common.UI.TraceListenerUtilities;
 
 namespace Torrimex.Navsuite.Common.UI
 {

@@ -7,7 +7,6 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
 using Torrimex.Navsuite.UI;
-using Torrimex.Toolkit.UI;
 using Torrimex.Toolkit.LanguageTranslation;
 using Torrimex.Navsuite.Common.ImageLoader;
 
@@ -438,8 +437,8 @@ namespace Torrimex.Navsuite.Common.UI
 		/// </summary>
 		public void InitFocus()
 		{
-			Torrimex.Navsuite.UI.FocusManager fm = Torrimex.Navsuite.UI.FocusManagerProvider.GetFocusManager();
-			fm.SetPolicy(new Torrimex.Navsuite.UI.FocusPolicyTreeAnd2D());
+			FocusManager fm = FocusManagerProvider.GetFocusManager();
+			fm.SetPolicy(new FocusPolicyTreeAnd2D());
 			// The dialog itself is the only top level focusable given to the manager; its children
 			// are reached through the tree and 2D policy.
 			fm.SetFocusableControls(false, new object[] { this });

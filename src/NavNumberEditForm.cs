@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Resources;
 using Torrimex.Navsuite.UI;
 using Torrimex.Toolkit.LanguageTranslation;
-using geometry = Torrimex.Navsuite.Common.UICanvas.Geometry;
 
 namespace Torrimex.Navsuite.Common.UI
 {

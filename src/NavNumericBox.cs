@@ -3,15 +3,10 @@ using System.Windows.Forms;
 using System.Drawing;
 using Torrimex.Navsuite.Common.UI;
 using Torrimex.Navsuite.UI;
-using Torrimex.Toolkit.Dialogs;
-using Torrimex.Toolkit.Modes;
-using Torrimex.Toolkit.Utils;
 using Torrimex.Toolkit.LanguageTranslation;
-using Torrimex.Navsuite.Common.Preferences;
 
 namespace Torrimex.Navsuite.Common.UI
 {
-	public delegate void NavTextboxContentChangedEventHandler(object sender,NavTextboxContentChangedArgs e);
 
 	/// <summary>
 	/// The NavNumericBox control is displayed in two states depending on the product.

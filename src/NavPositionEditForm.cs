@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Torrimex.Navsuite.Common.Screen;
 using Torrimex.Navsuite.Geo;
 using Torrimex.Navsuite.UI;
 using Torrimex.Toolkit.LanguageTranslation;

@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using Torrimex.Navsuite.Geo;
-using Torrimex.Toolkit.LanguageTranslation;
-using Torrimex.Navsuite.UI;
 
 namespace Torrimex.Navsuite.Common.UI
 {

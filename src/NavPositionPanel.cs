@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Torrimex.Navsuite.UI;
 using Torrimex.Navsuite.Geo;
 using Torrimex.Navsuite.Common.UnitConversion;
 using Torrimex.Toolkit.LanguageTranslation;

@@ -295,13 +295,13 @@ namespace Torrimex.Navsuite.Common.UI
 			this.btnOK.ButtonTextEnabledColor = System.Drawing.Color.Empty;
 			this.btnOK.ButtonTextOverrideFont = null;
 			this.btnOK.ButtonTextOverrideProportion = 0F;
-			this.btnOK.ButtonTextOverrideSector = Torrimex.Navsuite.UI.ButtonSector.Null;
+			this.btnOK.ButtonTextOverrideSector = ButtonSector.Null;
 			this.btnOK.ButtonTextPosition = new System.Drawing.Point(-1, -1);
-			this.btnOK.ButtonTextVerticalSpacing = ((uint)(0u));
+			this.btnOK.ButtonTextVerticalSpacing = 0;
 			this.btnOK.ChildBackGroundImage = null;
 			this.btnOK.ChildMouseDownImage = null;
 			this.btnOK.ChildrenButtonSize = new System.Drawing.Size(0, 0);
-			this.btnOK.ChildrenPosition = Torrimex.Navsuite.UI.MenuPosition.Null;
+			this.btnOK.ChildrenPosition = MenuPosition.Null;
 			this.btnOK.ChildrenPositionOffset = new System.Drawing.Point(0, 0);
 			this.btnOK.CurrentSelectedChildIndex = -1;
 			this.btnOK.CurrentTheme = null;
@@ -323,7 +323,7 @@ namespace Torrimex.Navsuite.Common.UI
 			this.btnOK.Text = LT.Get("Action|Button");
 			this.btnOK.MouseDownBackgroundImage = null;
 			this.btnOK.MouseHoverBackgroundImage = null;
-			this.btnOK.MySize = Torrimex.Navsuite.UI.ButtonSize.Sizeable;
+			this.btnOK.MySize = ButtonSize.Sizeable;
 			this.btnOK.Name = "btnOK";
 			this.btnOK.NormalBackgroundImage = null;
 			this.btnOK.PopupTitle = "";
@@ -336,14 +336,14 @@ namespace Torrimex.Navsuite.Common.UI
 			this.btnOK.SliderSmallChange = 0F;
 			this.btnOK.SliderSmallTickFrequency = 0F;
 			this.btnOK.SliderSmallTickSuffix = "";
-			this.btnOK.State = Torrimex.Navsuite.UI.ButtonState.Enabled;
+			this.btnOK.State = ButtonState.Enabled;
 			this.btnOK.TabIndex = 8;
-			this.btnOK.Type = Torrimex.Navsuite.UI.ButtonType.Button;
+			this.btnOK.Type = ButtonType.Button;
 			this.btnOK.UpDownButtonTextDown = "";
 			this.btnOK.UpDownButtonTextUp = "";
 			this.btnOK.UpDownValue = "";
 			this.btnOK.UseBackgroundImageOnly = true;
-			this.btnOK.StateChanged += new Torrimex.Navsuite.UI.MultiChangedEventHandler(this.btnOK_StateChanged);
+			this.btnOK.StateChanged += new MultiChangedEventHandler(this.btnOK_StateChanged);
 			// 
 			// btnCancel
 			// 
@@ -358,13 +358,13 @@ namespace Torrimex.Navsuite.Common.UI
 			this.btnCancel.ButtonTextEnabledColor = System.Drawing.Color.Empty;
 			this.btnCancel.ButtonTextOverrideFont = null;
 			this.btnCancel.ButtonTextOverrideProportion = 0F;
-			this.btnCancel.ButtonTextOverrideSector = Torrimex.Navsuite.UI.ButtonSector.Null;
+			this.btnCancel.ButtonTextOverrideSector = ButtonSector.Null;
 			this.btnCancel.ButtonTextPosition = new System.Drawing.Point(-1, -1);
-			this.btnCancel.ButtonTextVerticalSpacing = ((uint)(0u));
+			this.btnCancel.ButtonTextVerticalSpacing = 0;
 			this.btnCancel.ChildBackGroundImage = null;
 			this.btnCancel.ChildMouseDownImage = null;
 			this.btnCancel.ChildrenButtonSize = new System.Drawing.Size(0, 0);
-			this.btnCancel.ChildrenPosition = Torrimex.Navsuite.UI.MenuPosition.Null;
+			this.btnCancel.ChildrenPosition = MenuPosition.Null;
 			this.btnCancel.ChildrenPositionOffset = new System.Drawing.Point(0, 0);
 			this.btnCancel.CurrentSelectedChildIndex = -1;
 			this.btnCancel.CurrentTheme = null;
@@ -386,7 +386,7 @@ namespace Torrimex.Navsuite.Common.UI
 			this.btnCancel.Text = LT.Get("Action|Button");
 			this.btnCancel.MouseDownBackgroundImage = null;
 			this.btnCancel.MouseHoverBackgroundImage = null;
-			this.btnCancel.MySize = Torrimex.Navsuite.UI.ButtonSize.Sizeable;
+			this.btnCancel.MySize = ButtonSize.Sizeable;
 			this.btnCancel.Name = "btnCancel";
 			this.btnCancel.NormalBackgroundImage = null;
 			this.btnCancel.PopupTitle = "";
@@ -400,14 +400,14 @@ namespace Torrimex.Navsuite.Common.UI
 			this.btnCancel.SliderSmallTickFrequency = 0F;
 			this.btnCancel.SliderSmallTickSuffix = "";
 			this.btnCancel.SliderValue = 0F;
-			this.btnCancel.State = Torrimex.Navsuite.UI.ButtonState.Enabled;
+			this.btnCancel.State = ButtonState.Enabled;
 			this.btnCancel.TabIndex = 9;
-			this.btnCancel.Type = Torrimex.Navsuite.UI.ButtonType.Button;
+			this.btnCancel.Type = ButtonType.Button;
 			this.btnCancel.UpDownButtonTextDown = "";
 			this.btnCancel.UpDownButtonTextUp = "";
 			this.btnCancel.UpDownValue = "";
 			this.btnCancel.UseBackgroundImageOnly = true;
-			this.btnCancel.StateChanged += new Torrimex.Navsuite.UI.MultiChangedEventHandler(this.btnCancel_StateChanged);
+			this.btnCancel.StateChanged += new MultiChangedEventHandler(this.btnCancel_StateChanged);
 			// 
 			// NavSlider
 			// 
@@ -936,12 +936,12 @@ namespace Torrimex.Navsuite.Common.UI
 			_MouseWheelEvents = 0;
 		}
 
-		private void btnOK_StateChanged(object sender, Torrimex.Navsuite.UI.MultiChangedEventArgs e)
+		private void btnOK_StateChanged(object sender, MultiChangedEventArgs e)
 		{
 			DoOk();
 		}
 
-		private void btnCancel_StateChanged(object sender, Torrimex.Navsuite.UI.MultiChangedEventArgs e)
+		private void btnCancel_StateChanged(object sender, MultiChangedEventArgs e)
 		{
             DoCancel();
 		}

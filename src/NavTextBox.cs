@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Torrimex.Navsuite.UI;
-using Torrimex.Navsuite.Common.hmi;
 
 namespace Torrimex.Navsuite.Common.UI
 {

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using Torrimex.Navsuite.Common.hmi;
 
 namespace Torrimex.Navsuite.Common.UI
 {

@@ -1,7 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using Torrimex.Navsuite.UI;
-using Torrimex.Navsuite.Common.hmi;
 
 namespace Torrimex.Navsuite.Common.UI
 {

@@ -6,15 +6,12 @@ namespace Torrimex.Navsuite.Common.UI
     using System.ComponentModel;
     using System.Drawing;
     using System.Windows.Forms;
-    using Torrimex.Common.UI;
     using Torrimex.Navsuite.UI;
 
     #endregion
 
     #region Event delegates
 
-    public delegate void NodeExpanded(object sender, NodeExpandedEventArgs nodeExpandedArgs);
-    public delegate void NodeClicked(object sender,NodeClickedEventArgs nodeselectedEventArgs);
     #endregion
 
     /// <summary>

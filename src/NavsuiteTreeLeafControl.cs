@@ -1,11 +1,7 @@
-using Torrimex.Navsuite.Common;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Torrimex.Navsuite.Common.UI;
-using UICanvas;
-using Torrimex.Navsuite.Utilities;
-using ImageLoader;
 
 
 namespace Torrimex.Navsuite.Common.UI

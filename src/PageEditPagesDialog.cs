@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Torrimex.Toolkit.LanguageTranslation;
-using Torrimex.Toolkit.Drawing;
 using Torrimex.Navsuite.Common.Interface;
 using System.Collections.Generic;
 using Torrimex.Navsuite.Common.Enumerations;

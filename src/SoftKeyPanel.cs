@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using System.Text.RegularExpressions;
 
 using Torrimex.Toolkit;
-using Torrimex.Toolkit.LanguageTranslation;
-using Torrimex.Toolkit.UICanvas;
 using Torrimex.Navsuite.UI;
 
 namespace Torrimex.Navsuite.Common.UI

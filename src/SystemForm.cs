@@ -5,10 +5,7 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Resources;
 using Torrimex.Navsuite.UI;
-using geometry = Torrimex.Navsuite.Common.UICanvas.Geometry;
-using Torrimex.Navsuite.Common;
 using Torrimex.Toolkit.LanguageTranslation;
-using Dimension = Torrimex.Navsuite.UI.ThemeDimension;
 
 namespace Torrimex.Navsuite.Common.UI
 {

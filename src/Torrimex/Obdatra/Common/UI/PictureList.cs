@@ -2,10 +2,10 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Torrimex.Obdatra.UI;
+using Torrimex.Navsuite.UI;
 
 
-namespace Torrimex.Obdatra.Common.UI
+namespace Torrimex.Navsuite.Common.UI
 {
     /// <summary>
     /// Image viewer showing one bitmap at a time; scroll buttons appear only when there is more
@@ -122,7 +122,7 @@ namespace Torrimex.Obdatra.Common.UI
             _Buttons.ButtonClicked += new NavScrollButtonClickedDelegate(this.ButtonClicked);
 
             // theme
-            _Buttons.CurrentTheme = Torrimex.Obdatra.UI.ThemeController.Instance.CurrentTheme;
+            _Buttons.CurrentTheme = ThemeController.Instance.CurrentTheme;
         }
 
         private void OnResize(object sender, System.EventArgs e)

@@ -5,9 +5,9 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Torrimex.Obdatra.UI;
+using Torrimex.Navsuite.UI;
 
-namespace Torrimex.Obdatra.Common.UI
+namespace Torrimex.Navsuite.Common.UI
 {
 	/// <summary>
 	/// Control holding named SoftKeyPanels, only one of which is normally shown; link buttons
@@ -692,7 +692,7 @@ namespace Torrimex.Obdatra.Common.UI
             MultiButton focus = buttons[0];
             foreach (MultiButton button in buttons)
             {
-                if (button.IsRadio && button.ChildStatus == MultiChildStatus.Normal)
+                if (button.IsRadio && button.ChildStatus == ChildStatus.Current)
                 {
                     focus = button;
                     break;

@@ -8,7 +8,7 @@ using Torrimex.Navsuite.UI;
 
 namespace Torrimex.Navsuite.Common.UI
 {
-	public class NavSlider : System.Windows.Forms.UserControl, IFocusableOpaque
+	public class NavSlider : System.Windows.Forms.UserControl, IFocusableOpaque, IFocusLinked
 	{
 		private System.Drawing.Rectangle _slideFrame = Rectangle.Empty;
 		private int _maximum = 100;

@@ -1,0 +1,13 @@
+namespace Torrimex.Navsuite.Common
+{
+	/// <summary>
+	/// Direction in which a grid or list scrolls.
+	/// </summary>
+	public enum ScrollDirection
+	{
+		Up,
+		Down,
+		Left,
+		Right,
+	}
+}

@@ -21,7 +21,7 @@ namespace Torrimex.Navsuite.Common.UI
 		private ArrayList _Controls = new ArrayList();
 		private Stack _Saved = new Stack();
 		private IFocusable _Focus;
-		private IFocusTransferPolicy _Policy = new FocusPolicy2D();
+		private IFocusTransferPolicy _Policy;	// made on first use: FocusPolicy2D reads the open frmMain
 
 		/// <summary>
 		/// The manager of the first IHasFocusManager from the control up through its parents; a
@@ -199,7 +199,7 @@ namespace Torrimex.Navsuite.Common.UI
 						return target;
 				}
 			}
-			IFocusable next = _Policy.GetFocus(GetFocusableControls(), _Controls.IndexOf(current), req);
+			IFocusable next = (_Policy ?? (_Policy = new FocusPolicy2D())).GetFocus(GetFocusableControls(), _Controls.IndexOf(current), req);
 			if (next == null || next == current)
 				return next;
 			return SetFocus(next);

@@ -57,10 +57,6 @@ namespace Example
 		public void OpenDialog(string key)
 		{
 			NavDialog dlg = _dialogs[key];
-			if (_stack.Count > 0)
-			{
-				_focusManager.PushControls();
-			}
 			_stack.Add(dlg);
 			dlg.DialogManager = this;
 			Controls.Add(dlg);
@@ -81,6 +77,11 @@ namespace Example
 			_focusManager.SetFocusableControls(false, items.ToArray());
 			dlg.DialogMenu.InitFocus();
 			dlg.InitFocus(_focusManager);
+			if (_focusManager.GetFocus() == null)
+			{
+				// a dialog with nothing to focus in its content starts on its menu
+				dlg.DialogMenu.InitFocus();
+			}
 		}
 
 		public NavDialog CloseDialog()
@@ -98,9 +99,7 @@ namespace Example
 			dlg.Cleanup();
 			if (_stack.Count > 0)
 			{
-				_focusManager.PopControls();
-				_focusManager.SetPolicy(TopDialog.GetFocusPolicy());
-				TopDialog.InitFocus(_focusManager);
+				ActivateDialog(TopDialog);
 			}
 			return dlg;
 		}

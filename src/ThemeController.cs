@@ -32,7 +32,7 @@ namespace Torrimex.Navsuite.UI
 			{
 				if (_currentTheme == null)
 				{
-					string folder = Path.GetDirectoryName(typeof(ThemeController).Assembly.Location);
+					string folder = Path.GetDirectoryName(new Uri(typeof(ThemeController).Assembly.CodeBase).LocalPath);
 					_currentTheme = new Theme(Path.Combine(folder, "Theme", "Default.theme"));
 				}
 				return _currentTheme;

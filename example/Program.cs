@@ -32,7 +32,7 @@ namespace Example
 		/// </summary>
 		private static void Open(NavDialog dlg, string title, params string[] keys)
 		{
-			dlg.DialogMenu = new SoftKeyMenu();
+			dlg.DialogMenu = _main.CreateMenu();
 			dlg.DialogMenu.AddPanel("Main");
 			foreach (string key in keys)
 			{

@@ -142,7 +142,7 @@ namespace Example
 		public void ShowMessage(string message, string title, string buttonTopText, string buttonBottomText, NavMessageResponseDelegate responseMethod)
 		{
 			NavMessageDialog dlg = new NavMessageDialog("Message" + (++_messageCount));
-			dlg.DialogMenu = new SoftKeyMenu();
+			dlg.DialogMenu = CreateMenu();
 			dlg.DialogMenu.AddPanel("MessagePanel");
 			dlg.MessageText = message;
 			dlg.DialogTitle = title;
@@ -177,6 +177,30 @@ namespace Example
 		public void ShowReport(string report, string title)
 		{
 			ShowMessage(report, title, LT.Get("Ok"), null, null);
+		}
+
+		/// <summary>
+		/// A right-hand soft-key menu with the theme keys and sizes of the library's own editor menus;
+		/// set before panels and buttons are added, as they are copied then.
+		/// </summary>
+		public SoftKeyMenu CreateMenu()
+		{
+			Theme theme = ThemeController.Instance.CurrentTheme;
+			SoftKeyMenu menu = new SoftKeyMenu();
+			menu.KeyDefaultButtonFontMain = "BtnTextFontMainDefault";
+			menu.KeyDefaultButtonFontValue = "BtnTextFontValueDefault";
+			menu.KeyDefaultButtonTextColorActive = "BtnTextColorDefaultActive";
+			menu.KeyDefaultButtonTextColorInactive = "BtnTextColorDefaultInactive";
+			menu.KeyDefaultAdditionalTextColorActive = "BtnAddTextColorDefaultActive";
+			menu.KeyDefaultButtonNormalBackgroundImage = "RightMenuBtnDefaultActiveUp";
+			menu.KeyDefaultButtonMouseDownBackgroundImage = "RightMenuBtnDefaultActiveDown";
+			menu.KeyDefaultButtonMouseHoverBackgroundImage = "RightMenuBtnDefaultSelected";
+			menu.KeyDefaultPanelBackgroundImage = "RightMenuBkg";
+			menu.MenuOrientation = MenuOrientation.Vertical;
+			menu.MenuSpacer = theme.GetDimension(ThemeDimension.PageBorderSize);
+			menu.ButtonSize = theme.GetSize(ThemeSize.SoftKeyButton);
+			menu.ButtonSpacing = theme.GetDimension(ThemeDimension.SoftkeyButtonSpacing);
+			return menu;
 		}
 
 		public void SetDialogMenuPanel(string panelName)

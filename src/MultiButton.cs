@@ -145,8 +145,9 @@ namespace Torrimex.Navsuite.Common.UI
 			{
 				// A '|' in the value becomes a space because the value line is drawn as one line;
 				// PaintText is the only place that splits on '|'. Trailing spaces are dropped, so
-				// " " becomes empty and then draws nothing.
-				_additionalButtonText = value.Replace('|', ' ').TrimEnd();
+				// " " becomes empty and then draws nothing. Null, as SetValue(null) writes it,
+				// clears the line.
+				_additionalButtonText = (value ?? string.Empty).Replace('|', ' ').TrimEnd();
 				this.Invalidate();
 			}
 		}

@@ -477,9 +477,9 @@ namespace Torrimex.Navsuite.Common.UI
 				if(_reverse)
 				{
 					// On a reversed scale the minimum is at the top. This mirroring matches
-					// ResetControls, which uses _value directly as the offset from the top when
+					// ResetControls, which uses _value - _minimum as the offset from the top when
 					// reversed.
-					_value = _maximum - _value; 
+					_value = _maximum + _minimum - _value; 
 				}
 				float actualValue = (float) _value / _multiplier;
                 lblValue.Text = Math.Round(actualValue, _numDecimalPlaces).ToString(_format, LT.NumberFmt);
@@ -581,7 +581,7 @@ namespace Torrimex.Navsuite.Common.UI
 			int scaleValue = 0;
 			if(_reverse)
 			{
-				scaleValue = _value;
+				scaleValue = _value - _minimum;
 			}
 			else
 			{

@@ -646,7 +646,7 @@ namespace Torrimex.Navsuite.Common.UI
             this.btnReturn.MouseDownBackgroundImage = null;
             this.btnReturn.MouseHoverBackgroundImage = null;
             this.btnReturn.MySize = ButtonSize.Sizeable;
-            this.btnReturn.Name = "btnOK";
+            this.btnReturn.Name = "btnReturn";
             this.btnReturn.NormalBackgroundImage = null;
             this.btnReturn.PopupTitle = "";
             this.btnReturn.Selected = false;
@@ -666,7 +666,7 @@ namespace Torrimex.Navsuite.Common.UI
             this.btnReturn.UpDownButtonTextUp = "";
             this.btnReturn.UpDownValue = "";
             this.btnReturn.UseBackgroundImageOnly = true;
-            this.btnReturn.StateChanged += new MultiChangedEventHandler(btnOK_StateChanged);
+            this.btnReturn.StateChanged += new MultiChangedEventHandler(btnReturn_StateChanged);
             // 
             // NavUpDown
             // 

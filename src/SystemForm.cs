@@ -339,6 +339,12 @@ namespace Torrimex.Navsuite.Common.UI
                 _SystemFormMenu.AddButton("MessagePanel", _btnOK, (MultiChangedEventHandler)delegates[0], _currentTheme.GetLocation(ThemeLocation.RightButtonYesNoLeft));
 				_SystemFormMenu.AddButton("MessagePanel", _btnCancel, (MultiChangedEventHandler)delegates[1], _currentTheme.GetLocation(ThemeLocation.RightButtonYesNoRight));
 			}
+
+			// The keys above were set after the theme was applied, so it is applied again. A menu
+			// with no focus-manager provider shows its panels by itself.
+			_SystemFormMenu.UsesFocusManager = _SystemFormMenu.FocusManagerProvider != null;
+			RefreshTheme();
+			_SystemFormMenu.InitFocus();
 		}
 
 		/// <summary>

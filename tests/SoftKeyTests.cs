@@ -1,0 +1,235 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Example;
+using Torrimex.Navsuite.UI;
+using Xunit;
+
+namespace Torrimex.Navsuite.Common.UI.Tests
+{
+	public class SoftKeyTests
+	{
+		private static Theme Theme
+		{
+			get { return ThemeController.Instance.CurrentTheme; }
+		}
+
+		/// <summary>Opens a dialog whose menu the caller builds, as a host program does.</summary>
+		private static SoftKeyMenu Open(frmMain host, Action<SoftKeyMenu> build)
+		{
+			host.Show();
+			NavDialog dlg = new NavDialog("Probe");
+			dlg.DialogMenu = new SoftKeyMenu();
+			dlg.DialogMenu.ButtonSize = Theme.GetSize(ThemeSize.StandardButton);
+			build(dlg.DialogMenu);
+			dlg.CurrentTheme = Theme;
+			host.RegisterDialog(dlg);
+			host.OpenDialog("Probe");
+			Application.DoEvents();
+			return dlg.DialogMenu;
+		}
+
+		private static MultiButton Key(string name, ButtonType type, params string[] children)
+		{
+			MultiButton btn = new MultiButton(name) { Name = name, Type = type };
+			foreach (string child in children)
+				btn.AddChild(new MultiButtonTemplate(child, ButtonState.Enabled, child, new Point(-1, -1)));
+			return btn;
+		}
+
+		private static void Mouse(Control c, string method, int x, int y)
+		{
+			typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+		}
+
+		[Fact]
+		public void PlainKeyAndLinkKeyActThroughTheirPages()
+		{
+			using (frmMain host = new frmMain())
+			{
+				List<string> pressed = new List<string>();
+				int pageChanges = 0;
+				SoftKeyMenu menu = Open(host, m =>
+				{
+					m.AddPanel("Main");
+					m.AddPanel("More");
+					m.AddButton("Main", "btnA", "A", (s, e) => pressed.Add(e.EventTemplate.Text), Point.Empty);
+					m.AddLinkButton("Main", "btnMore", "More", "More");
+					m.AddButton("More", "btnB", "B", (s, e) => pressed.Add(e.EventTemplate.Text), Point.Empty);
+					m.CurrentPanelChanged += delegate { pageChanges++; };
+				});
+				FocusManager fm = host.GetFocusManager();
+
+				Assert.Same(menu.GetButton("Main", "btnA"), fm.GetFocus());
+				Assert.True(fm.GetFocus().HandleTickKey());
+				Assert.Equal(new[] { "A" }, pressed);
+
+				menu.GetButton("Main", "btnMore").HandleTickKey();
+				Assert.Equal("More", menu.CurrentPanelName);
+				Assert.Equal(1, pageChanges);
+				Assert.True(menu.CurrentPanel.Visible);
+				Assert.False(menu.GetButton("Main", "btnA").Parent.Visible);
+				fm.GetFocus().HandleTickKey();
+				Assert.Equal(new[] { "A", "B" }, pressed);
+			}
+		}
+
+		[Fact]
+		public void ToggleStepsThroughItsChildrenAndSetValueNullClears()
+		{
+			using (frmMain host = new frmMain())
+			{
+				MultiButton toggle = Key("Mode", ButtonType.Toggle, "On", "Off");
+				List<string> seen = new List<string>();
+				Open(host, m =>
+				{
+					m.AddPanel("Main");
+					m.AddButton("Main", toggle, (s, e) => { seen.Add(e.EventTemplate.DomainData); toggle.SetValue(e.EventTemplate.DomainData); }, Point.Empty);
+				});
+
+				for (int i = 0; i < 3; i++)
+					toggle.HandleTickKey();
+				Assert.Equal(new[] { "On", "Off", "On" }, seen);
+				Assert.Equal("On", toggle.AdditionalButtonText);
+
+				toggle.SetValue(null);
+				Assert.Equal(-1, toggle.CurrentSelectedChildIndex);
+				Assert.Equal("", toggle.AdditionalButtonText);
+			}
+		}
+
+		[Fact]
+		public void MenuKeyPopupReturnsTheChosenChildOrCancel()
+		{
+			using (frmMain host = new frmMain())
+			{
+				MultiButton list = Key("Colour", ButtonType.Menu, "Red", "Green", "Blue");
+				List<string> chosen = new List<string>();
+				int cancels = 0;
+				SoftKeyMenu menu = Open(host, m =>
+				{
+					m.AddPanel("Main");
+					m.AddButton("Main", list, (s, e) => chosen.Add(e.EventTemplate.DomainData), Point.Empty);
+				});
+				list.CancelButtonClicked += delegate { cancels++; };
+				FocusManager fm = host.GetFocusManager();
+
+				list.SetValue("Green");
+				list.HandleTickKey();
+				Assert.True(menu.HasSubpanel);
+				Assert.False(list.Parent.Visible);
+				MultiButton focused = (MultiButton)fm.GetFocus();
+				Assert.Equal("Green", focused.Text);
+
+				fm.GoFocus(FocusRequest.Down);
+				fm.GetFocus().HandleTickKey();
+				Assert.Equal(new[] { "Blue" }, chosen);
+				Assert.Equal(2, list.CurrentSelectedChildIndex);
+				Assert.False(menu.HasSubpanel);
+				Assert.True(list.Parent.Visible);
+				Assert.Same(list, fm.GetFocus());
+
+				list.HandleTickKey();
+				((Control)fm.GetFocus()).Parent.Controls.OfType<MultiButton>().Single(b => b.IsReturn).ActivateButton();
+				Assert.Equal(1, cancels);
+				Assert.False(menu.HasSubpanel);
+				Assert.Same(list, fm.GetFocus());
+			}
+		}
+
+		[Fact]
+		public void ReversedSliderWithMinimumReportsItsValue()
+		{
+			using (frmMain host = new frmMain())
+			{
+				MultiButton key = Key("Gain", ButtonType.Slider);
+				key.SliderMinimum = 10;
+				key.SliderMaximum = 20;
+				key.SliderValue = 10;
+				key.SliderLargeChange = 5;
+				key.SliderSmallChange = 1;
+				key.SliderSmallTickFrequency = 5;
+				key.SliderReverseScale = true;
+				List<string> results = new List<string>();
+				List<float> slides = new List<float>(), drops = new List<float>();
+				int cancels = 0;
+				Open(host, m =>
+				{
+					m.AddPanel("Main");
+					m.AddButton("Main", key, (s, e) => results.Add(e.EventTemplate.DomainData), Point.Empty);
+				});
+				key.ValueChangedSlide += (s, e) => slides.Add(e.NewValue);
+				key.ValueChangedSlideMouseUp += (s, e) => drops.Add(e.NewValue);
+				key.SliderCancelClicked += delegate { cancels++; };
+				FocusManager fm = host.GetFocusManager();
+
+				key.HandleTickKey();
+				NavSlider slider = (NavSlider)fm.GetFocus();
+				Control thumb = slider.Controls["pnlThumb"];
+				int top = thumb.Top;
+				// the minimum of a reversed scale sits at the top: dragging there keeps the thumb put
+				Mouse(thumb, "OnMouseDown", 0, 0);
+				Mouse(thumb, "OnMouseMove", 0, -1000);
+				Mouse(thumb, "OnMouseMove", 0, 1000);
+				Mouse(thumb, "OnMouseMove", 0, -1000);
+				Mouse(thumb, "OnMouseUp", 0, -1000);
+				Assert.Equal(new float[] { 10, 20, 10 }, slides);
+				Assert.Equal(new float[] { 10 }, drops);
+				Assert.Equal(top, thumb.Top);
+
+				fm.GoFocus(FocusRequest.Down);
+				fm.GetFocus().HandleTickKey();
+				Assert.Equal(new[] { "11" }, results);
+				Assert.Same(key, fm.GetFocus());
+
+				key.HandleTickKey();
+				fm.GetFocus().HandleCrossKey();
+				Assert.Equal(1, cancels);
+				Assert.Equal(11, key.SliderValue);
+				Assert.Same(key, fm.GetFocus());
+			}
+		}
+
+		[Fact]
+		public void UpDownPopupReportsStepsAndItsButtons()
+		{
+			using (frmMain host = new frmMain())
+			{
+				MultiButton key = Key("Range", ButtonType.UpDown);
+				key.UpDownValue = "5 nm";
+				List<string> steps = new List<string>();
+				List<string> closes = new List<string>();
+				Open(host, m =>
+				{
+					m.AddPanel("Main");
+					m.AddButton("Main", key, (s, e) => steps.Add(e.EventTemplate.DomainData), Point.Empty);
+				});
+				key.UpDownOKClicked += delegate { closes.Add("OK"); };
+				key.UpDownCancelClicked += delegate { closes.Add("Cancel"); };
+				key.UpDownReturnClicked += delegate { closes.Add("Return"); };
+				FocusManager fm = host.GetFocusManager();
+
+				key.HandleTickKey();
+				NavUpDown upDown = (NavUpDown)fm.GetFocus();
+				fm.GoFocus(FocusRequest.Up);
+				upDown.Controls.OfType<MultiButton>().Single(b => b.IsDown).HandleTickKey();
+				Assert.Equal(new[] { "UP|1", "DOWN|1" }, steps);
+				Assert.Equal("DOWN|1", key.DomainData);
+				fm.GetFocus().HandleTickKey();
+				Assert.Same(key, fm.GetFocus());
+
+				// a Return-only stepper answers with Return, not OK
+				key.UpDownButtons = UpDownButtons.Return;
+				key.HandleTickKey();
+				((NavUpDown)fm.GetFocus()).Controls.OfType<MultiButton>().Single(b => b.IsReturn).HandleTickKey();
+				Assert.Equal(new[] { "OK", "Return" }, closes);
+				Assert.Same(key, fm.GetFocus());
+			}
+		}
+	}
+}

@@ -923,6 +923,17 @@ namespace Torrimex.Navsuite.Common.UI
 		}
 
 		/// <summary>
+		/// A release ends any press-and-hold repetition, also off the button, where the base
+		/// class does not activate it.
+		/// </summary>
+		protected override void OnMouseUp(MouseEventArgs e)
+		{
+			if (_buttonHold)
+				_buttonHoldTimer.Stop();
+			base.OnMouseUp(e);
+		}
+
+		/// <summary>
 		/// These overrides have empty bodies, so the base class's hover handling for leave and move
 		/// never runs. Highlight is driven only by focus and the highlight timer.
 		/// </summary>

@@ -231,5 +231,102 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				Assert.Same(key, fm.GetFocus());
 			}
 		}
+
+		private class MessageForm : SystemForm
+		{
+			public Control Content { get { return _backPanel; } }
+			public void Message(string text) { ShowMessage(text); }
+			public void Unmessage(string panel) { HideMessage(panel); }
+		}
+
+		[Fact]
+		public void SystemFormOkAndCancelReachTheirHandlersAndMessageSwapsContent()
+		{
+			using (MessageForm form = new MessageForm())
+			{
+				List<string> answers = new List<string>();
+				Label content = new Label();
+				form.Content.Controls.Add(content);
+				form.CurrentTheme = Theme;
+				form.SetupSoftKeyMenu(new ArrayList
+				{
+					(MultiChangedEventHandler)((s, e) => answers.Add("OK")),
+					(MultiChangedEventHandler)((s, e) => answers.Add("Cancel")),
+				});
+				form.Show();
+				Application.DoEvents();
+
+				MultiButton ok = form.SystemFormMenu.GetButton("MessagePanel", "btnOK");
+				MultiButton cancel = form.SystemFormMenu.GetButton("MessagePanel", "btnCancel");
+				Assert.True(ok.Visible && cancel.Visible);
+				Assert.NotNull(ok.NormalBackgroundImage);
+				Assert.NotNull(cancel.ButtonTextOverrideFont);
+				ok.HandleTickKey();
+				cancel.HandleTickKey();
+				Assert.Equal(new[] { "OK", "Cancel" }, answers);
+
+				form.Message("Saved");
+				Assert.False(content.Visible);
+				Assert.Contains(form.Content.Controls.Cast<Control>(), c => c.Visible && c.Text == "Saved");
+				form.Unmessage("MessagePanel");
+				Assert.True(content.Visible);
+				Assert.True(ok.Visible);
+				form.Close();
+			}
+		}
+
+		[Fact]
+		public void HeldKeyRepeatsUntilReleased()
+		{
+			using (Form form = new Form())
+			{
+				MultiButton key = new MultiButton("Up") { ButtonHold = true, ButtonAccelerate = true };
+				form.Controls.Add(key);
+				form.Show();
+				int held = 0;
+				key.ButtonHeld += delegate { held++; };
+
+				Mouse(key, "OnMouseDown", 1, 1);
+				DateTime end = DateTime.Now.AddSeconds(5);
+				while (held < 2 && DateTime.Now < end)
+					Application.DoEvents();
+				Assert.Equal(2, held);
+
+				// released off the key: no activation, and no more repeats
+				Mouse(key, "OnMouseUp", -50, -50);
+				for (end = DateTime.Now.AddSeconds(1.2); DateTime.Now < end; )
+					Application.DoEvents();
+				Assert.Equal(2, held);
+			}
+		}
+
+		[Fact]
+		public void ScrollerScrollButtonsKeyboardKeyAndDialogButtonReportTheirPress()
+		{
+			using (Form form = new Form())
+			{
+				List<string> seen = new List<string>();
+				NavScroller scroller = new NavScroller(Theme) { Maximum = 20 };
+				scroller.ScrollerChanged += (s, e) => seen.Add("changed " + e.Value);
+				scroller.ScrollerClosed += (s, e) => seen.Add("closed " + e.Value);
+				NavScrollButtons column = new NavScrollButtons { CurrentTheme = Theme };
+				column.ButtonClicked += (s, e) => seen.Add(e.Button.ToString());
+				NavOnscreenKBButton letter = new NavOnscreenKBButton { Character = 'q', IsUpper = true };
+				letter.Click += delegate { seen.Add("key " + letter.Text); };
+				DialogButton accept = new DialogButton { Text = "OK", DialogResult = DialogResult.OK };
+				accept.StateChanged += delegate { seen.Add("accept"); };
+				form.Controls.AddRange(new Control[] { scroller, column, letter, accept });
+				form.AcceptButton = accept;
+				form.Show();
+
+				scroller.HandleScroll(-1);
+				scroller.Controls.OfType<MultiButton>().Single().HandleTickKey();
+				((MultiButton)column.Controls["buttonPageDown"]).ShowFocus = true;
+				Assert.True(column.HandleTickKey());
+				Assert.True(letter.HandleTickKey());
+				form.AcceptButton.PerformClick();
+				Assert.Equal(new[] { "changed 2", "closed 2", "PageDown", "key Q", "accept" }, seen);
+			}
+		}
 	}
 }

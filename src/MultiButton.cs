@@ -145,8 +145,9 @@ namespace Torrimex.Navsuite.Common.UI
 			{
 				// A '|' in the value becomes a space because the value line is drawn as one line;
 				// PaintText is the only place that splits on '|'. Trailing spaces are dropped, so
-				// " " becomes empty and then draws nothing.
-				_additionalButtonText = value.Replace('|', ' ').TrimEnd();
+				// " " becomes empty and then draws nothing. Null, as SetValue(null) writes it,
+				// clears the line.
+				_additionalButtonText = (value ?? string.Empty).Replace('|', ' ').TrimEnd();
 				this.Invalidate();
 			}
 		}
@@ -919,6 +920,17 @@ namespace Torrimex.Navsuite.Common.UI
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// A release ends any press-and-hold repetition, also off the button, where the base
+		/// class does not activate it.
+		/// </summary>
+		protected override void OnMouseUp(MouseEventArgs e)
+		{
+			if (_buttonHold)
+				_buttonHoldTimer.Stop();
+			base.OnMouseUp(e);
 		}
 
 		/// <summary>

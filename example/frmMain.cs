@@ -22,7 +22,7 @@ namespace Example
 		{
 			Name = "frmMain";
 			Text = "Navsuite controls";
-			FormBorderStyle = FormBorderStyle.FixedSingle;
+			FormBorderStyle = FormBorderStyle.None;
 			StartPosition = FormStartPosition.Manual;
 			Location = new System.Drawing.Point(0, 0);
 			ClientSize = ThemeController.Instance.CurrentTheme.GetSize(ThemeSize.FullClientSize);
@@ -229,7 +229,13 @@ namespace Example
 					return true;
 				case Keys.Enter:
 					IFocusable focus = _focusManager.GetFocus();
-					if (focus != null && !focus.HandleTickKey() && focus.Parent is IHasFocusableChildren)
+					NavMessageDialog message = dlg as NavMessageDialog;
+					if (focus == null && message != null && message.DirectOKButton != null)
+					{
+						// a message's OK key never takes the focus: the tick key presses it
+						message.DirectOKButton.HandleTickKey();
+					}
+					else if (focus != null && !focus.HandleTickKey() && focus.Parent is IHasFocusableChildren)
 					{
 						((IHasFocusableChildren)focus.Parent).HandleTickKey();
 					}

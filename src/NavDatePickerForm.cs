@@ -702,9 +702,8 @@ namespace Torrimex.Navsuite.Common.UI
         /// <returns></returns>
         private bool KeybuttonsHaveFocus()
         {
-            // ActiveControl can be null when nothing has focus, and then this throws a
-            // NullReferenceException.
-            return (string)this.ActiveControl.Tag == NavDatePickerForm.TagDateButton;
+            // Nothing may be active, and a month button's Tag is a MonthInfo, not a string.
+            return this.ActiveControl != null && (this.ActiveControl.Tag as string) == NavDatePickerForm.TagDateButton;
         }
         #endregion
 

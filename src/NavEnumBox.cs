@@ -454,9 +454,10 @@ namespace Torrimex.Navsuite.Common.UI
 					if (s == "+" || s == "-")
 					{
 						string v = (_sign < 0) ? "-" : "+";
-						// Moves the sign box to match _sign without validating it or refreshing
-						// Text.
+						// Moves the sign box to match _sign without validating it, and redraws
+						// its Text.
 						_index = (_values[0] == v) ? 0 : 1;
+						this.Text = GetValue();
 					}
 				}
 			}

@@ -279,9 +279,6 @@ namespace Torrimex.Navsuite.Common.UI
 			{
 				_grid.SetRowSelected(selIndex, true, true);
 				_grid.ScrollToRowIndex(selIndex);
-				// ScrollToBottom runs after ScrollToRowIndex and so decides the final scroll
-				// position.
-				_grid.ScrollToBottom();
 			}
 		}
 

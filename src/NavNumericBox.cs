@@ -10,12 +10,12 @@ namespace Torrimex.Navsuite.Common.UI
 
 	/// <summary>
 	/// The NavNumericBox control is displayed in two states depending on the product.
-	/// In the default state (outside classic) it contains
+	/// In the default state (product Default) it contains
 	/// 
 	/// - a content display area (a label) 
 	/// - edit button 
 	/// 
-	/// In classic, the edit button is replaced by ok and cancel buttons, and a number edit
+	/// In the other products, the edit button is replaced by ok and cancel buttons, and a number edit
 	/// panel provides +, - and 0-9 buttons 
 	/// 
 	/// When the edit button is pressed, the editing controls (ok/cancel or number edit) are
@@ -87,9 +87,9 @@ namespace Torrimex.Navsuite.Common.UI
             this._min = min;
             this._max = max;
 
-            // The classic product keeps one panel alive, so its range must be pushed now or it
-            // keeps the old limits.
-            if (AppSettingsHelper.Product == ProductCode.Classic)
+            // The products other than Default keep one panel alive, so its range must be pushed
+            // now or it keeps the old limits.
+            if (AppSettingsHelper.Product != ProductCode.Default)
             {
                 //Nullable value type to avoid unwanted type casting 
                 //e.g from decimal to decimal?
@@ -105,11 +105,12 @@ namespace Torrimex.Navsuite.Common.UI
 			_min = min;
 			_max = max;
 
-			if (AppSettingsHelper.Product == ProductCode.Classic)
+			// Every product but Default edits in this inline panel (btnEdit_Click).
+			if (AppSettingsHelper.Product != ProductCode.Default)
 			{
 				Font panelFont = ThemeController.Instance.CurrentTheme.GetFont("BtnTextFontMainDefault");
 
-				// max.Value throws when max is null, so the classic product needs a max.
+				// max.Value throws when max is null, so the inline panel needs a max.
 				_pnlNumberEditor = new NavNumericPanel(panelFont, max.Value, format, "");
 				_pnlNumberEditor.Visible = false;
 				_pnlNumberEditor.SetRange(min, max);
@@ -155,7 +156,7 @@ namespace Torrimex.Navsuite.Common.UI
         }
 
 		/// <summary>
-		/// The tick key on the classic panel accepts the value, like the Ok button.
+		/// The tick key on the inline panel accepts the value, like the Ok button.
 		/// </summary>
 		public override bool HandleTickKey()
 		{
@@ -164,7 +165,7 @@ namespace Torrimex.Navsuite.Common.UI
 		}
 
 		/// <summary>
-		/// The cross key on the classic panel discards the edit without raising ContentChanged.
+		/// The cross key on the inline panel discards the edit without raising ContentChanged.
 		/// </summary>
 		public override bool HandleCrossKey()
 		{
@@ -231,9 +232,10 @@ namespace Torrimex.Navsuite.Common.UI
 			dlg.NumberEditComplete+=new NumberChangedEventHandler(NumberEditComplete);
 			dlg.EditFormClosed+=EditFormClosed;
 			dlg.Cursor=this.Cursor;
-			// The dialog covers the parent's whole client area.
-			dlg.Size = Parent.ClientSize;
+			// The dialog covers the parent's whole client area; the size is set after the theme,
+			// whose first setting resizes the dialog.
 			dlg.CurrentTheme=_currentTheme;
+			dlg.Size = Parent.ClientSize;
 			dlg.SetupSoftKeyMenu();
 		}
 
@@ -375,7 +377,7 @@ namespace Torrimex.Navsuite.Common.UI
 				MultiButton cancelBtn = _btnCancel;
 
 				cancelBtn.Location = btnEdit.Location;
-				// In the classic layout the edit button's area is split in half, with cancel on
+				// In the inline layout the edit button's area is split in half, with cancel on
 				// the left and ok on the right.
 				cancelBtn.Size = new Size(btnEdit.Width/2, btnEdit.Height);
 				okBtn.Location = new Point(cancelBtn.Right, btnEdit.Top);

@@ -172,7 +172,9 @@ namespace Torrimex.Navsuite.Common.UI
             NavEnumBox[] controlsLat = NavEnumGroup.CreateControls(latInit, _size);
             // Zero counts as north and east, since it is index 0 in the box choices.
             int initSI = (pos.Lat >= 0 ? 0 : 1);
-            NavEnumBox southNorthLat = new NavEnumBox(new string[] { _north, _south }, initSI, "");
+            // The blank null value keeps one character in GetContent, so the hemisphere index
+            // that Position reads still exists at 0° and 180°.
+            NavEnumBox southNorthLat = new NavEnumBox(new string[] { _north, _south }, initSI, " ");
             southNorthLat.Size = _size;
             // The last box becomes the hemisphere box, so it must match the index the validators
             // and Position read: 10 or 11 for latitude, 11 or 12 for longitude.
@@ -189,7 +191,7 @@ namespace Torrimex.Navsuite.Common.UI
             lonInit = lonInit.PadRight(nLenLon, ' ');
             NavEnumBox[] controlsLon = NavEnumGroup.CreateControls(lonInit, _size);
             initSI = (pos.Lon >= 0 ? 0 : 1);
-            NavEnumBox eastWestLon = new NavEnumBox(new string[] { _east, _west }, initSI, "");
+            NavEnumBox eastWestLon = new NavEnumBox(new string[] { _east, _west }, initSI, " ");
             eastWestLon.Size = _size;
             controlsLon[controlsLon.Length - 1] = eastWestLon;
             ctlLon = new NavEnumGroup(controlsLon, valLon);

@@ -76,9 +76,10 @@ namespace Torrimex.Navsuite.Common.UI
 
             // do form maintenance before showing it
             _editForm.Cursor = this.Cursor;
-            // Only ContentChanged is wired here; no close handler is attached, and the dialog is
-            // shown directly instead of going through OpenEditor.
             _editForm.ContentChanged += new NavTextboxContentChangedEventHandler(_editForm_ContentChanged);
+            _editForm.EditFormClosed += new EditFormClosedDelegate(_editForm_EditFormClosed);
+            // The theme is set before the size, because the first theme resizes the dialog.
+            _editForm.CurrentTheme = _currentTheme;
 
             // When this box sits two levels inside a NavTree, the editor covers the tree's visible
             // window; otherwise it fills the immediate parent.
@@ -101,10 +102,8 @@ namespace Torrimex.Navsuite.Common.UI
                     _editForm.Location = _editFormLocation;
             }
 
-            // The theme is assigned before SetupSoftKeyMenu, the same order NavTextBox uses.
-            _editForm.CurrentTheme = _currentTheme;
             _editForm.SetupSoftKeyMenu();
-            _editForm.Show();
+            OpenEditor(_editForm);
         }
 
         #region Form Event Handlers
@@ -116,12 +115,15 @@ namespace Torrimex.Navsuite.Common.UI
         /// <param name="e"></param>
         private void _editForm_ContentChanged(object sender, NavTextboxContentChangedArgs e)
         {
-            // Updatin the value at this point
+            // Updatin the value at this point, and the shown text with its unit
             ValueString = e.NewContent;
+            Content = e.NewContent + " " + _Unit;
 
             // pass the event along
             if (ValueChanged != null)
                 ValueChanged(this, e);
+
+            CloseEditor();
         }
         #endregion
     }

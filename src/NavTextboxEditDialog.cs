@@ -598,9 +598,10 @@ namespace Torrimex.Navsuite.Common.UI
 		{
 			btnSelectVKeyboard.SetValue(e.EventTemplate.DomainData);
 			_keyboard = (e.EventTemplate.DomainData == "abc") ? (char[,]) _abcLayout : (char[,]) _usLayout;
-			// Changing layout turns shift, more-characters and the caps lock flag off, but the
-			// caps lock softkey keeps showing whatever value it last had.
+			// Changing layout turns shift, more-characters and caps lock off, the caps lock softkey
+			// included.
 			_moreCharsClicked = _shiftClicked = _capsLockOn = false;
+			btnCapsLock.SetValue("Off");
 			_multiSelectOn = false;
 			SetCharacterSet();
 		}
@@ -725,10 +726,8 @@ namespace Torrimex.Navsuite.Common.UI
 		private void OnCapsLock(Object sender, MultiChangedEventArgs e)
 		{
 			btnCapsLock.SetValue(e.EventTemplate.DomainData);
-			// The flag is flipped, not read from the template value, so it only tracks the softkey
-			// while the two start together: both begin off, and a layout change clears only the
-			// flag.
-			_capsLockOn = !_capsLockOn;
+			// The flag is read from the value the softkey now shows.
+			_capsLockOn = e.EventTemplate.DomainData == "On";
 			SetCharacterSet();
 			txtContent.Focus();
 		}

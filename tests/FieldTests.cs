@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Configuration;
 using System.Drawing;
 using System.Windows.Forms;
 using Example;
@@ -103,7 +102,6 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				Assert.Equal("ab1", changed);
 			}
 		}
-	
 
 		[Fact]
 		public void TextBoxWithUnitsOpensItsEditorInItsAreaAndShowsTheNewValueWithItsUnit()

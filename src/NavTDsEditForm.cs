@@ -113,8 +113,8 @@ namespace Torrimex.Navsuite.Common.UI
             base.OnResize(e);
 
             // A zero-size region means the base layout has not happened yet, and a null panel that
-            // the base constructor's autoscale resized us before our own controls exist, so
-            // placement waits for a later resize.
+            // the base constructor's autoscale is resizing the form before its controls exist;
+            // placement then waits for a later resize.
             if(_availableRegion.Size == Size.Empty || positionPanel == null)
             {
                 return;

@@ -390,8 +390,7 @@ namespace Torrimex.Navsuite.Common.UI
 		public void AddHeaderRow(string code, string[] rowText)
 		{
 			// The flag is set before the row is added, so RowCount and the scroll helpers treat
-			// row 0 as the header. The header is appended at the end, so it only becomes row 0
-			// when added first.
+			// row 0 as the header. The header is inserted as row 0, above any rows already added.
 			_hasHeader = true;
 			AddRowAt(code, rowText, false, -1, true, _cellBackColorHeader, _cellForeColorHeader);
 		}
@@ -430,9 +429,8 @@ namespace Torrimex.Navsuite.Common.UI
 			}
 			else
 			{
-				// This check only applies once rows exist; with no rows, any non-negative index
-				// reaches Insert at index + 1.
-				if (rowIndex > _rows.Count - 1)
+				// The index counts data rows, so the largest one, RowCount, inserts at the end.
+				if (rowIndex > RowCount)
 				{
 					throw new ArgumentOutOfRangeException("rowIndex", "Is beyond current number of rows in NavGrid.AddRowAt()");
 				}
@@ -474,16 +472,19 @@ namespace Torrimex.Navsuite.Common.UI
                 rowToAdd.Cells[j].CellAlignment = _cellAlignments[j];
             }
 
-			if (rowIndex < 0)
+			if (headerRow)
+			{
+				_rows.Insert(0, rowToAdd);
+			}
+			else if (rowIndex < 0)
 			{
 				_rows.Add(rowToAdd);
 			}
 			else
 			{
 				// The index counts from the first row after the header, so index 0 inserts just
-				// below the header. The range check above uses the raw index, so the largest raw
-				// index, Count - 1, inserts at the end.
-				int realRowIndex = rowIndex + 1;	// for stuff like the header row
+				// below the header, or as the first row when there is none.
+				int realRowIndex = rowIndex + FirstNonHeaderRowIndex();	// for stuff like the header row
 				_rows.Insert(realRowIndex, rowToAdd);
 			}
 
@@ -550,7 +551,7 @@ namespace Torrimex.Navsuite.Common.UI
 
             // The synchronised wrapper locks each call only; the enumeration as a whole is not
             // locked. Every row with a matching code is updated.
-            System.Collections.ArrayList aList = System.Collections.ArrayList.Synchronized(_rows);
+            System.Collections.ArrayList aList = System.Collections.ArrayList.Synchronized(Rows);
 
             foreach (NavGridRow row in aList)
             {
@@ -609,7 +610,7 @@ namespace Torrimex.Navsuite.Common.UI
 		/// <param name="code">Code of row to delete</param>
 		public void DeleteRow(string code)
 		{
-			System.Collections.ArrayList aList = System.Collections.ArrayList.Synchronized(_rows);
+			System.Collections.ArrayList aList = System.Collections.ArrayList.Synchronized(Rows);
 
 			for (int j = 0; j < aList.Count; j++)
 			{
@@ -629,7 +630,7 @@ namespace Torrimex.Navsuite.Common.UI
         /// <param name="newText">New text for cell.</param>
         public void SetCellText(string code, int columnIndex, string newText)
         {
-            System.Collections.ArrayList rowsSync = System.Collections.ArrayList.Synchronized(_rows);
+            System.Collections.ArrayList rowsSync = System.Collections.ArrayList.Synchronized(Rows);
 
             // look through all rows, and check the code
             foreach (NavGridRow row in rowsSync)
@@ -721,7 +722,7 @@ namespace Torrimex.Navsuite.Common.UI
         /// <param name="imagePath">The image to set as the cell image.</param>
         public void SetCellImage(string code, int columnIndex, string imagePath, bool resourceFile)
         {
-            System.Collections.ArrayList rowsSync = System.Collections.ArrayList.Synchronized(_rows);
+            System.Collections.ArrayList rowsSync = System.Collections.ArrayList.Synchronized(Rows);
 
             // look through all rows, and check the code
             foreach (NavGridRow row in rowsSync)
@@ -903,6 +904,18 @@ namespace Torrimex.Navsuite.Common.UI
 			// move one row up automatically, so as to not see a blank row when editing
 			Scroll(ScrollDirection.Up, 1);	
 
+			// the selection follows its row: a deleted row is no longer selected, and a selected
+			// row below it moves up one place
+			_selectedRowCodes.Remove(((NavGridRow)_rows[rowIndex]).Code);
+			if (_currentSelectedRowIndex == rowIndex)
+			{
+				_currentSelectedRowIndex = -1;
+			}
+			else if (_currentSelectedRowIndex > rowIndex)
+			{
+				_currentSelectedRowIndex--;
+			}
+
 			_rows.RemoveAt(rowIndex);
 			
 			this.Invalidate();
@@ -970,11 +983,15 @@ namespace Torrimex.Navsuite.Common.UI
 			NavGridRow rowToMove = (NavGridRow)_rows[fromIndex];
 
 			// deal with the currently selected row having changed
-			if (fromIndex < toIndex)
+			if (_currentSelectedRowIndex == fromIndex)
 			{
-				// Rows between the two positions shift one place against the move, so a selected
-				// index among them moves with them. The selected row itself is then set to its new
-				// position below.
+				_currentSelectedRowIndex = toIndex;
+			}
+			else if (fromIndex < toIndex)
+			{
+				// The selected row itself goes to its new position above. Rows between the two
+				// positions shift one place against the move, so a selected index among them
+				// moves with them.
 				for (int i = fromIndex + 1; i <= toIndex; i++)
 				{
 					if (_currentSelectedRowIndex == i)
@@ -990,6 +1007,7 @@ namespace Torrimex.Navsuite.Common.UI
 					if (_currentSelectedRowIndex == i)
 					{
 						_currentSelectedRowIndex++;
+						break;
 					}
 				}
 			}
@@ -997,11 +1015,6 @@ namespace Torrimex.Navsuite.Common.UI
 			{
 				// if we are here, we don't need to do anything
 				return;
-			}
-
-			if (_currentSelectedRowIndex == fromIndex)
-			{
-				_currentSelectedRowIndex = toIndex;
 			}
 
 			_rows.RemoveAt(fromIndex);
@@ -1069,9 +1082,12 @@ namespace Torrimex.Navsuite.Common.UI
 			string truncatedString;			
 			int availableSpaceInPixels = columnWidth;
 
+			// measured in the font the cell is drawn with
+			Font font = _overrideCellFont == null ? _font : _overrideCellFont;
+
 			using (Graphics g = this.CreateGraphics())
 			{
-				SizeF textSize = g.MeasureString(actualText, _font);
+				SizeF textSize = g.MeasureString(actualText, font);
 
 				float width = textSize.Width;
 
@@ -1096,7 +1112,7 @@ namespace Torrimex.Navsuite.Common.UI
 				string line = string.Empty;
 				foreach (string word in wordArray)
 				{
-					SizeF lineSize = g.MeasureString(line + word + " ", _font);
+					SizeF lineSize = g.MeasureString(line + word + " ", font);
 
 					if (lineSize.Width > availableSpaceInPixels)
 					{
@@ -1125,7 +1141,7 @@ namespace Torrimex.Navsuite.Common.UI
 					{
 						if (i == MAX_TEXTLINES_IN_CELL - 1)
 						{
-							if (g.MeasureString(lineArray[i] + TRUNCATION_STRING, _font).Width >
+							if (g.MeasureString(lineArray[i] + TRUNCATION_STRING, font).Width >
 								availableSpaceInPixels)
 							{
 								// The three characters removed make room for the three in "...". A
@@ -1218,8 +1234,8 @@ namespace Torrimex.Navsuite.Common.UI
 		}
 
         /// <summary>
-        /// The theme replaces the default colours and the font used for measuring text. The
-        /// override font, when set, is still used for drawing.
+        /// The theme replaces the default colours and the cell font. The override font, when
+        /// set, is used instead for measuring and drawing cell text.
         /// </summary>
         protected virtual void RefreshTheme()
         {
@@ -1351,12 +1367,12 @@ namespace Torrimex.Navsuite.Common.UI
 			{
 				_currentTopRowIndex += numItems;
 
-				// The bottom clamp allows the top index to reach one past Count minus the visible
-				// rows, which leaves room for the header row. For example, 20 rows with 9 visible
-				// stop at a top index of 12.
+				// The bottom clamp stops where the last row is the last visible one, one further
+				// with a header, which takes a visible slot. For example, 20 rows with 9 visible
+				// stop at a top index of 11, or 12 with a header.
 				if (_currentTopRowIndex >= _rows.Count - (this.Height / _rowHeight))
 				{
-					_currentTopRowIndex = _rows.Count - (this.Height / _rowHeight) + 1;
+					_currentTopRowIndex = _rows.Count - (this.Height / _rowHeight) + FirstNonHeaderRowIndex();
 				}
 			}
 			else if (direction == ScrollDirection.Up)
@@ -1418,7 +1434,7 @@ namespace Torrimex.Navsuite.Common.UI
 
 			// The last row is placed as the last visible row. With 20 rows and 9 that fit, the top
 			// index is 11, or 12 with a header, because the header takes one visible slot.
-			_currentTopRowIndex = _rows.Count - (this.Height / _rowHeight);
+			_currentTopRowIndex = Rows.Count - (this.Height / _rowHeight);
 
 			int firstRowIndex = 0;
 
@@ -1449,9 +1465,9 @@ namespace Torrimex.Navsuite.Common.UI
 			}
 
 			// Near the end of the list, the top index is pinned so the view does not scroll past
-			// the last row. Unlike ScrollToBottom, no header adjustment is made here.
-			if (rowIndex > _rows.Count - this.Height / _rowHeight)
-				_currentTopRowIndex = _rows.Count - this.Height / _rowHeight;
+			// the last row; as in ScrollToBottom, a header takes one visible slot.
+			if (rowIndex > _rows.Count - this.Height / _rowHeight + FirstNonHeaderRowIndex())
+				_currentTopRowIndex = _rows.Count - this.Height / _rowHeight + FirstNonHeaderRowIndex();
 			else
 				_currentTopRowIndex = rowIndex;
 
@@ -1486,10 +1502,8 @@ namespace Torrimex.Navsuite.Common.UI
 			else if (rowIndex >= _currentTopRowIndex + numVisibleRows)
 			{
 				// Scrolling down puts the target row at the bottom of the visible rows. With 8
-				// visible rows and row 20, the top index is 12, or 13 with a header.
-				_currentTopRowIndex = rowIndex - numVisibleRows;
-
-				_currentTopRowIndex += _hasHeader ? 1 : 0;
+				// visible data rows and row 20, the top index is 13.
+				_currentTopRowIndex = rowIndex - numVisibleRows + 1;
 			}
 
 			this.Invalidate();
@@ -2092,10 +2106,10 @@ namespace Torrimex.Navsuite.Common.UI
 									break;
 								case CellAlign.Right:
 									// For right alignment, text wider than the cell starts at the
-									// cell's left offset instead.
+									// cell's left edge instead.
 									float y = textBounds.Width - e.Graphics.MeasureString(displayText, cellFont).Width;
 									if (y < 0)
-										y = textBounds.Left;
+										y = 0;
 									point = new PointF(textBounds.Left + y, textBounds.Y);
 									break;
 							}
@@ -2200,9 +2214,8 @@ namespace Torrimex.Navsuite.Common.UI
         {
             get
             {
-                // A grid with a header but no data rows (RowCount 0) can still receive focus; a
-                // grid with no rows at all (RowCount -1) cannot.
-                return Visible && !(RowCount < FirstNonHeaderRowIndex());
+                // Only a grid with data rows can receive focus, as the tick key acts on one.
+                return Visible && RowCount > 0;
             }
         }
 

@@ -289,6 +289,102 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 			return count;
 		}
 
+		[Fact]
+		public void NameInputDialogReturnsTheValidatedName()
+		{
+			using (Host host = new Host())
+			{
+				host.Show();
+				NavNameInputDialog dlg = new NavNameInputDialog("Name");
+				string changed = null;
+				dlg.TextBoxContentChanged += delegate(object sender, NavTextboxContentChangedArgs e) { changed = e.NewContent; };
+				host.Open(dlg);
+				host.EditFocusedText("!bad");
+				Assert.Null(changed);
+				Host.Find<RichTextBox>(host.TopDialog).Text = "Bridge 2";
+				((MultiButton)host.TopDialog.GetControl("btnOk")).HandleTickKey();
+				Assert.Equal("Bridge 2", changed);
+				Assert.Equal("Bridge 2", dlg.TextBoxValue);
+				Assert.Same(dlg, host.TopDialog);
+			}
+		}
+
+		[Fact]
+		public void TextBoxGridDialogReportsRowAndText()
+		{
+			using (Host host = new Host())
+			{
+				host.Show();
+				NavTextBoxGridDialog dlg = new NavTextBoxGridDialog("TextGrid");
+				dlg.GridInitialise(1, 40);
+				dlg.GridAddHeaderRow("h", new string[] { "Place" });
+				dlg.GridAddRow("p1", new string[] { "Harbour" });
+				dlg.GridAddRow("p2", new string[] { "Marina" });
+				string row = null, text = null;
+				dlg.GridRowSelected += delegate(object sender, GridRowSelectedEventArgs e) { row = e.SelectedRowCode; };
+				dlg.TextBoxContentChanged += delegate(object sender, NavTextboxContentChangedArgs e) { text = e.NewContent; };
+				host.Open(dlg);
+				host.Press(Keys.Enter);
+				Assert.Equal("p2", row);
+				Assert.Equal(new string[] { "p2" }, dlg.GridSelectedRowCodes());
+				host.GetFocusManager().SetFocus(Host.Find<MultiButton>(Host.Find<NavTextBox>(dlg)));
+				host.EditFocusedText("Cowes");
+				Assert.Equal("Cowes", text);
+				Assert.Equal("Cowes", dlg.TextBoxContent);
+			}
+		}
+
+		[Fact]
+		public void TextBoxGrid2DialogEditsRowsAndLocksItsText()
+		{
+			using (Host host = new Host())
+			{
+				host.Show();
+				NavTextBoxGrid2Dialog dlg = new NavTextBoxGrid2Dialog("TextGrid2");
+				dlg.GridInitialise(2, 40);
+				dlg.GridAddRow("a", new string[] { "A", "1" });
+				dlg.GridAddRow("b", new string[] { "B", "2" });
+				dlg.TextBoxValidation = ValidationType.PanelName;
+				string row = null, text = null;
+				dlg.GridRowSelected += delegate(object sender, GridRowSelectedEventArgs e) { row = e.SelectedRowCode; };
+				dlg.TextboxContentChanged += delegate(object sender, NavTextboxContentChangedArgs e) { text = e.NewContent; };
+				host.Open(dlg);
+				host.Press(Keys.Enter);
+				Assert.Equal("b", row);
+				dlg.GridEditCurrentRowText(new string[] { "B", "3" });
+				Assert.Equal("3", dlg.GetCellText(1, 1));
+
+				host.GetFocusManager().SetFocus(Host.Find<MultiButton>(Host.Find<NavTextBox>(dlg)));
+				dlg.TextBoxEnabled = false;
+				host.Press(Keys.Enter);
+				Assert.Same(dlg, host.TopDialog);
+				dlg.TextBoxEnabled = true;
+				host.EditFocusedText("Route 1");
+				Assert.Equal("Route 1", text);
+				Assert.Equal("Route 1", dlg.GridText);
+			}
+		}
+
+		[Fact]
+		public void GridPanelDialogShowsTheControlChosenForARow()
+		{
+			using (Host host = new Host())
+			{
+				host.Show();
+				NavGridPanelDialog dlg = new NavGridPanelDialog("GridPanel");
+				dlg.GridInitialise(1, 40);
+				dlg.GridAddRow("x", new string[] { "X" });
+				dlg.GridRowSelected += delegate(object sender, GridRowSelectedEventArgs e)
+				{
+					dlg.ClearPanel();
+					dlg.AddControl(new Label { Text = e.SelectedRowCode });
+				};
+				host.Open(dlg);
+				host.Press(Keys.Enter);
+				Assert.Equal("x", dlg.GetChosenControl().Text);
+			}
+		}
+
 		/// <summary>An NSGrid that a test can tap.</summary>
 		private class TapGrid : NSGrid
 		{

@@ -631,11 +631,12 @@ namespace Torrimex.Navsuite.Common.UI
 		// Set the text of the popup items when the scroll position changes
 		private void _scroller_ScrollerChanged(object sender, NavScrollerEventArgs e)
 		{
-			// Clamps the first visible index so the last page stays full, e.g. 10 items, 5 visible
-			// and value 7 gives an offset of 5 (10 - 5).
-			int offset = ((e.Value - 1) + MaxVisibleItems) >= (ListKeyValues.Length / 2) ? (ListKeyValues.Length / 2) - MaxVisibleItems : e.Value;
+			// Value is 1-based. Clamps the first visible index so the last page stays full, e.g. 10
+			// items, 5 visible and value 7 gives an offset of 5 (10 - 5); a list shorter than a
+			// page is not scrolled.
+			int offset = ((e.Value - 1) + MaxVisibleItems) >= (ListKeyValues.Length / 2) ? Math.Max((ListKeyValues.Length / 2) - MaxVisibleItems, 0) : e.Value - 1;
 
-			for (int i = 0; i < MaxVisibleItems; i++)
+			for (int i = 0; i < MaxVisibleItems && i < ListKeyValues.Length / 2; i++)
 			{
 				// Items are found by the keys of the first MaxVisibleItems rows, as given at build
 				// time. Once ItemValue changes, the control's Name still holds its original key,

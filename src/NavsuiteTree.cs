@@ -459,6 +459,7 @@ namespace Torrimex.Navsuite.Common.UI
                 {
                     NavsuiteTreeLeafControl leafSelected = (NavsuiteTreeLeafControl)selectedControl;
                     string leafCode = leafSelected.Code;
+                    selectedControl = null;
 
                     for (int i = 0; i < controlArr.Count; i++)
                     {
@@ -469,9 +470,7 @@ namespace Torrimex.Navsuite.Common.UI
                             break;
                         }
                     }
-                    // This only runs when selectedControl is null, and in this branch it always
-                    // holds the old leaf control, which is not null; nothing is reassigned when no
-                    // rebuilt leaf matches, so focus stays on the old instance.
+                    // When the leaf is no longer on the page, focus falls back to its branch row.
                     if (selectedControl == null)
                     {
                         for (int i = 0; i < controlArr.Count; i++)
@@ -625,10 +624,14 @@ namespace Torrimex.Navsuite.Common.UI
 
             // With cascading on, a branch click sets every leaf of that branch, including leaves
             // that are currently scrolled off-screen, and then any of its leaf rows that are on
-            // screen.
-            _branches[e.Index].BranchSelected = e.Selected;
+            // screen. A click on a branch that cannot be selected only expands or collapses it,
+            // so its leaves keep their state.
+            if (_BranchesSelectable)
+            {
+                _branches[e.Index].BranchSelected = e.Selected;
+            }
             // select all leaves in branch
-            if (this._BranchSelectCascades == true)
+            if (this._BranchSelectCascades == true && _BranchesSelectable)
             {
                 for (int j = 0; j < _branches[e.Index].Leaves.Count; j++)
                 {
@@ -661,12 +664,19 @@ namespace Torrimex.Navsuite.Common.UI
             {
                 NavsuiteTreeBranch branch = _branches[e.Index];
                 // A group with more children than fit on a page is scrolled so its header sits at
-                // the top. _TopRowIndex takes the branch index, which equals the header's row only
-                // when no earlier branch is expanded.
+                // the top: the header's row is the branch index plus the leaves of earlier
+                // expanded branches.
                 if ((branch.Leaves.Count + 1) >= _rowsInPage)
                 {
                     // don't scroll down if it means that the selected branch will go off-screen
                     _TopRowIndex = e.Index;
+                    for (int i = 0; i < e.Index; i++)
+                    {
+                        if (_branches[i].Expanded)
+                        {
+                            _TopRowIndex += _branches[i].Leaves.Count;
+                        }
+                    }
                 }
                 else
                 {
@@ -927,23 +937,28 @@ namespace Torrimex.Navsuite.Common.UI
             int lastItem = Controls.Count - 1;
             if (req == FocusRequest.Down && Controls[lastItem] == currentCtl)
             {
-                // Moving down from the last row scrolls down by one row; at the bottom it wraps to
-                // the top and focuses the first row. A successful scroll down returns false and
-                // sets no focus here.
+                // Moving down from the last row scrolls down by one row and focuses the row that
+                // comes into view; at the bottom it wraps to the top and focuses the first row.
                 if(!ScrollDownRow())
                 {
                     ScrollTop();
                     return (null != fm.SetFocus((IFocusable)Controls[0]));
                 }
+                return (null != fm.SetFocus((IFocusable)Controls[Controls.Count - 1]));
             }
             return false;
         }
 
         internal void CollapseBranch(NavsuiteTreeLeafControl leaf)
         {
-            // Collapsing changes the number of rows, but _TopRowIndex is left unchanged before the
-            // rebuild.
+            // Collapsing makes the list shorter, so, as in newBranchControl_ExpandedChanged, the
+            // top row is pulled back to keep the last page full, and never set below 0.
             _branches[leaf.BranchIndex].Expanded = false;
+            int countItemsVisible = CountItemsVisible();
+            if (_TopRowIndex > countItemsVisible - _rowsInPage)
+            {
+                _TopRowIndex = Math.Max(countItemsVisible - _rowsInPage, 0);
+            }
             this.SetControlsForTree();
         }
     }

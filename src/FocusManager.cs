@@ -189,8 +189,9 @@ namespace Torrimex.Navsuite.Common.UI
 			IFocusable current = _Focus;
 			if (current != null)
 			{
+				// the control may have moved the focus itself, e.g. a tree row paging its tree
 				if (current.HandleFocusRequest(req))
-					return current;
+					return _Focus;
 				IFocusLinked linked = current as IFocusLinked;
 				if (linked != null && linked.FocusLink != null)
 				{

@@ -292,8 +292,10 @@ namespace Torrimex.Navsuite.Common.UI
 		{
 			if (_selectionForm != null)
 			{
-				_selectionForm.Close();
+				// cleared first: closing raises LostFocus, whose handler closes the pop-up again
+				Form form = _selectionForm;
 				_selectionForm = null;
+				form.Close();
 			}
 		}
 		/// <summary>

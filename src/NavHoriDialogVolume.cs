@@ -259,12 +259,15 @@ namespace Torrimex.Navsuite.Common.UI
 			_DVDSlider.FocusLink				= new FocusLink (null, null, _VideoJukeBoxSlider, _CDSlider);
 			// 音量 CD リンク .
 			_CDSlider.FocusLink					= new FocusLink (null, null, _DVDSlider, null);
+
+			// The first theme resized the dialog before the sliders existed, so they are placed now.
+			DialogRegionChanged();
 		}
 
 		protected override void DialogRegionChanged() 
 		{
-			// Layout waits until RefreshTheme has created all four sliders; a region change that
-			// comes earlier leaves them unplaced.
+			// Layout waits until RefreshTheme has created all four sliders; RefreshTheme then
+			// calls it again.
 			if (_MusicJukeBoxSlider != null && _VideoJukeBoxSlider != null && _DVDSlider != null && _CDSlider != null)
 			{
 				int		spacer;

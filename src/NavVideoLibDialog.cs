@@ -534,10 +534,10 @@ namespace Torrimex.Navsuite.Common.UI
 			base.OnResize (e);
 			
 			// Centres the label horizontally, 4/5 of the width with a 1/10 margin each side. It
-			// starts 1/5 down, so the percentage label below it can run past the available height.
-			// For an 800 x 600 region, for example, the label is 640 x 480 at (80, 120), and the
-			// percentage label is 60 high at y 600.
-			_busyLabel.Size = new Size(_availableRegion.Width * 4 / 5, _availableRegion.Height * 4 / 5);
+			// starts 1/5 down and leaves the last tenth for the percentage label below it.
+			// For an 800 x 600 region, for example, the label is 640 x 420 at (80, 120), and the
+			// percentage label is 60 high at y 540.
+			_busyLabel.Size = new Size(_availableRegion.Width * 4 / 5, _availableRegion.Height * 7 / 10);
 			_busyLabel.Location = new Point(_availableRegion.Width / 10, _availableRegion.Height / 5);
 
 			_percentageLabel.Location = new Point(_busyLabel.Left, _busyLabel.Bottom);

@@ -1,0 +1,175 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Threading;
+using System.Windows.Forms;
+using Example;
+using Torrimex.Navsuite.Common.Enumerations;
+using Torrimex.Navsuite.Geo;
+using Torrimex.Navsuite.UI;
+using Torrimex.Toolkit.LanguageTranslation;
+using Xunit;
+
+namespace Torrimex.Navsuite.Common.UI.Tests
+{
+	public class DialogTests
+	{
+		// Gives the dialog a one-page menu with the named keys, a theme, and opens it in the host.
+		internal static T Open<T>(frmMain host, T dlg, params string[] keys) where T : NavDialog
+		{
+			host.Show();
+			dlg.DialogMenu = new SoftKeyMenu();
+			dlg.DialogMenu.AddPanel("Main");
+			foreach (string key in keys)
+				dlg.DialogMenu.AddButton("Main", "btn" + key, key, delegate { }, Point.Empty);
+			dlg.CurrentTheme = ThemeController.Instance.CurrentTheme;
+			host.RegisterDialog(dlg);
+			host.OpenDialog(dlg.Key);
+			Application.DoEvents();
+			return dlg;
+		}
+
+		internal static T Find<T>(Control root, Func<T, bool> match = null) where T : class
+		{
+			foreach (Control c in root.Controls)
+			{
+				T t = c as T;
+				if (t != null && (match == null || match(t)))
+					return t;
+				t = Find(c, match);
+				if (t != null)
+					return t;
+			}
+			return null;
+		}
+
+		[Fact]
+		public void DialogLaysOutRoutesKeysAndCloses()
+		{
+			using (frmMain host = new frmMain())
+			{
+				string pressed = "";
+				NavGenericDialog dlg = new NavGenericDialog("Probe");
+				MultiButton content = new MultiButton("content");
+				content.Name = "content";
+				content.Bounds = new Rectangle(20, 20, 110, 64);
+				Panel panel = new Panel();
+				panel.Controls.Add(content);
+				dlg.SetAppControl(panel);
+				dlg.DialogTitle = "Probe";
+				Open(host, dlg, "A", "C");
+				dlg.DialogMenu.AddButton("Main", "btnB", "B", delegate { pressed += "B"; }, Point.Empty);
+				dlg.DialogMenu.GetLastButton().IsReturn = true;
+				dlg.CurrentTheme = ThemeController.Instance.CurrentTheme;
+
+				Assert.Equal(host.ClientSize, dlg.Size);
+				Assert.Equal(dlg.Width, dlg.DialogMenu.Right);
+				NavPanel back = Find<NavPanel>(dlg);
+				Assert.True(back.Right <= dlg.DialogMenu.Left && back.Height > dlg.Height - 20);
+				Assert.True(panel.Parent.Top >= Find<NavLabel>(back).Bottom);
+				Assert.Same(panel, dlg.GetAppControl());
+				Assert.Same(dlg.DialogMenu.GetButton("Main", "btnB"), dlg.GetControl("btnB"));
+
+				FocusManager fm = host.GetFocusManager();
+				Assert.Same(content, fm.GetFocus());
+				dlg.ToggleFocus();
+				Assert.Same(dlg.DialogMenu.GetButton("Main", "btnA"), fm.GetFocus());
+				dlg.DialogFocusTransfer(Keys.Down);
+				Assert.Same(dlg.DialogMenu.GetButton("Main", "btnC"), fm.GetFocus());
+				dlg.ToggleFocus();
+				Assert.Same(content, fm.GetFocus());
+				dlg.HandleCrossKey();
+				Assert.Equal("B", pressed);
+				Assert.False(dlg.HandlePanButton(Keys.Left) || dlg.HandleZoomButton(Keys.Add) || dlg.HandleAppKeys(Keys.F1));
+
+				Assert.Same(dlg, host.CloseDialog());
+				Assert.False(host.HasOpenDialogs);
+				Assert.Null(dlg.DialogMenu);
+			}
+		}
+
+		[Fact]
+		public void MessageAnswersThroughResponseAfterClosing()
+		{
+			using (frmMain host = new frmMain())
+			{
+				Open(host, new NavDialog("Main"), "Back");
+				List<string> answers = new List<string>();
+				NavMessageResponseDelegate response = delegate(object sender, NavMessageResponseEventArgs e)
+				{
+					answers.Add(e.Response + "|" + e.Confirmed + "|" + host.TopDialog.Key);
+				};
+				host.ShowMessageOkCancel("Delete route?", "Routes", response);
+				NavMessageDialog msg = (NavMessageDialog)host.TopDialog;
+				Assert.Equal("Delete route?", msg.MessageText);
+				Assert.Equal("Routes", msg.DialogTitle);
+				msg.DialogMenu.GetButton("MessagePanel", "btn" + LT.Get("Ok")).HandleTickKey();
+				host.ShowMessageOkCancel("Again?", "Routes", response);
+				host.TopDialog.HandleCrossKey();
+				Assert.Equal(new string[] { LT.Get("Ok") + "|True|Main", LT.Get("Cancel") + "|False|Main" }, answers);
+			}
+		}
+
+		private class Picker : SelectionPanel
+		{
+			public void Pick() { CloseForm(true); }
+		}
+
+		[Fact]
+		public void SelectorPopupClosesWhenItsPanelConfirms()
+		{
+			Picker picker = new Picker();
+			picker.Size = new Size(120, 200);
+			using (SelectorPopup popup = new SelectorPopup(picker))
+			{
+				popup.Show();
+				Assert.Equal(picker.Size, popup.Size);
+				picker.Pick();
+				Assert.True(picker.Confirmed);
+				Assert.False(popup.Visible);
+			}
+		}
+
+		[Fact]
+		public void VolumeSlidersArePlacedAndReportTheirVolume()
+		{
+			using (frmMain host = new frmMain())
+			{
+				// themed before the host shows: a slider built in a shown host paints before its pens
+				// exist, and under Mono the unhandled paint error closes every open form
+				NavVolumeDialog dlg = new NavVolumeDialog("Volume", 30, 40, 50, 60);
+				dlg.CurrentTheme = ThemeController.Instance.CurrentTheme;
+				Open(host, dlg, "Back");
+				List<NavSlider> sliders = new List<NavSlider>();
+				foreach (Control c in Find<NavPanel>(dlg).Controls)
+					if (c is NavSlider) sliders.Add((NavSlider)c);
+				Assert.Equal(4, sliders.Count);
+				Assert.True(sliders[0].Width > 0 && sliders[1].Left > sliders[0].Right && sliders[3].Right < dlg.DialogMenu.Left);
+				int music = -1;
+				dlg.MusicJukeBoxVolumeChanged += delegate(object sender, VolumeChangedEventArgs e) { music = e.newVolume; };
+				Assert.Equal(30, dlg.MusicVolume);
+				// what the focus manager does with Up on a focused slider
+				sliders[0].HandleFocusRequest(FocusRequest.Up);
+				for (int i = 0; i < 100 && music < 0; i++) { Thread.Sleep(20); Application.DoEvents(); }
+				Assert.True(music > 30);
+				Assert.Equal(music, dlg.MusicVolume);
+			}
+		}
+
+		[Fact]
+		public void BusyDialogShowsItsPercentageInsideThePanel()
+		{
+			using (frmMain host = new frmMain())
+			{
+				NavBusyDialog dlg = new NavBusyDialog("Busy");
+				dlg.PercentageLabelVisible = true;
+				dlg.PercentageText = "40 %";
+				Open(host, dlg, "Back");
+				NavPanel back = Find<NavPanel>(dlg);
+				NavLabel percent = Find<NavLabel>(back, l => l.Text == "40 %");
+				Assert.True(percent.Height > 0 && percent.Bottom <= back.Height);
+				Assert.True(Find<NavLabel>(back, l => l.Text == dlg.Content).Bottom <= percent.Top);
+			}
+		}
+	}
+}

@@ -928,14 +928,14 @@ namespace Torrimex.Navsuite.Common.UI
 		/// <param name="filepath"></param>
 		public void GridSetCellImage(int rowIndex, int columnIndex, string filepath, bool resourceFile)
 		{
-			// A null or empty path, or a file that does not exist, leaves the cell unchanged
-			// instead of reaching the grid.
+			// A null or empty path, or a file path (not a resource key) that does not exist, leaves
+			// the cell unchanged instead of reaching the grid.
 			if (filepath == null || filepath == string.Empty)
 				return;
 			
 
 			System.IO.FileInfo fi = new System.IO.FileInfo(filepath);  
-			if (fi.Exists) 
+			if (resourceFile || fi.Exists)
 			{		
 				_grid.SetCellImage(rowIndex, columnIndex, filepath, resourceFile);
 			}
@@ -1119,7 +1119,7 @@ namespace Torrimex.Navsuite.Common.UI
 
 		/// <summary>
 		/// Called from the constructor, so an override runs before any derived constructor body.
-		/// The timer starts here, and from then on ticks arrive on another thread.
+		/// The timer starts here; Cleanup disposes it.
 		/// </summary>
 		protected virtual void DoInitialisation()
 		{
@@ -1132,12 +1132,14 @@ namespace Torrimex.Navsuite.Common.UI
 			GridAddHeaderRow("row0", GetAISListHeaderRow());
 
 			_lostDataTimer.Elapsed += new System.Timers.ElapsedEventHandler(_lostDataTimer_Elapsed);
+			// Ticks are marshalled onto the dialog's UI thread, like UpdateAISList.
+			_lostDataTimer.SynchronizingObject = this;
 			_lostDataTimer.AutoReset = true;
 			_lostDataTimer.Start();
 		}
 
 		/// <summary>
-		/// Runs on a thread-pool thread, not the UI thread, and the timer restarts itself every 195
+		/// Runs on the UI thread once the dialog has a window, and the timer restarts itself every 195
 		/// seconds. Each tick either consumes the flag set by PopulateAISList or clears the list.
 		/// So the list empties only after one full interval passes with no update, and at most
 		/// about two intervals (roughly 390 seconds) after the last one.
@@ -1259,6 +1261,12 @@ namespace Torrimex.Navsuite.Common.UI
 			{
 				PopulateAISList(list, selected);
 			}
+		}
+
+		public override void Cleanup()
+		{
+			_lostDataTimer.Dispose();
+			base.Cleanup();
 		}
 
 		private void EmptyGrid()

@@ -171,5 +171,80 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				Assert.True(Find<NavLabel>(back, l => l.Text == dlg.Content).Bottom <= percent.Top);
 			}
 		}
+
+		[Fact]
+		public void ScrollingGridSelectsWithPanKeysAndTakesResourceImages()
+		{
+			using (frmMain host = new frmMain())
+			{
+				NavScrollingGridDialog dlg = Open(host, new NavScrollingGridDialog("Scroll"), "Back");
+				dlg.GridInitialise(2, 40);
+				dlg.GridAddHeaderRow("h", new string[] { "Name", "Value" });
+				foreach (string code in new string[] { "r1", "r2", "r3" })
+					dlg.GridAddRow(code, new string[] { code, "1" });
+				List<string> selected = new List<string>();
+				dlg.GridRowSelected += delegate(object sender, GridRowSelectedEventArgs e) { if (e.Selected) selected.Add(e.SelectedRowCode); };
+				Assert.True(dlg.HandlePanButton(Keys.Down));
+				dlg.HandlePanButton(Keys.Down);
+				dlg.HandlePanButton(Keys.Up);
+				dlg.HandlePanButton(Keys.Up);
+				Assert.Equal(new string[] { "r1", "r2", "r1" }, selected);
+				Assert.Equal(1, dlg.GridCurrentSelectedRowIndex);
+
+				string key = AppSettingsHelper.ImageResourceBasePath + ".Setup.Checked.jpg";
+				dlg.GridSetCellImage(1, 1, key, true);
+				dlg.GridSetCellImage(2, 1, "/no/such.jpg", false);
+				Assert.Equal(key, ((NavGridRow)dlg.GridRows()[1]).Cells[1].CellImageLoaderKey);
+				Assert.Equal(string.Empty, ((NavGridRow)dlg.GridRows()[2]).Cells[1].ImagePath);
+			}
+		}
+
+		[Fact]
+		public void AisListFillsFromAnotherThreadAndClearsOnTheUiThreadWhenStale()
+		{
+			using (frmMain host = new frmMain())
+			{
+				AISSourcesScrollingGridDialog dlg = Open(host, new AISSourcesScrollingGridDialog(), "Back");
+				string selected = null;
+				dlg.GridRowSelected += delegate(object sender, GridRowSelectedEventArgs e) { if (e.Selected) selected = e.SelectedRowCode; };
+				Dictionary<string, string> list = new Dictionary<string, string>();
+				list["235001"] = string.Join(Environment.NewLine, new string[] { "Alpha", "50N 1W", "2.0", "090", "12", "091", "0.5", "10" });
+				list["235002"] = string.Join(Environment.NewLine, new string[] { "Bravo", "50N 2W", "4.0", "270", "8", "271", "1.5", "20" });
+				Thread feeder = new Thread(delegate() { dlg.UpdateAISList(list, "235002"); });
+				feeder.Start();
+				while (feeder.IsAlive)
+					Application.DoEvents();
+				Assert.Equal(2, dlg.GridRowCount);
+				Assert.Equal("235002", selected);
+				Assert.Equal("Bravo", dlg.GridGetCellText("235002", 0));
+
+				System.Timers.Timer timer = (System.Timers.Timer)typeof(AISSourcesScrollingGridDialog)
+					.GetField("_lostDataTimer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dlg);
+				int tickThread = 0;
+				timer.Elapsed += delegate { tickThread = Thread.CurrentThread.ManagedThreadId; };
+				timer.Interval = 30;
+				for (int i = 0; i < 200 && dlg.GridRowCount > 0; i++) { Thread.Sleep(10); Application.DoEvents(); }
+				Assert.Equal(0, dlg.GridRowCount);
+				Assert.Equal(Thread.CurrentThread.ManagedThreadId, tickThread);
+				host.CloseDialog();
+				Assert.False(timer.Enabled);
+			}
+		}
+
+		[Fact]
+		public void AisMessagesKeepTheirHeaderAfterAnUpdate()
+		{
+			using (frmMain host = new frmMain())
+			{
+				AISSafeMessagesScrollingGridDialog dlg = Open(host, new AISSafeMessagesScrollingGridDialog(), "Back");
+				Dictionary<string, string> list = new Dictionary<string, string>();
+				list["m1"] = string.Join(Environment.NewLine, new string[] { "12:00", "235001", "SECURITE" });
+				dlg.UpdateAISList(list, "m1");
+				Assert.Equal("_dialogAISMessagesList", dlg.Key);
+				Assert.Equal(new string[] { LT.Get("Time"), LT.Get("MMSI"), LT.Get("Message") },
+					new string[] { dlg.GridGetCellText(0, 0), dlg.GridGetCellText(0, 1), dlg.GridGetCellText(0, 2) });
+				Assert.Equal("SECURITE", dlg.GridGetCellText(1, 2));
+			}
+		}
 	}
 }

@@ -145,9 +145,8 @@ namespace Torrimex.Navsuite.Common.UI
                         lineWidth -= Indent.Length;
                     list.Add(line);
                     // The next line starts at the break position, so the whitespace that caused
-                    // the break begins the next line.
+                    // the break begins the next line, and no whitespace has been seen since.
                     lineStart = lineEnd;
-                    lineEnd = i;
                 }
                 else if (char.IsWhiteSpace(c))
                     lineEnd = i;
@@ -209,7 +208,7 @@ namespace Torrimex.Navsuite.Common.UI
                 {
                     // End sets top to int.MaxValue, and this clamp turns it into the last starting
                     // position allowed.
-                    int maxLines = _Lines.Length - _LinesPerPage + 1;
+                    int maxLines = _Lines.Length - _LinesPerPage;
                     if (top > maxLines)
                         top = maxLines;
                 }

@@ -106,6 +106,7 @@ namespace Torrimex.Navsuite.Common.UI
             _Index = 0;
 
             this.Resize += new System.EventHandler(this.OnResize);
+            ShowPicture();
         }
 
         private void AddButtons ()

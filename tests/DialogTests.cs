@@ -246,5 +246,133 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				Assert.Equal("SECURITE", dlg.GridGetCellText(1, 2));
 			}
 		}
+
+		// Presses a field's EDIT key, types into the keyboard editor and presses its Ok key.
+		private static void Edit(frmMain host, NavTextBoxBase box, string text)
+		{
+			box.GetEditButton().HandleTickKey();
+			NavDialog editor = host.TopDialog;
+			Find<RichTextBox>(editor).Text = text;
+			editor.DialogMenu.GetButton("MainPanel", "btnOk").HandleTickKey();
+		}
+
+		private static void TickRow(frmMain host, NavDialog dlg, NavGrid grid, int presses)
+		{
+			host.GetFocusManager().SetFocus(grid);
+			for (int i = 0; i < presses; i++)
+				dlg.DialogFocusTransfer(Keys.Down);
+			grid.HandleTickKey();
+		}
+
+		[Fact]
+		public void VideoAndRouteDialogsReportRowAndText()
+		{
+			using (frmMain host = new frmMain())
+			{
+				List<string> seen = new List<string>();
+				NavVideoLibDialog video = Open(host, new NavVideoLibDialog("Video"), "Back");
+				video.GridInitialise(1, 40);
+				video.GridAddRow("v1", new string[] { "Harbour" });
+				video.GridAddRow("v2", new string[] { "Regatta" });
+				video.TextTitle = "Harbour";
+				video.GridRowSelected += delegate(object sender, GridRowSelectedEventArgs e) { seen.Add(e.SelectedRowCode); };
+				video.TextboxContentChanged += delegate(object sender, NavTextboxContentChangedArgs e) { seen.Add(e.NewContent); };
+				TickRow(host, video, Find<NavGrid>(video), 1);
+				Edit(host, Find<NavTextBox>(video, t => t.Name == "_textAuthor"), "Jones");
+				Assert.Same(video, host.TopDialog);
+
+				NavRouteDetailsDialog route = Open(host, new NavRouteDetailsDialog("Route"), "Back");
+				route.GridInitialise(2, 40);
+				route.GridAddRow("l1", new string[] { "WPT1", "2.0" });
+				route.GridAddRow("l2", new string[] { "WPT2", "3.5" });
+				route.GridRowSelected += delegate(object sender, GridRowSelectedEventArgs e) { seen.Add(e.SelectedRowCode); };
+				route.TextboxContentChanged += delegate(object sender, NavTextboxContentChangedArgs e) { seen.Add(e.NewContent); };
+				TickRow(host, route, Find<NavGrid>(route), 0);
+				Edit(host, Find<NavTextBox>(route), "Home run");
+				Assert.Equal(new string[] { "v2", "Jones", "l1", "Home run" }, seen);
+				Assert.Equal("Home run", route.GridTextBoxContent);
+			}
+		}
+
+		[Fact]
+		public void WaypointAsksBeforeEditingThePositionAndReportsIt()
+		{
+			using (frmMain host = new frmMain())
+			{
+				NavWaypointDetailsDialog wpt = Open(host, new NavWaypointDetailsDialog("Waypoint"), "Back");
+				wpt.TextBox1Content = "WPT001";
+				GlobePoint start = new GlobePoint(new Angle(50, 30, true), new Angle(1, 15, false));
+				wpt.TextBox3Content = start;
+				wpt.ConfirmationToEditLatLonNeededDelegate = delegate(object sender, NavMessageResponseEventArgs e)
+				{
+					host.ShowMessageOkCancel(LT.Get(e.Response), "Position", wpt.CallActionOnConfirmationToEditLatLon);
+				};
+				string name = null;
+				GlobePoint? edited = null;
+				wpt.Textbox1ContentChanged += delegate(object sender, NavTextboxContentChangedArgs e) { name = e.NewContent; };
+				wpt.PositionChanged += delegate(object sender, PositionEditEventArgs e) { edited = e.Position; };
+				Edit(host, Find<NavTextBox>(wpt, t => t.Name == "_textBox1"), "WPT|2");
+				Assert.Null(name);
+				host.TopDialog.DialogMenu.GetButton("MainPanel", "btnCancel").HandleTickKey();
+				Edit(host, Find<NavTextBox>(wpt, t => t.Name == "_textBox1"), "WPT002");
+				Assert.Equal("WPT002", name);
+
+				Find<NavPositionBox>(wpt).GetEditButton().HandleTickKey();
+				Assert.IsType<NavMessageDialog>(host.TopDialog);
+				host.TopDialog.DialogMenu.GetButton("MessagePanel", "btn" + LT.Get("Ok")).HandleTickKey();
+				Assert.IsType<NavPositionEditForm>(host.TopDialog);
+				host.TopDialog.DialogMenu.GetButton("MainPanel", "btnOk").HandleTickKey();
+				Assert.Same(wpt, host.TopDialog);
+				Assert.Equal(start.ToString(), edited.ToString());
+			}
+		}
+
+		[Fact]
+		public void PositionInputAsksBeforeTDsAndReportsThePosition()
+		{
+			using (frmMain host = new frmMain())
+			{
+				NavPositionInputDialog dlg = Open(host, new NavPositionInputDialog("PosIn"), "Back");
+				dlg.Position = new GlobePoint(new Angle(50, 30, true), new Angle(1, 15, false));
+				string asked = null;
+				dlg.ConfirmationToEditTDsNeededDelegate = delegate(object sender, NavMessageResponseEventArgs e) { asked = e.Response; };
+				Find<NavTDsBox>(dlg).GetEditButton().HandleTickKey();
+				dlg.CallActionOnConfirmationToEditTDs(null, new NavMessageResponseEventArgs(LT.Get("Cancel")));
+				Assert.Equal("_TDsWouldBeChanged", asked);
+				Assert.Same(dlg, host.TopDialog);
+
+				GlobePoint? edited = null;
+				dlg.PositionChanged += delegate(object sender, PositionEditEventArgs e) { edited = e.Position; };
+				Find<NavPositionBox>(dlg).GetEditButton().HandleTickKey();
+				host.TopDialog.DialogMenu.GetButton("MainPanel", "btnOk").HandleTickKey();
+				Assert.Same(dlg, host.TopDialog);
+				Assert.Equal(dlg.Position.ToString(), edited.ToString());
+			}
+		}
+
+		[Fact]
+		public void MusicLibraryReportsTheChosenTrack()
+		{
+			using (frmMain host = new frmMain())
+			{
+				NavMusicLibDialog dlg = new NavMusicLibDialog("Music");
+				dlg.TreeAddBranch("pop", "Pop");
+				dlg.TreeAddLeafToBranch(0, "t1", "Song one");
+				dlg.TreeAddLeafToBranch(0, "t2", "Song two");
+				Open(host, dlg, "Back");
+				dlg.TreeGenerateStructure();
+				dlg.InitFocus();
+				string chosen = null;
+				dlg.TreeNodeSelected += delegate(object sender, NodeClickedEventArgs e) { chosen = string.Join(",", dlg.TreeGetSelectedLeafCodes()); };
+				Find<NavsuiteTreeBranchControl>(dlg).HandleTickKey();
+				Find<NavsuiteTreeLeafControl>(dlg, l => l.Code == "t2").HandleTickKey();
+				Assert.Equal("t2", chosen);
+				string track = null;
+				dlg.TextboxContentChanged += delegate(object sender, NavTextboxContentChangedArgs e) { track = e.NewContent; };
+				Edit(host, Find<NavTextBox>(dlg, t => t.Name == "_textBoxTrack"), "Song two");
+				Assert.Equal("Song two", track);
+				Assert.Equal("Song two", dlg.TrackText);
+			}
+		}
 	}
 }

@@ -374,5 +374,72 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				Assert.Equal("Song two", dlg.TrackText);
 			}
 		}
+
+		[Fact]
+		public void PageWizardPicksSlotLayoutAndAppsPerPanel()
+		{
+			using (frmMain host = new frmMain())
+			{
+				PageEditPagesDialog dlg = new PageEditPagesDialog("Pages");
+				for (int i = 0; i < dlg.SelectPageButtons.Length; i++)
+				{
+					dlg.SelectPageButtons[i] = new MultiButton("Page " + i);
+					dlg.SelectPageButtons[i].Bounds = new Rectangle(20 + 170 * (i % 3), 20 + 100 * (i / 3), 150, 80);
+				}
+				dlg.AddButtonsToSelectPagePanel();
+				string[] layouts = { "Single", "Bi", "Tri", "ThreeToOne", "Quad" };
+				dlg.SetupSelectLayoutPanelControls(layouts, layouts, new Image[] { new Bitmap(8, 8), new Bitmap(8, 8), new Bitmap(8, 8), new Bitmap(8, 8), new Bitmap(8, 8) });
+				bool saved = false;
+				dlg.DialogMenu = new SoftKeyMenu();
+				dlg.DialogMenu.AddPanel("EditPagePanel");
+				dlg.DialogMenu.AddButton("EditPagePanel", "btnSave", "Save", delegate { saved = true; }, Point.Empty);
+				dlg.CurrentTheme = ThemeController.Instance.CurrentTheme;
+				dlg.SetUpSelectionFrames();
+				host.Show();
+				host.RegisterDialog(dlg);
+				host.OpenDialog("Pages");
+
+				object page = null, layout = null;
+				dlg.PageSelected += delegate(object sender, MultiChangedEventArgs e) { page = sender; };
+				dlg.LayoutSelected += delegate(object sender, MultiChangedEventArgs e) { layout = ((MultiButton)sender).DomainData; };
+				Assert.True(dlg.HandlePanButton(Keys.Down));
+				Assert.Same(dlg.SelectPageButtons[3], page);
+				NavSelectionFrame frame = Find<NavSelectionFrame>(dlg);
+				Assert.True(frame.Bounds.Contains(dlg.SelectPageButtons[3].Bounds));
+				using (Bitmap ring = new Bitmap(frame.Width, frame.Height))
+				using (Graphics g = Graphics.FromImage(ring))
+				{
+					g.FillRegion(Brushes.White, frame.Region);
+					Assert.Equal(0, ring.GetPixel(frame.Width / 2, frame.Height / 2).A);
+					Assert.Equal(255, ring.GetPixel(1, 1).A);
+				}
+
+				dlg.ShowSelectLayoutPanel(DisplayType.SinglePanel);
+				dlg.HandlePanButton(Keys.Right);
+				Assert.Equal("Bi", layout);
+
+				ApplicationViewList[] apps = {
+					new ApplicationViewList(ApplicationType.Chart, null),
+					new ApplicationViewList(ApplicationType.Radar, new string[,] { { "Radar.North", "North up" }, { "Radar.Head", "Head up" } }) };
+				dlg.ShowEditPagePanel((DisplayType)Enum.Parse(typeof(DisplayType), layout + "Panel"), "My page", apps);
+				MultiButton save = dlg.DialogMenu.GetButton("EditPagePanel", "btnSave");
+				Assert.Equal(ButtonState.Disabled, save.State);
+				NavGrid appGrid = Find<NavGrid>(dlg, g => g.Name == "Apps");
+				appGrid.SetRowSelected(1, true, true);
+				host.GetFocusManager().SetFocus(Find<NavLabel>(Find<NavPageLayoutSelector>(dlg), l => l.Name == "Panel1"));
+				Find<NavPageLayoutSelector>(dlg).HandleTickKey();
+				Assert.False(((NavGridRow)appGrid.Rows[1]).Selectable);
+				appGrid.SetRowSelected(2, true, true);
+				Find<NavGrid>(dlg, g => g.Name == "Views").SetRowSelected(2, true, true);
+				Edit(host, Find<NavTextBox>(dlg), "Night");
+				Assert.Equal(ButtonState.Enabled, save.State);
+				save.HandleTickKey();
+				Assert.True(saved);
+				Assert.Equal(new ApplicationType?[] { ApplicationType.Chart, ApplicationType.Radar }, dlg.SelectedApps);
+				Assert.Equal(new string[] { "", "Radar.Head" }, dlg.SelectedViews);
+				Assert.Equal("Night", dlg.PageName);
+				Assert.False(dlg.InstrumentsBarOn);
+			}
+		}
 	}
 }

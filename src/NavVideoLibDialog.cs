@@ -534,10 +534,10 @@ namespace Torrimex.Navsuite.Common.UI
 			base.OnResize (e);
 			
 			// Centres the label horizontally, 4/5 of the width with a 1/10 margin each side. It
-			// starts 1/5 down, so the percentage label below it can run past the available height.
-			// For an 800 x 600 region, for example, the label is 640 x 480 at (80, 120), and the
-			// percentage label is 60 high at y 600.
-			_busyLabel.Size = new Size(_availableRegion.Width * 4 / 5, _availableRegion.Height * 4 / 5);
+			// starts 1/5 down and leaves the last tenth for the percentage label below it.
+			// For an 800 x 600 region, for example, the label is 640 x 420 at (80, 120), and the
+			// percentage label is 60 high at y 540.
+			_busyLabel.Size = new Size(_availableRegion.Width * 4 / 5, _availableRegion.Height * 7 / 10);
 			_busyLabel.Location = new Point(_availableRegion.Width / 10, _availableRegion.Height / 5);
 
 			_percentageLabel.Location = new Point(_busyLabel.Left, _busyLabel.Bottom);
@@ -928,14 +928,14 @@ namespace Torrimex.Navsuite.Common.UI
 		/// <param name="filepath"></param>
 		public void GridSetCellImage(int rowIndex, int columnIndex, string filepath, bool resourceFile)
 		{
-			// A null or empty path, or a file that does not exist, leaves the cell unchanged
-			// instead of reaching the grid.
+			// A null or empty path, or a file path (not a resource key) that does not exist, leaves
+			// the cell unchanged instead of reaching the grid.
 			if (filepath == null || filepath == string.Empty)
 				return;
 			
 
 			System.IO.FileInfo fi = new System.IO.FileInfo(filepath);  
-			if (fi.Exists) 
+			if (resourceFile || fi.Exists)
 			{		
 				_grid.SetCellImage(rowIndex, columnIndex, filepath, resourceFile);
 			}
@@ -1119,7 +1119,7 @@ namespace Torrimex.Navsuite.Common.UI
 
 		/// <summary>
 		/// Called from the constructor, so an override runs before any derived constructor body.
-		/// The timer starts here, and from then on ticks arrive on another thread.
+		/// The timer starts here; Cleanup disposes it.
 		/// </summary>
 		protected virtual void DoInitialisation()
 		{
@@ -1132,12 +1132,14 @@ namespace Torrimex.Navsuite.Common.UI
 			GridAddHeaderRow("row0", GetAISListHeaderRow());
 
 			_lostDataTimer.Elapsed += new System.Timers.ElapsedEventHandler(_lostDataTimer_Elapsed);
+			// Ticks are marshalled onto the dialog's UI thread, like UpdateAISList.
+			_lostDataTimer.SynchronizingObject = this;
 			_lostDataTimer.AutoReset = true;
 			_lostDataTimer.Start();
 		}
 
 		/// <summary>
-		/// Runs on a thread-pool thread, not the UI thread, and the timer restarts itself every 195
+		/// Runs on the UI thread once the dialog has a window, and the timer restarts itself every 195
 		/// seconds. Each tick either consumes the flag set by PopulateAISList or clears the list.
 		/// So the list empties only after one full interval passes with no update, and at most
 		/// about two intervals (roughly 390 seconds) after the last one.
@@ -1259,6 +1261,12 @@ namespace Torrimex.Navsuite.Common.UI
 			{
 				PopulateAISList(list, selected);
 			}
+		}
+
+		public override void Cleanup()
+		{
+			_lostDataTimer.Dispose();
+			base.Cleanup();
 		}
 
 		private void EmptyGrid()

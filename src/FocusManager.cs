@@ -203,7 +203,8 @@ namespace Torrimex.Navsuite.Common.UI
 			IFocusable next = (_Policy ?? (_Policy = new FocusPolicy2D())).GetFocus(GetFocusableControls(), _Controls.IndexOf(current), req);
 			if (next == null || next == current)
 				return next;
-			return SetFocus(next);
+			// receiving the focus may move it on, e.g. a tree row that scrolls its tree
+			return SetFocus(next) == null ? null : _Focus;
 		}
 
 		/// <summary>

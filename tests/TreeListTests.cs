@@ -69,10 +69,10 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				Assert.Same(Row(tree, "l9"), host.FocusedControl);
 				for (int i = 10; i < 12; i++)
 				{
-					Assert.True(host.FocusedControl.HandleFocusRequest(FocusRequest.Down));
+					host.Press(Keys.Down);
 					Assert.Same(Row(tree, "l" + i), host.FocusedControl);
 				}
-				Assert.Equal(2, tree.TopRowIndex);
+				Assert.Equal(3, tree.TopRowIndex);
 
 				// cross on a leaf collapses its branch: the page fills again and focus goes to the branch
 				host.Press(Keys.Escape);

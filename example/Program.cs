@@ -40,8 +40,8 @@ namespace Example
 			}
 			dlg.DialogMenu.AddButton("Main", "btnBack", "Back", OnMenuKey, Point.Empty);
 			dlg.DialogMenu.GetLastButton().IsReturn = true;
-			dlg.CurrentTheme = ThemeController.Instance.CurrentTheme;
 			dlg.DialogTitle = title;
+			dlg.CurrentTheme = ThemeController.Instance.CurrentTheme;
 			_main.RegisterDialog(dlg);
 			_main.OpenDialog(dlg.Key);
 		}

@@ -153,6 +153,9 @@ namespace Torrimex.Navsuite.Common.UI
 			// This must be set before InitializeComponent, because setting Size there raises
 			// OnResize, which needs _resize to run the layout.
 			_resize = true;
+			// The pens come first too: hiding the buttons below may paint the slider at once.
+			_scalePen = new Pen(Color.White);
+			_valueIndicatorPen = new Pen(Color.Yellow);
             
 			InitializeComponent();
 			btnOK.Visible = false;
@@ -176,8 +179,6 @@ namespace Torrimex.Navsuite.Common.UI
 
 			_labelFormat = "f" + _numDecimalPlaces.ToString();
 
-			_scalePen = new Pen(Color.White);
-			_valueIndicatorPen = new Pen(Color.Yellow);
 			
 			MouseWheel += new MouseEventHandler(SliderAreaRect_MouseWheel);
 			_MouseWheelTimer = new System.Windows.Forms.Timer();

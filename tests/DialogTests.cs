@@ -135,11 +135,7 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 		{
 			using (frmMain host = new frmMain())
 			{
-				// themed before the host shows: a slider built in a shown host paints before its pens
-				// exist, and under Mono the unhandled paint error closes every open form
-				NavVolumeDialog dlg = new NavVolumeDialog("Volume", 30, 40, 50, 60);
-				dlg.CurrentTheme = ThemeController.Instance.CurrentTheme;
-				Open(host, dlg, "Back");
+				NavVolumeDialog dlg = Open(host, new NavVolumeDialog("Volume", 30, 40, 50, 60), "Back");
 				List<NavSlider> sliders = new List<NavSlider>();
 				foreach (Control c in Find<NavPanel>(dlg).Controls)
 					if (c is NavSlider) sliders.Add((NavSlider)c);

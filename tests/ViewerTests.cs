@@ -108,5 +108,24 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 					Assert.Contains(text, box.Text);
 			}
 		}
+
+		[Fact]
+		public void BasicPanelStretchesItsBackgroundImage()
+		{
+			Bitmap image = new Bitmap(2, 1);
+			image.SetPixel(0, 0, Color.Red);
+			image.SetPixel(1, 0, Color.Blue);
+			using (BasicPanel panel = new BasicPanel())
+			using (Form form = Host(panel))
+			using (Bitmap shot = new Bitmap(panel.Width, panel.Height))
+			{
+				panel.BackgroundImage = image;
+				panel.DrawToBitmap(shot, panel.ClientRectangle);
+				// tiled, column 125 would be blue and 374 red; stretched, the left half is red
+				Color left = shot.GetPixel(125, panel.Height / 2);
+				Color right = shot.GetPixel(374, panel.Height / 2);
+				Assert.True(left.R > 200 && left.B < 60 && right.B > 200 && right.R < 60);
+			}
+		}
 	}
 }

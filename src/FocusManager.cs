@@ -197,7 +197,7 @@ namespace Torrimex.Navsuite.Common.UI
 				{
 					IFocusable target = linked.FocusLink.GetTarget(req);
 					if (target != null && SetFocus(target) != null)
-						return target;
+						return _Focus;
 				}
 			}
 			IFocusable next = (_Policy ?? (_Policy = new FocusPolicy2D())).GetFocus(GetFocusableControls(), _Controls.IndexOf(current), req);

@@ -94,6 +94,7 @@ namespace Example
 			_stack.RemoveAt(_stack.Count - 1);
 			dlg.CloseEditors();
 			Controls.Remove(dlg);
+			Focus();
 			Refresh();
 			dlg.AfterClosed();
 			dlg.Cleanup();

@@ -61,13 +61,13 @@ namespace Example
 			dlg.DialogManager = this;
 			Controls.Add(dlg);
 			dlg.BringToFront();
+			dlg.FocusManagerProvider = this;
+			dlg.DialogMenu.FocusManagerProvider = this;
 			ActivateDialog(dlg);
 		}
 
 		private void ActivateDialog(NavDialog dlg)
 		{
-			dlg.FocusManagerProvider = this;
-			dlg.DialogMenu.FocusManagerProvider = this;
 			_focusManager.SetPolicy(dlg.GetFocusPolicy());
 			List<object> items = new List<object>(dlg.GetFocusableControls());
 			if (!dlg.Contains(dlg.DialogMenu) && !items.Contains(dlg.DialogMenu))

@@ -427,7 +427,9 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				Assert.False(((NavGridRow)appGrid.Rows[1]).Selectable);
 				appGrid.SetRowSelected(2, true, true);
 				Find<NavGrid>(dlg, g => g.Name == "Views").SetRowSelected(2, true, true);
-				Edit(host, Find<NavTextBox>(dlg), "Night");
+				NavTextBox name = Find<NavTextBox>(dlg);
+				Edit(host, name, "Night");
+				Assert.Contains(name.GetEditButton(), host.GetFocusManager().GetFocusableControls());
 				Assert.Equal(ButtonState.Enabled, save.State);
 				save.HandleTickKey();
 				Assert.True(saved);

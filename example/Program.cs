@@ -32,6 +32,15 @@ namespace Example
 		/// </summary>
 		private static void Open(NavDialog dlg, string title, params string[] keys)
 		{
+			Prepare(dlg, title, keys);
+			_main.OpenDialog(dlg.Key);
+		}
+
+		/// <summary>
+		/// Gives the dialog its menu, title and theme (which sizes it) and registers it, unopened.
+		/// </summary>
+		private static void Prepare(NavDialog dlg, string title, params string[] keys)
+		{
 			dlg.DialogMenu = _main.CreateMenu();
 			dlg.DialogMenu.AddPanel("Main");
 			foreach (string key in keys)
@@ -43,7 +52,6 @@ namespace Example
 			dlg.DialogTitle = title;
 			dlg.CurrentTheme = ThemeController.Instance.CurrentTheme;
 			_main.RegisterDialog(dlg);
-			_main.OpenDialog(dlg.Key);
 		}
 
 		private static void OnMenuKey(object sender, MultiChangedEventArgs e)
@@ -52,13 +60,14 @@ namespace Example
 			{
 				case "btnGrid":
 					NavGridDialog grid = new NavGridDialog("Grid");
-					Open(grid, "Grid");
+					Prepare(grid, "Grid");
 					grid.GridInitialise(2, 8);
 					grid.GridAddHeaderRow("header", new string[] { "Name", "Value" });
 					for (int i = 1; i <= 12; i++)
 					{
 						grid.GridAddRow("row" + i, new string[] { "Row " + i, (i * 7).ToString() });
 					}
+					_main.OpenDialog(grid.Key);
 					break;
 				case "btnTree":
 					NavTreeDialog tree = new NavTreeDialog("Tree");

@@ -76,6 +76,14 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				Assert.False(menu.GetButton("Main", "btnA").Parent.Visible);
 				fm.GetFocus().HandleTickKey();
 				Assert.Equal(new[] { "A", "B" }, pressed);
+
+				// an unknown page name leaves the menu on its page, with its keys working
+				host.SetDialogMenuPanel("Nowhere");
+				Assert.Equal("More", menu.CurrentPanelName);
+				host.TopDialog.HandleCrossKey();
+				host.TopDialog.DialogFocusTransfer(Keys.Down);
+				fm.GetFocus().HandleTickKey();
+				Assert.Equal(new[] { "A", "B", "B" }, pressed);
 			}
 		}
 

@@ -588,8 +588,7 @@ namespace Torrimex.Navsuite.Common.UI
 
 		#region Public CurrentPanel stuff
 		/// <summary>
-		/// An unknown name sets the current panel to null and raises no event. Later calls that use
-		/// the current panel will then throw.
+		/// An unknown name leaves the current panel as it was and raises no event.
 		/// </summary>
 		public void SetCurrentPanel(string panelName)
 		{
@@ -598,9 +597,10 @@ namespace Torrimex.Navsuite.Common.UI
                 return;
             }
 
-			_currentPanel = (SoftKeyPanel)_panels[panelName];
-			if (_currentPanel != null)
+			SoftKeyPanel panel = (SoftKeyPanel)_panels[panelName];
+			if (panel != null)
 			{
+				_currentPanel = panel;
 				this.BringToFront(_currentPanel);
 				
 				// fire the Current Panel Changed event to any interested parties

@@ -664,7 +664,8 @@ namespace Torrimex.Navsuite.Common.UI
         public bool HandleCrossKey()
         {
             // The cross key first lets a child of an open subpanel consume it. Only if none does
-            // is the subpanel closed. Without a subpanel it activates the return button. The key
+            // is the subpanel's return button activated (a pick list's Cancel key), or, without
+            // one, the subpanel closed. Without a subpanel it activates the return button. The key
             // always counts as handled.
             SoftKeyPanel sub = _parent.Subpanel;
 
@@ -682,7 +683,7 @@ namespace Torrimex.Navsuite.Common.UI
                     }
                 }
 
-                if (!removeSub)
+                if (!removeSub && !sub.DoReturn())
                 {
                     _parent.RemoveSubpanel();
                 }

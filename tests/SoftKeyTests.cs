@@ -147,6 +147,13 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				Assert.Equal(1, cancels);
 				Assert.False(menu.HasSubpanel);
 				Assert.Same(list, fm.GetFocus());
+
+				// the cross key on the open list cancels it as its Cancel key does
+				list.HandleTickKey();
+				host.TopDialog.HandleCrossKey();
+				Assert.Equal(2, cancels);
+				Assert.False(menu.HasSubpanel);
+				Assert.Same(list, fm.GetFocus());
 			}
 		}
 

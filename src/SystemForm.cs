@@ -476,7 +476,11 @@ namespace Torrimex.Navsuite.Common.UI
             if (_backGroundForm == null)
                 return;
             if (this.Visible)
+            {
                 _backGroundForm.Show();
+                // the form is raised over its cover once on screen (Mono raises only mapped windows)
+                this.BeginInvoke(new MethodInvoker(this.BringToFront));
+            }
             else
                 _backGroundForm.Hide();
         }

@@ -291,6 +291,24 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 		}
 
 		[Fact]
+		public void SystemFormShowsAboveItsBlackCover()
+		{
+			using (MessageForm form = new MessageForm())
+			using (Bitmap shot = new Bitmap(1, 1))
+			{
+				form.Content.BackColor = Color.Red;
+				form.Show();
+				for (DateTime end = DateTime.Now.AddSeconds(0.5); DateTime.Now < end; )
+					Application.DoEvents();
+				using (Graphics g = Graphics.FromImage(shot))
+					g.CopyFromScreen(form.Location + new Size(5, 5), Point.Empty, shot.Size);
+				// the content, not the black cover, is what shows where the form lies
+				Assert.Equal(Color.Red.ToArgb(), shot.GetPixel(0, 0).ToArgb());
+				form.Close();
+			}
+		}
+
+		[Fact]
 		public void HeldKeyRepeatsUntilReleased()
 		{
 			using (Form form = new Form())

@@ -76,6 +76,14 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				Assert.False(menu.GetButton("Main", "btnA").Parent.Visible);
 				fm.GetFocus().HandleTickKey();
 				Assert.Equal(new[] { "A", "B" }, pressed);
+
+				// an unknown page name leaves the menu on its page, with its keys working
+				host.SetDialogMenuPanel("Nowhere");
+				Assert.Equal("More", menu.CurrentPanelName);
+				host.TopDialog.HandleCrossKey();
+				host.TopDialog.DialogFocusTransfer(Keys.Down);
+				fm.GetFocus().HandleTickKey();
+				Assert.Equal(new[] { "A", "B", "B" }, pressed);
 			}
 		}
 
@@ -137,6 +145,13 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				list.HandleTickKey();
 				((Control)fm.GetFocus()).Parent.Controls.OfType<MultiButton>().Single(b => b.IsReturn).ActivateButton();
 				Assert.Equal(1, cancels);
+				Assert.False(menu.HasSubpanel);
+				Assert.Same(list, fm.GetFocus());
+
+				// the cross key on the open list cancels it as its Cancel key does
+				list.HandleTickKey();
+				host.TopDialog.HandleCrossKey();
+				Assert.Equal(2, cancels);
 				Assert.False(menu.HasSubpanel);
 				Assert.Same(list, fm.GetFocus());
 			}
@@ -271,6 +286,24 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				form.Unmessage("MessagePanel");
 				Assert.True(content.Visible);
 				Assert.True(ok.Visible);
+				form.Close();
+			}
+		}
+
+		[Fact]
+		public void SystemFormShowsAboveItsBlackCover()
+		{
+			using (MessageForm form = new MessageForm())
+			using (Bitmap shot = new Bitmap(1, 1))
+			{
+				form.Content.BackColor = Color.Red;
+				form.Show();
+				for (DateTime end = DateTime.Now.AddSeconds(0.5); DateTime.Now < end; )
+					Application.DoEvents();
+				using (Graphics g = Graphics.FromImage(shot))
+					g.CopyFromScreen(form.Location + new Size(5, 5), Point.Empty, shot.Size);
+				// the content, not the black cover, is what shows where the form lies
+				Assert.Equal(Color.Red.ToArgb(), shot.GetPixel(0, 0).ToArgb());
 				form.Close();
 			}
 		}

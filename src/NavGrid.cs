@@ -1522,9 +1522,9 @@ namespace Torrimex.Navsuite.Common.UI
 			}
 			else
 			{
-				// The upper bound is one slot past the visible rows and is not capped at the row
-				// count.
-				_focusIndex = Math.Min(_focusIndex, _currentTopRowIndex + this.Height / _rowHeight);
+				// The upper bound is the last visible data row (a header takes one slot), capped at
+				// the last row.
+				_focusIndex = Math.Min(_focusIndex, Math.Min(_currentTopRowIndex + this.Height / _rowHeight - FirstNonHeaderRowIndex(), _rows.Count) - 1);
 			}
 		}
 

@@ -122,6 +122,23 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 		}
 
 		[Fact]
+		public void GridTicksAVisibleRowAfterScrollingToTheTop()
+		{
+			using (Host host = new Host())
+			{
+				host.Show();
+				NavGridDialog dlg = FilledGridDialog(20);
+				dlg.GridAddHeaderRow("h", new string[] { "Head", "" });
+				host.Open(dlg);
+				NavGrid grid = (NavGrid)host.FocusedControl;
+				// focus starts on the last row; at the top the header and rows r0-r2 fill the page
+				grid.ScrollToTop();
+				host.Press(Keys.Enter);
+				Assert.Equal(new string[] { "r2" }, dlg.GridSelectedRowCodes());
+			}
+		}
+
+		[Fact]
 		public void GridDialogUpdatesAndDeletesByCodeFromAnotherThread()
 		{
 			using (Host host = new Host())

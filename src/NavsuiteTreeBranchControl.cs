@@ -430,10 +430,8 @@ namespace Torrimex.Navsuite.Common.UI
         }
         public bool HandleTickKey()
         {
-            // Tick toggles expansion and reports a click sent from the symbol label.
+            // Tick toggles expansion as a click on the symbol does, leaving the selection as it is.
             Expanded = !_expanded;
-            if (_nodeClicked != null)
-                _nodeClicked(lblSymbol, new NodeClickedEventArgs(_index, _code, _selected));
             return true;
         }
         public bool HandleCrossKey()

@@ -99,6 +99,7 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				}
 				dlg.GridInitialise(1, 40);
 				dlg.GridAddRow("g", new string[] { "G" });
+				dlg.TreeBranchesSelectable = true;
 				NodeClickedEventArgs clicked = null;
 				NodeExpandedEventArgs expanded = null;
 				string row = null, text = null;

@@ -960,6 +960,10 @@ namespace Torrimex.Navsuite.Common.UI
                 _TopRowIndex = Math.Max(countItemsVisible - _rowsInPage, 0);
             }
             this.SetControlsForTree();
+            if (this.TreeNodeExpanded != null)
+            {
+                this.TreeNodeExpanded(this, new NodeExpandedEventArgs(leaf.BranchIndex, leaf.BranchCode, false));
+            }
         }
     }
 }

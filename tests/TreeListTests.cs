@@ -125,6 +125,10 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				Row(tree, "b1").HandleTickKey();
 				Assert.Equal(3, tree.TopRowIndex);
 				Assert.Same(Row(tree, "b1"), tree.Controls[0]);
+				// cross on a leaf folds its branch and tells the dialog
+				host.GetFocusManager().SetFocus(Row(tree, "m0"));
+				host.Press(Keys.Escape);
+				Assert.False(expanded.Expanded);
 
 				host.GetFocusManager().SetFocus(Host.Find<NavGrid>(dlg));
 				host.Press(Keys.Enter);

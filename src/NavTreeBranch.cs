@@ -103,11 +103,14 @@ namespace Torrimex.Navsuite.Common.UI
 						lblSymbol.Text = CONTRACTED_SYMBOL;
 					}
 
-					// Focusable controls are rebuilt from the grandparent because expanding
-					// changes which leaves are visible. Focus then goes back to this branch.
-					Control wholeParent = this.Parent.Parent;
+					// Only the tree's own focusable controls are swapped in the focus set, because
+					// expanding changes which leaves are visible. Focus then goes back to this
+					// branch.
 					FocusManager focusManager = FocusManager.FindFocusManager(this);
-					focusManager.SetFocusableControls(false, wholeParent);
+					focusManager.RemoveControls(FocusManager.FindFocusableControls(Parent));
+					ArrayList focusable = new ArrayList(focusManager.GetFocusableControls());
+					focusable.Insert(0, Parent);
+					focusManager.SetFocusableControls(false, focusable.ToArray());
 					focusManager.SetFocus(this);
 
 					// Layout is suspended so resizing and showing the leaves happens in one pass.

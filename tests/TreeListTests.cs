@@ -212,6 +212,10 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				Assert.True(fish.Expanded);
 				Assert.Equal(4, visible);
 				Assert.True(cod.Visible);
+				// the menu key stays in the focus set: from it the arrows lead back to the tree
+				host.Press(Keys.Tab);
+				host.Press(Keys.Left);
+				Assert.Same(fish, host.FocusedControl);
 
 				Tapper.Tap(Host.Find<Label>(cod));
 				Assert.Same(cod, clicked);

@@ -84,9 +84,7 @@ namespace Torrimex.Navsuite.Common.UI
 
 		protected override void OnPaint(PaintEventArgs e)
 		{
-			// The base paint runs first, so when the gradient is on it covers the background and
-			// the text drawn by the label.
-			base.OnPaint (e);
+			// The gradient, when on, is painted first so the label's text is drawn over it.
 			if (this._gradientBackground)
 			{
 				
@@ -106,6 +104,7 @@ namespace Torrimex.Navsuite.Common.UI
 				{
 				}
 			}
+			base.OnPaint (e);
 		}
 
 		#region IFocusable Members

@@ -290,7 +290,7 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 			}
 		}
 
-		private static int DarkPixels(Bitmap bmp, Rectangle area)
+		internal static int DarkPixels(Bitmap bmp, Rectangle area)
 		{
 			int count = 0;
 			for (int x = area.Left; x < area.Right; x++)

@@ -110,6 +110,23 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 		}
 
 		[Fact]
+		public void GradientLabelShowsItsText()
+		{
+			NavLabel label = new NavLabel();
+			label.Text = "WWWWWW";
+			label.Font = new Font("Arial", 30);
+			label.GradientBackground = true;
+			label.ColorStart = Color.White;
+			label.ColorEnd = Color.LightYellow;
+			using (Form form = Host(label))
+			using (Bitmap shot = new Bitmap(label.Width, label.Height))
+			{
+				label.DrawToBitmap(shot, label.ClientRectangle);
+				Assert.NotEqual(0, GridTests.DarkPixels(shot, new Rectangle(0, 100, 300, 100)));
+			}
+		}
+
+		[Fact]
 		public void BasicPanelStretchesItsBackgroundImage()
 		{
 			Bitmap image = new Bitmap(2, 1);

@@ -99,6 +99,7 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				}
 				dlg.GridInitialise(1, 40);
 				dlg.GridAddRow("g", new string[] { "G" });
+				dlg.TreeBranchesSelectable = true;
 				NodeClickedEventArgs clicked = null;
 				NodeExpandedEventArgs expanded = null;
 				string row = null, text = null;
@@ -124,6 +125,10 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				Row(tree, "b1").HandleTickKey();
 				Assert.Equal(3, tree.TopRowIndex);
 				Assert.Same(Row(tree, "b1"), tree.Controls[0]);
+				// cross on a leaf folds its branch and tells the dialog
+				host.GetFocusManager().SetFocus(Row(tree, "m0"));
+				host.Press(Keys.Escape);
+				Assert.False(expanded.Expanded);
 
 				host.GetFocusManager().SetFocus(Host.Find<NavGrid>(dlg));
 				host.Press(Keys.Enter);
@@ -207,6 +212,10 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				Assert.True(fish.Expanded);
 				Assert.Equal(4, visible);
 				Assert.True(cod.Visible);
+				// the menu key stays in the focus set: from it the arrows lead back to the tree
+				host.Press(Keys.Tab);
+				host.Press(Keys.Left);
+				Assert.Same(fish, host.FocusedControl);
 
 				Tapper.Tap(Host.Find<Label>(cod));
 				Assert.Same(cod, clicked);

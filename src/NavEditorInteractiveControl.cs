@@ -480,9 +480,6 @@ namespace Torrimex.Navsuite.Common.UI
 				dlg.PositionEditComplete +=new PositionChangedEventHandler(_editForm_PositionEditComplete);
 				dlg.EditFormClosed +=new EditFormClosedDelegate(_editForm_EditFormClosed);
 				dlg.Cursor = Cursor;
-				// The theme comes before the size and location, because the first theme resizes
-				// the dialog.
-				dlg.CurrentTheme = _currentTheme;
 				dlg.Size = Parent.ClientSize;
 				// Inside a NavTree the editor covers only the tree's visible window. Otherwise it
 				// fills the parent's client area at EditFormLocation, or at the grandparent's
@@ -501,6 +498,7 @@ namespace Torrimex.Navsuite.Common.UI
 					else
 						dlg.Location = _editFormLocation;
 				}
+				dlg.CurrentTheme = _currentTheme;
 				dlg.SetupSoftKeyMenu();
 
 				if (AppSettingsHelper.Product == ProductCode.g525)

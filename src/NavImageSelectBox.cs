@@ -94,9 +94,6 @@ namespace Torrimex.Navsuite.Common.UI
 			navImageSelectForm.Cursor = this.Cursor;
 			navImageSelectForm.ImageSelected += new ImageSelectedDelegate(_selectForm_ImageSelected);
 			navImageSelectForm.CancelClicked += new EventHandler(_selectForm_CancelClicked);
-			// The theme comes before the size and location, because the first theme resizes the
-			// form.
-			navImageSelectForm.CurrentTheme = _currentTheme; // give it the same theme as this NavImageSelectBox control
 
 			// Assumes at least two parent levels. Inside a tree the form covers the tree's visible
 			// window; otherwise it covers the parent's client area.
@@ -127,6 +124,7 @@ namespace Torrimex.Navsuite.Common.UI
 			navImageSelectForm.SelectedImageTitle = _content;
 			navImageSelectForm.ImageList = _ImageList;
 
+			navImageSelectForm.CurrentTheme = _currentTheme; // give it the same theme as this NavImageSelectBox control
 			navImageSelectForm.SetupSoftKeyMenu ();
 			OpenEditor (navImageSelectForm);
 		}

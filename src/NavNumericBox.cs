@@ -232,10 +232,9 @@ namespace Torrimex.Navsuite.Common.UI
 			dlg.NumberEditComplete+=new NumberChangedEventHandler(NumberEditComplete);
 			dlg.EditFormClosed+=EditFormClosed;
 			dlg.Cursor=this.Cursor;
-			// The dialog covers the parent's whole client area; the size is set after the theme,
-			// whose first setting resizes the dialog.
-			dlg.CurrentTheme=_currentTheme;
+			// The dialog covers the parent's whole client area.
 			dlg.Size = Parent.ClientSize;
+			dlg.CurrentTheme=_currentTheme;
 			dlg.SetupSoftKeyMenu();
 		}
 

@@ -83,9 +83,6 @@ namespace Torrimex.Navsuite.Common.UI
                 edit_form.PositionEditComplete += new TDsChangedEventHandler(_editForm_PositionEditComplete);
                 edit_form.EditFormClosed += new EditFormClosedDelegate(_editForm_EditFormClosed);
                 edit_form.Cursor = this.Cursor;
-                // The theme comes before the size and location, because the first theme resizes
-                // the dialog.
-                edit_form.CurrentTheme = this._currentTheme;
 
                 edit_form.Size = this.Parent.ClientSize;
 
@@ -107,6 +104,7 @@ namespace Torrimex.Navsuite.Common.UI
                         edit_form.Location = this._editFormLocation;
                 }
 
+                edit_form.CurrentTheme = this._currentTheme;
                 edit_form.SetupSoftKeyMenu();
 
                 OpenEditor(edit_form);

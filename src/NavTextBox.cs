@@ -81,12 +81,11 @@ namespace Torrimex.Navsuite.Common.UI
             // press wires a fresh pair to a fresh dialog.
             _editForm.ContentChanged += new NavTextboxContentChangedEventHandler(_editForm_ContentChanged);
             _editForm.EditFormClosed += new EditFormClosedDelegate(_editForm_EditFormClosed);
-            // The theme is set first, because the first theme resizes the dialog. Size and
-            // location come from the current theme, so a theme change only takes effect the next
-            // time the editor opens.
-            _editForm.CurrentTheme = _currentTheme;
+            // Size and location come from the current theme, so a theme change only takes effect
+            // the next time the editor opens.
             _editForm.Size = _currentTheme.GetSize(ThemeSize.StandardForm);
             _editForm.Location = _currentTheme.GetLocation(ThemeLocation.Print);
+            _editForm.CurrentTheme = _currentTheme;
             // Runs after CurrentTheme is assigned, so the soft-key menu is built with this
             // control's theme.
             _editForm.SetupSoftKeyMenu();

@@ -78,8 +78,6 @@ namespace Torrimex.Navsuite.Common.UI
             _editForm.Cursor = this.Cursor;
             _editForm.ContentChanged += new NavTextboxContentChangedEventHandler(_editForm_ContentChanged);
             _editForm.EditFormClosed += new EditFormClosedDelegate(_editForm_EditFormClosed);
-            // The theme is set before the size, because the first theme resizes the dialog.
-            _editForm.CurrentTheme = _currentTheme;
 
             // When this box sits two levels inside a NavTree, the editor covers the tree's visible
             // window; otherwise it fills the immediate parent.
@@ -102,6 +100,8 @@ namespace Torrimex.Navsuite.Common.UI
                     _editForm.Location = _editFormLocation;
             }
 
+            // The theme is assigned before SetupSoftKeyMenu, the same order NavTextBox uses.
+            _editForm.CurrentTheme = _currentTheme;
             _editForm.SetupSoftKeyMenu();
             OpenEditor(_editForm);
         }

@@ -17,6 +17,8 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 	public class FieldTests
 	{
 		static readonly Size Area = new Size(400, 300);
+		/// <summary>The first theme sizes an editor, whatever the field's area.</summary>
+		static readonly Size EditorSize = ThemeController.Instance.CurrentTheme.GetSize(ThemeSize.OptionsDialog);
 
 		static frmMain Open(NavEditorBase field)
 		{
@@ -104,7 +106,7 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 		}
 
 		[Fact]
-		public void TextBoxWithUnitsOpensItsEditorInItsAreaAndShowsTheNewValueWithItsUnit()
+		public void TextBoxWithUnitsOpensItsEditorAtItsLocationAndShowsTheNewValueWithItsUnit()
 		{
 			NavTextBoxWithUnits box = new NavTextBoxWithUnits();
 			box.ValueString = "12";
@@ -116,7 +118,7 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 			{
 				box.GetEditButton().HandleTickKey();
 				Assert.IsType<NavTextboxEditDialog>(host.TopDialog);
-				Assert.Equal(new Rectangle(new Point(10, 20), Area), host.TopDialog.Bounds);
+				Assert.Equal(new Rectangle(new Point(10, 20), EditorSize), host.TopDialog.Bounds);
 				Type(host, "15");
 				Press(host, "btnOk");
 				Assert.Equal("15", box.ValueString);
@@ -143,7 +145,7 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 			{
 				box.GetEditButton().HandleTickKey();
 				Assert.IsType<NavNumberEditForm>(host.TopDialog);
-				Assert.Equal(Area, host.TopDialog.Size);
+				Assert.Equal(EditorSize, host.TopDialog.Size);
 				Press(host, "button7");		// the last digit has the focus
 				Press(host, "btnOk");
 				Assert.Equal("12.7", box.Content);
@@ -177,7 +179,7 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 			{
 				box.GetEditButton().HandleTickKey();
 				Assert.IsType<NavTDsEditForm>(host.TopDialog);
-				Assert.Equal(Area, host.TopDialog.Size);
+				Assert.Equal(EditorSize, host.TopDialog.Size);
 				Press(host, "button9");		// last integer digit of A, then on to its decimal
 				Tick(host);					// on to B
 				Press(host, "button8");
@@ -206,7 +208,7 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 			{
 				box.GetEditButton().HandleTickKey();
 				Assert.IsType<NavPositionEditForm>(host.TopDialog);
-				Assert.Equal(Area, host.TopDialog.Size);
+				Assert.Equal(EditorSize, host.TopDialog.Size);
 				Press(host, "button3");
 				Press(host, "button4");
 				Press(host, "btnOk");
@@ -264,7 +266,7 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 			{
 				box.HandleTickKey();
 				Assert.IsType<NavImageSelectForm>(host.TopDialog);
-				Assert.Equal(Area, host.TopDialog.Size);
+				Assert.Equal(EditorSize, host.TopDialog.Size);
 				NavGrid grid = Find<NavGrid>(host.TopDialog, g => true);
 				Assert.InRange(5, grid.CurrentTopRowIndex, grid.CurrentTopRowIndex + grid.Height / 45 - 1);
 				grid.SetRowSelected(7, true, true);

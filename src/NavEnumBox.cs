@@ -488,6 +488,13 @@ namespace Torrimex.Navsuite.Common.UI
 				this.Invalidate();
 			}
 		}
+
+		protected override void OnHandleCreated(EventArgs e)
+		{
+			base.OnHandleCreated(e);
+			// A box shows its focus colours from the time it is shown, not its parent's.
+			ShowFocus = _showFocus;
+		}
 		#endregion
 
 		#region floating point commands

@@ -232,6 +232,22 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 		}
 
 		[Fact]
+		public void PositionAndTDsEditorsShowEveryDigitInTheFieldColours()
+		{
+			Theme theme = ThemeController.Instance.CurrentTheme;
+			NavTDsBox tds = new NavTDsBox();
+			tds.TDsCalculated = new TDPair(12345.6, 54321.0);
+			foreach (NavTextBoxBase field in new NavTextBoxBase[] { new NavPositionBox(), tds })
+				using (frmMain host = Open(field))
+				{
+					field.GetEditButton().HandleTickKey();
+					IFocusable focus = host.GetFocusManager().GetFocus();
+					Assert.Null(Find<NavEnumBox>(host.TopDialog, b => b.Visible && b != focus
+						&& (b.BackColor != theme.GetColor("DialogFieldValueBackColor") || b.ForeColor != theme.GetColor("DialogFieldValueForeColor"))));
+				}
+		}
+
+		[Fact]
 		public void PositionEditorTakesTheEquatorAnd180Degrees()
 		{
 			NavPositionBox box = new NavPositionBox();

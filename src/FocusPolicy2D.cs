@@ -188,8 +188,9 @@ namespace Torrimex.Navsuite.Common.UI
 				}
 			}
 			
-			// if there isn't a close enough one, then return null
-			if (tempMin >= SAFE_LIMIT)
+			// if there isn't a close enough one (a candidate scored at our limit lies the wrong
+			// way), then return null
+			if (tempMin >= Math.Min(_Limit, SAFE_LIMIT))
 			{
 				return null;
 			}

@@ -79,7 +79,11 @@ namespace Torrimex.Navsuite.Common.UI
 				}
 				// Stores a resized copy, so LabelImage returns a new bitmap rather than the
 				// assigned image.
+				// The previous resized copy is disposed once replaced.
+				Image previous = pbImage.Image;
 				pbImage.Image = new Bitmap(value, new Size(imgWidth,imgHeight));
+				if (previous != null)
+					previous.Dispose();
 			}
 		}
 

@@ -99,6 +99,7 @@ namespace Torrimex.Navsuite.Common.UI
 					Rectangle r = new Rectangle(0, 0, this.Width, this.Height);
 
 					e.Graphics.FillRectangle(lb, r);
+					lb.Dispose();
 				}
 				catch
 				{

@@ -123,6 +123,8 @@ namespace Torrimex.Navsuite.Common.UI
             // The fill is inset 2 pixels on each side, leaving the base border visible.
             r.Inflate(-2,-2);
             g.FillRectangle(bgBrush, r);
+            if(_showFocus)
+                bgBrush.Dispose();
 
             // Draw the character centred on the button.
             string s=Character.ToString();

@@ -306,11 +306,12 @@ namespace Torrimex.Navsuite.Common.UI
 			Point rightPoint = new Point(right, height);
 			Point centerPoint = new Point(center, 2* height);
 
-			Pen penWhite = new Pen(new SolidBrush(Color.White),2.0f);
+			Pen penWhite = new Pen(Color.White,2.0f);
 
 			e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
 			e.Graphics.DrawLine(penWhite, leftPoint, centerPoint);
 			e.Graphics.DrawLine(penWhite, rightPoint, centerPoint);
+			penWhite.Dispose();
 		}
 
 		private void buttonDownPage_Paint(object sender, PaintEventArgs e)
@@ -330,7 +331,7 @@ namespace Torrimex.Navsuite.Common.UI
 			Point rightPoint2 = new Point(right, height + offset);
 			Point centerPoint2 = new Point(center, 2*height + offset);
 
-			Pen penWhite = new Pen(new SolidBrush(Color.White),2.0f);
+			Pen penWhite = new Pen(Color.White,2.0f);
 
 
 			e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
@@ -339,6 +340,7 @@ namespace Torrimex.Navsuite.Common.UI
 
 			e.Graphics.DrawLine(penWhite, leftPoint2, centerPoint2);
 			e.Graphics.DrawLine(penWhite, rightPoint2, centerPoint2);
+			penWhite.Dispose();
 		}
 
 		private void buttonUpPage_Paint(object sender, PaintEventArgs e)
@@ -357,7 +359,7 @@ namespace Torrimex.Navsuite.Common.UI
 			Point rightPoint2 = new Point(right, 2*height + offset);
 			Point centerPoint2 = new Point(center, height + offset);
 
-			Pen penWhite = new Pen(new SolidBrush(Color.White),2.0f);
+			Pen penWhite = new Pen(Color.White,2.0f);
 
 
 			e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
@@ -366,6 +368,7 @@ namespace Torrimex.Navsuite.Common.UI
 
 			e.Graphics.DrawLine(penWhite, leftPoint2, centerPoint2);
 			e.Graphics.DrawLine(penWhite, rightPoint2, centerPoint2);
+			penWhite.Dispose();
 		}
 
 		private void buttonUpLine_Paint(object sender, PaintEventArgs e)
@@ -379,7 +382,7 @@ namespace Torrimex.Navsuite.Common.UI
 			Point rightPoint = new Point(right, 2*height);
 			Point centerPoint = new Point(center, height);
 
-			Pen penWhite = new Pen(new SolidBrush(Color.White),2.0f);
+			Pen penWhite = new Pen(Color.White,2.0f);
 
 			e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
 			e.Graphics.DrawLine(penWhite, leftPoint, centerPoint);
@@ -401,7 +404,7 @@ namespace Torrimex.Navsuite.Common.UI
 			Point rightPoint2 = new Point(right, 2 * height);
 			Point centerPoint = new Point(center, height);
 
-			Pen penWhite = new Pen(new SolidBrush(Color.White),2.0f);
+			Pen penWhite = new Pen(Color.White,2.0f);
 
 			e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
 			e.Graphics.DrawLine(penWhite, leftPoint, rightPoint);
@@ -424,12 +427,13 @@ namespace Torrimex.Navsuite.Common.UI
 			Point rightPoint2 = new Point(right, 2 * height);
 			Point centerPoint = new Point(center, 2 * height);
 
-			Pen penWhite = new Pen(new SolidBrush(Color.White),2.0f);
+			Pen penWhite = new Pen(Color.White,2.0f);
 
 			e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
 			e.Graphics.DrawLine(penWhite, leftPoint2, rightPoint2);
 			e.Graphics.DrawLine(penWhite, leftPoint, centerPoint);
 			e.Graphics.DrawLine(penWhite, rightPoint, centerPoint);
+			penWhite.Dispose();
 		}
 
 		/// <summary>

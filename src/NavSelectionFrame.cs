@@ -39,6 +39,7 @@ namespace Torrimex.Navsuite.Common.UI
             path.AddRectangle(new Rectangle(new Point(border, border), innerSize));
             path.CloseFigure();
             this.Region = new Region(path);
+            path.Dispose();
         }
         
         protected override void Dispose( bool disposing )

@@ -34,14 +34,14 @@ namespace Torrimex.Navsuite.Common.UI
         // This local var is private, but the property setter is public so that NavMainMenu can set the height of the tabs
         private float _tabHeightProportion = 0.10F;
         /// <summary>
-        /// Setting this re-lays out the panels but not the labels, so the label height changes only
-        /// on the next resize.
+        /// Setting this re-lays out the labels and the panels.
         /// </summary>
         public float TabHeightProportion
         {
             set 
             { 
                 _tabHeightProportion = value; 
+                LayoutPanelLabels();
                 LayoutPanels();
             }
         }

@@ -613,7 +613,9 @@ namespace Torrimex.Navsuite.Common.UI
                     {
                         break;
                     }
-                    tmpFont = new Font(tmpFont.FontFamily, tmpFont.Size - 1, tmpFont.Style);
+                    Font smallerFont = new Font(tmpFont.FontFamily, tmpFont.Size - 1, tmpFont.Style);
+                    tmpFont.Dispose();
+                    tmpFont = smallerFont;
                     widestSize = g.MeasureString(widestStr, tmpFont);
                     newSize = g.MeasureString(tempLabel.Text, tmpFont);
                 }

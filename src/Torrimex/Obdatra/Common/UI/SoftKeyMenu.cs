@@ -634,12 +634,14 @@ namespace Torrimex.Navsuite.Common.UI
                 {
                     SuspendLayout();
 
-                    // Hides every other panel while showing the selected one, in a single pass, so
-                    // only the selected panel stays visible.
+                    // Hides every other panel first, then shows the selected one, so only the
+                    // selected panel stays visible.
                     foreach (SoftKeyPanel panel in _panels.Values)
                     {
-                        panel.Visible = panel == selectedPanel;
+                        if (panel != selectedPanel)
+                            panel.Visible = false;
                     }
+                    selectedPanel.Visible = true;
 
                     selectedPanel.BringToFront();
                     selectedPanel.SetFocus();

@@ -412,6 +412,7 @@ namespace Torrimex.Navsuite.Common.UI
 
 			positionPanel.Controls.Add(btnToggleNSEW);
 			_backPanel.Controls.Add(positionPanel);
+			this.ResumeLayout(false);
 
 			// 
 			// NavPositionEditForm

@@ -53,6 +53,10 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 					form.DialogMenu = new SoftKeyMenu();
 					form.CurrentTheme = ThemeController.Instance.CurrentTheme;
 					form.SetupSoftKeyMenu();
+					bool laidOut = false;	// the editor's layout is not left suspended
+					form.Layout += delegate { laidOut = true; };
+					form.PerformLayout();
+					Assert.True(laidOut);
 					GlobePoint end = GlobePoint.Zero;
 					form.PositionEditComplete += delegate(object s, PositionEditEventArgs e) { end = e.Position; };
 					((MultiButton)form.Controls.Find("btnToggleFormat", true)[0]).HandleTickKey();

@@ -36,6 +36,9 @@ namespace Torrimex.Navsuite.Common.UI
 		///Keyboard buttons against which possible cursor movements are handled.
 		private NavOnscreenKBButton[,] _buttons = new NavOnscreenKBButton[NUM_BUTTON_ROWS, NUM_BUTTON_COLUMNS];
 
+		///Font shared by the keyboard buttons
+		private Font _buttonFont = new System.Drawing.Font("Arial", 16F, FontStyle.Bold);
+
 		///Text the dialog was opened with
 		private string _originalValue = string.Empty;
 
@@ -124,7 +127,7 @@ namespace Torrimex.Navsuite.Common.UI
 		{
 			InitializeComponent();
 
-			_originalValue = content;
+			_originalValue = content ?? string.Empty;
 
 			#region set-up menu buttons
 			// SoftKeyMenu BUTTONS
@@ -253,6 +256,9 @@ namespace Torrimex.Navsuite.Common.UI
 				}
 			}
 			base.Dispose(disposing);
+			// The keyboard buttons that use the font are disposed with the dialog.
+			if(disposing)
+				_buttonFont.Dispose();
 		}
 
 		#endregion
@@ -477,7 +483,7 @@ namespace Torrimex.Navsuite.Common.UI
 					NavOnscreenKBButton button = new NavOnscreenKBButton();
 					_buttons[i, j] = button;
 								
-					button.Font = new System.Drawing.Font("Arial", 16F, FontStyle.Bold);
+					button.Font = _buttonFont;
 					button.Character = buttonChars[i, j];
 					button.Click += new System.EventHandler(this.CharacterButtonClick);
 					button.TabStop = false;

@@ -131,6 +131,14 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				Press(host, "btnCancel");
 				Assert.Equal("Fields", host.TopDialog.Key);
 				Assert.Equal("15", box.ValueString);
+
+				// with no value, a refused entry leaves the editor open and empty
+				box.ValueString = null;
+				box.ValidationString = "^[0-9]+$";
+				box.GetEditButton().HandleTickKey();
+				Type(host, "x");
+				Press(host, "btnOk");
+				Assert.Equal("", host.TopDialog.Controls.Find("txtContent", true)[0].Text);
 			}
 		}
 

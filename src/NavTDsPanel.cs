@@ -110,8 +110,8 @@ namespace Torrimex.Navsuite.Common.UI
                 // Null resets both groups to the zero pattern "00000.0" without validating.
                 if (value != null)
                 {
-                    _TDa.ForceContent(value.Value.TDa.ToString(FormatString));
-                    _TDb.ForceContent(value.Value.TDb.ToString(FormatString));
+                    _TDa.ForceContent(value.Value.TDa.ToString(FormatString, LT.NumberFmt));
+                    _TDb.ForceContent(value.Value.TDb.ToString(FormatString, LT.NumberFmt));
                 }
                 else
                 {

@@ -309,6 +309,9 @@ namespace Torrimex.Navsuite.Common.UI
                 }
             }
             base.Dispose(disposing);
+            // The keys and text boxes that use the font are disposed with the form.
+            if (disposing)
+                _Font.Dispose();
         }
 
         #region Windows Form Designer generated code
@@ -649,6 +652,15 @@ namespace Torrimex.Navsuite.Common.UI
         {
             NavOnscreenKBButton btn = ((NavOnscreenKBButton)sender);
 
+            // Arrow keys move on from the clicked button.
+            for (int row = 0; row < NUM_BUTTON_ROWS; row++)
+                for (int col = 0; col < NUM_BUTTON_COLUMNS; col++)
+                    if (_buttonsDates[row, col] == btn)
+                    {
+                        _currentButtonRowIndex = row;
+                        _currentButtonColumnIndex = col;
+                    }
+
             // Only date buttons are bound here, so the case always matches; the switch lets other
             // tags fall through unchanged.
             switch (btn.Tag.ToString())
@@ -788,8 +800,8 @@ namespace Torrimex.Navsuite.Common.UI
 
                 if (changeFocus)
                 {
-                    // Focus follows the stored row and column rather than the control that
-                    // actually had focus, so the two can differ after a mouse click.
+                    // Focus follows the stored row and column, which a click on a day button
+                    // also sets.
                     _buttonsDates[_currentButtonRowIndex, _currentButtonColumnIndex].Focus();
                 }
             }

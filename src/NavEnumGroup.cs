@@ -262,7 +262,7 @@ namespace Torrimex.Navsuite.Common.UI
             for (int i = 0; i < lastDigitIndex; i++)
             {
                 NavEnumBox box = Controls[i] as NavEnumBox;
-                if (box == null || box.SelectedValue == "0") continue;
+                if (box == null || box.IsSign || box.SelectedValue == "0") continue;
                 // When the first non-zero box is the separator, the digit before it stays visible.
                 // Example: "0000.5" shows as "   0.5".
                 firstNonZeroIndex = box.IsDecimalSeparator ? i - 1 : i;

@@ -817,6 +817,7 @@ namespace Torrimex.Navsuite.Common.UI
 			}
 
 			CalculateCellWidthsAndLefts();
+			ResizeCells();
 		}
 
 		/// <summary>
@@ -1670,9 +1671,8 @@ namespace Torrimex.Navsuite.Common.UI
 				return;
 			}
 			
-			// When no row's code matches, this stays 0 and the first row, which may be the header,
-			// is the one acted on. If codes repeat, the last match wins.
-			int rowIndex=0;
+			// When no row's code matches, no row is acted on. If codes repeat, the last match wins.
+			int rowIndex=-1;
 				
 			for(int i = 0; i < _rows.Count; i++)
 			{
@@ -1680,6 +1680,11 @@ namespace Torrimex.Navsuite.Common.UI
 				{
 					rowIndex = i;
 				}
+			}
+
+			if (rowIndex == -1)
+			{
+				return;
 			}
 				
 			NavGridRow row = (NavGridRow)_rows[rowIndex];
@@ -1817,7 +1822,8 @@ namespace Torrimex.Navsuite.Common.UI
         #region SetImageSize for CellImageLoaderKey and ImagePath
         /// <summary>
         /// The image is loaded from disk or from the image loader and scaled again on every paint,
-        /// once for each cell that has an image. The resulting bitmaps are not disposed.
+        /// once for each cell that has an image. An image read from disk is disposed once scaled;
+        /// the paint routine disposes what it is given after drawing it.
         /// </summary>
         private Image SetImageSize(string ImageKey, bool resourceFile, int maxHeight, int maxWidth)
         {
@@ -1872,7 +1878,11 @@ namespace Torrimex.Navsuite.Common.UI
                     // the unscaled image is returned.
                     if (imageWidth > 0 && imageHeight > 0)
                     {
-                        return new Bitmap(image, new Size(imageWidth, imageHeight));
+                        Bitmap scaled = new Bitmap(image, new Size(imageWidth, imageHeight));
+                        // the loader's image is cached and stays; the one read from disk is done with
+                        if (!resourceFile)
+                            image.Dispose();
+                        return scaled;
                     }
                     else
                     {
@@ -2012,12 +2022,18 @@ namespace Torrimex.Navsuite.Common.UI
 								e.Graphics.FillRectangle(cellBackgroundBrush, imageBounds);
 							}
 							e.Graphics.DrawImage(image, imageBounds);
+							// a scaled copy or an image read from disk is drawn once; the cell's own
+							// image and the loader's cached one stay
+							if (cell.ImagePath != string.Empty || image != cell.CellImage && (cell.CellImageLoaderKey == string.Empty || image != IL.GetBitmap(cell.CellImageLoaderKey)))
+								image.Dispose();
 						}
 						e.Graphics.DrawLine(p, new Point(rowLeft + cell.Width , rowTop), new Point(rowLeft + cell.Width, rowTop + _rowHeight));
 
 						rowLeft += cell.Width;
                     }
 					rowTop += _rowHeight;
+					cellHeaderBackBrush.Dispose();
+					cellHeaderFontBrush.Dispose();
 				}
 
 				// A top index of -1 (the initial value, or the value after DeleteAllRows) is
@@ -2056,6 +2072,10 @@ namespace Torrimex.Navsuite.Common.UI
 				{
 					NavGridRow currentRow = (NavGridRow)_rows[j];
 
+					// the previous row's brushes are replaced
+					cellBackgroundBrush.Dispose();
+					cellForeBrush.Dispose();
+					cursorBackBrush.Dispose();
 					cellBackgroundBrush = new SolidBrush(currentRow.Background);
 					cellForeBrush = new SolidBrush(currentRow.ForeColour);
 					cursorBackBrush = new SolidBrush(currentRow.Background);
@@ -2143,6 +2163,10 @@ namespace Torrimex.Navsuite.Common.UI
 								e.Graphics.FillRectangle(cellBackgroundBrush, imageBounds);
 							}
 							e.Graphics.DrawImage(image, imageBounds);
+							// a scaled copy or an image read from disk is drawn once; the cell's own
+							// image and the loader's cached one stay
+							if (cell.ImagePath != string.Empty || image != cell.CellImage && (cell.CellImageLoaderKey == string.Empty || image != IL.GetBitmap(cell.CellImageLoaderKey)))
+								image.Dispose();
 						}
 						e.Graphics.DrawLine(p, new Point(rowLeft + cell.Width, rowTop), new Point(rowLeft + cell.Width, rowTop + _rowHeight));
 						rowLeft += cell.Width;
@@ -2154,6 +2178,14 @@ namespace Torrimex.Navsuite.Common.UI
 				
 				}
 			}
+
+			cellBackgroundBrush.Dispose();
+			cellForeBrush.Dispose();
+			cursorForeBrush.Dispose();
+			cursorBackBrush.Dispose();
+			cellBackBrushNonSelectable.Dispose();
+			cellForeBrushNonSelectable.Dispose();
+			p.Dispose();
 		}
         #endregion
 

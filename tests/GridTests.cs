@@ -228,6 +228,9 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				grid.SetRowSelected(1, true, true);
 				Assert.Equal(new string[] { "r1" }, dlg.GridSelectedRowCodes());
 				Assert.False(((NavGridRow)grid.Rows[0]).Selected);
+				// a code that matches no row selects nothing
+				grid.SetRowSelected("none", true, true);
+				Assert.Equal(new string[] { "r1" }, dlg.GridSelectedRowCodes());
 			}
 		}
 
@@ -252,6 +255,44 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 			grid.ScrollToTop();
 			grid.Scroll(Torrimex.Navsuite.Common.ScrollDirection.Down, 20);
 			Assert.Equal(8, grid.CurrentTopRowIndex);
+		}
+
+		[Fact]
+		public void GridResizesTheColumnsOfItsRows()
+		{
+			NavGrid grid = new NavGrid();
+			grid.Size = new Size(400, 100);
+			grid.Initialise(2, 50);
+			grid.AddRow("a", new string[] { "A", "B" });
+			grid.ResizeColumns(new float[] { 0.25f, 0.75f });
+			Assert.Equal(100, ((NavGridRow)grid.Rows[0]).Cells[0].Width);
+		}
+
+		[Fact]
+		public void GridPaintKeepsNoImageReadFromAFile()
+		{
+			string path = System.IO.Path.GetTempFileName();
+			using (Bitmap big = new Bitmap(2000, 2000))
+			{
+				big.Save(path, System.Drawing.Imaging.ImageFormat.Png);
+			}
+			NavGrid grid = new NavGrid();
+			grid.Size = new Size(200, 100);
+			grid.Initialise(1, 50);
+			grid.AddRow("a", null);
+			grid.SetCellImage(0, 0, path, false);
+			using (Bitmap bmp = new Bitmap(200, 100))
+			{
+				grid.DrawToBitmap(bmp, new Rectangle(0, 0, 200, 100));
+				long before = System.Diagnostics.Process.GetCurrentProcess().WorkingSet64;
+				for (int i = 0; i < 8; i++)
+				{
+					grid.DrawToBitmap(bmp, new Rectangle(0, 0, 200, 100));
+				}
+				// each paint reads 16 MB of pixels from the file; none of it stays
+				Assert.InRange(System.Diagnostics.Process.GetCurrentProcess().WorkingSet64 - before, long.MinValue, 40L << 20);
+			}
+			System.IO.File.Delete(path);
 		}
 
 		[Fact]

@@ -43,13 +43,14 @@ namespace Torrimex.Navsuite.Common.UI
                 Rectangle vDestination = new Rectangle(bounds.X, bounds.Y, (int)vSourceBounds.Width, (int)vSourceBounds.Height);
 
                 // Paint the image.
-                g.Clip = new Region(bounds);
+                g.SetClip(bounds);
                 // Clipping to the cell bounds keeps an image larger than the cell from spilling
                 // into neighbouring cells.
                 g.DrawImage(vOut, vDestination, vSourceBounds, vGraphicsUnit);
                 // Restoring the saved clip keeps later cells painted with the grid's own clip
                 // region.
                 g.Clip = vRegion;
+                vRegion.Dispose();
             }
         }
 

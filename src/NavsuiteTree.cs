@@ -281,7 +281,13 @@ namespace Torrimex.Navsuite.Common.UI
                 fm.RemoveControls(new ArrayList(this.Controls));
             }
             
+            // The old rows are disposed once cleared, as every rebuild makes new ones.
+            ArrayList oldRows = new ArrayList(this.Controls);
             this.Controls.Clear();
+            foreach (Control oldRow in oldRows)
+            {
+                oldRow.Dispose();
+            }
             // One row more than fits is built so a partly visible row shows at the bottom edge; it
             // is capped below so an almost empty tree gets no blank rows.
             int controlsToDisplayCount = _rowsInPage + 1;
@@ -392,9 +398,10 @@ namespace Torrimex.Navsuite.Common.UI
                         if (tempNavTreeLeaf.ImagePath != String.Empty)
                         {
                             Image img;
+                            Image fileImg = null;
                             if (System.IO.File.Exists(tempNavTreeLeaf.ImagePath))
                             {
-                                img = Image.FromFile(tempNavTreeLeaf.ImagePath);
+                                img = fileImg = Image.FromFile(tempNavTreeLeaf.ImagePath);
                             }
                             else
                             {
@@ -407,6 +414,12 @@ namespace Torrimex.Navsuite.Common.UI
                             if (img != null)
                             {
                                 leafControl.LabelImage = img;
+                            }
+                            // LabelImage keeps its own resized copy, so the picture read from the
+                            // file is released at once; the shared default image is kept.
+                            if (fileImg != null)
+                            {
+                                fileImg.Dispose();
                             }
                         }
                         leafControl.ImageWidth = tempNavTreeLeaf.ImageWidth;
@@ -444,6 +457,7 @@ namespace Torrimex.Navsuite.Common.UI
                 {
                     NavsuiteTreeBranchControl branchSelected = (NavsuiteTreeBranchControl)selectedControl;
                     string branchCode = branchSelected.Code;
+                    selectedControl = null;
 
                     for (int i = 0; i < controlArr.Count; i++)
                     {
@@ -486,6 +500,12 @@ namespace Torrimex.Navsuite.Common.UI
                             }
                         }
                     }
+                }
+                // A focused row that left the page with its branch hands focus to the page's first
+                // row, so focus never stays on a removed row.
+                if (selectedControl == null && oldRows.Contains(fm.GetFocus()) && controlArr.Count > 0)
+                {
+                    selectedControl = (IFocusable)controlArr[0];
                 }
 
                 // The rebuilt rows are put first and the focus manager's existing list is appended

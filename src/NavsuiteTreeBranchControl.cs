@@ -48,8 +48,8 @@ namespace Torrimex.Navsuite.Common.UI
         private Color _backColorSelected = Color.Black;
 
         /// <summary>
-        /// SizeExpanded has no setter and starts empty, so expanding sets Size to Size.Empty unless
-        /// a subclass changes the field.
+        /// SizeExpanded has no setter and starts empty; while it is empty an expanded node keeps
+        /// its contracted size, as its leaves are rows of their own.
         /// </summary>
         private Size _sizeExpanded = Size.Empty;
         private Size _sizeContracted = Size.Empty;
@@ -209,7 +209,7 @@ namespace Torrimex.Navsuite.Common.UI
                 if (_expanded)
                 {
                     // Size changes before the event fires, so handlers see the new height.
-                    Size = _sizeExpanded;
+                    Size = _sizeExpanded.IsEmpty ? _sizeContracted : _sizeExpanded;
                     lblSymbol.Text = EXPANDED_SYMBOL;
                 }
                 else

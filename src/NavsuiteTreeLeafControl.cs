@@ -116,8 +116,11 @@ namespace Torrimex.Navsuite.Common.UI
                 }
 
                 // Builds a new resized bitmap from the source image, so pbImage never holds the
-                // caller's image itself.
+                // caller's image itself, and the copy it replaces is disposed.
+                Image oldImage = pbImage.Image;
                 pbImage.Image = new Bitmap(value, new Size(maxW, theoreticalH));
+                if (oldImage != null)
+                    oldImage.Dispose();
             }
         }
         #endregion

@@ -83,6 +83,28 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 		}
 
 		[Fact]
+		public void TreeDialogPagedByTapMovesFocusOntoThePage()
+		{
+			using (Host host = new Host())
+			{
+				host.Show();
+				NavTreeDialog dlg = new NavTreeDialog("Tree");
+				for (int b = 0; b < 20; b++)
+				{
+					dlg.TreeAddBranch("b" + b);
+				}
+				dlg.TreeGenerateStructure();
+				host.Open(dlg);
+				NavsuiteTree tree = Host.Find<NavsuiteTree>(dlg);
+				Assert.Same(Row(tree, "b0"), host.FocusedControl);
+				Tapper.Tap(DialogTests.Find<MultiButton>(dlg, b => b.Name == "buttonPageDown"));
+				Assert.Equal(10, tree.TopRowIndex);
+				host.Press(Keys.Down);
+				Assert.Same(Row(tree, "b11"), host.FocusedControl);
+			}
+		}
+
+		[Fact]
 		public void TreeGridDialogKeepsLeavesWhenABranchToggles()
 		{
 			using (Host host = new Host())
@@ -111,8 +133,11 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				host.Open(dlg);
 				NavsuiteTree tree = Host.Find<NavsuiteTree>(dlg);
 
-				Row(tree, "b0").HandleTickKey();
+				Control b0 = (Control)Row(tree, "b0");
+				((IFocusable)b0).HandleTickKey();
 				Assert.True(expanded.Expanded);
+				// the rows that a rebuild replaces are disposed
+				Assert.True(b0.IsDisposed);
 				Row(tree, "l0").HandleTickKey();
 				Assert.Equal("c0", clicked.Code);
 				Assert.True(clicked.Selected);
@@ -138,6 +163,15 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				Assert.Equal("Note", text);
 				Assert.Equal("Note", dlg.TextBoxContent);
 			}
+		}
+
+		[Fact]
+		public void TreeBranchRowKeepsItsSizeWhenExpanded()
+		{
+			NavsuiteTreeBranchControl branch = new NavsuiteTreeBranchControl();
+			branch.Size = branch.SizeContracted = new Size(300, 50);
+			branch.HandleTickKey();
+			Assert.Equal(new Size(300, 50), branch.Size);
 		}
 
 		[Fact]

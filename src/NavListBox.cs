@@ -106,6 +106,7 @@ namespace Torrimex.Navsuite.Common.UI
 			lblContent.ForeColor = _currentTheme.GetColor("DialogFieldValueForeColor");
 			lblContent.BackColor = _currentTheme.GetColor("DialogFieldValueBackColor");
 			lblContent.Font = _currentTheme.GetFont("DialogFieldValueFont");
+			_normalColor = null;
 		}
 
 		/// <summary>
@@ -500,19 +501,18 @@ namespace Torrimex.Navsuite.Common.UI
 		Color? _normalColor;
 
 		/// <summary>
-		/// The getter tests this control's BackColor, but the setter changes lblContent's colour,
-		/// so the two do not mirror each other.
+		/// Focus is shown in lblContent's colour, which the getter reads back.
 		/// </summary>
 		public bool ShowFocus
 		{
 			get
 			{
-				return BackColor == Color.CornflowerBlue;
+				return lblContent.BackColor == Color.CornflowerBlue;
 			}
 			set
 			{
-				// The pre-focus colour is captured only on first use; a theme change after that is
-				// overwritten by the old colour when focus leaves.
+				// The pre-focus colour is captured on first use after each theme change, so the
+				// theme's colour comes back when focus leaves.
 				if (!_normalColor.HasValue)
 					_normalColor = lblContent.BackColor;
 				lblContent.BackColor = value ? Color.CornflowerBlue : _normalColor.Value;

@@ -41,8 +41,10 @@ namespace Torrimex.Navsuite.Common.UI
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            // Throws when no theme has been set, because the brush colour comes from
-            // _currentTheme.
+            // The brush colour comes from _currentTheme, so without a theme only the label is
+            // drawn; the item cannot show focus then anyway.
+            if (_currentTheme == null)
+                return;
             using (System.Drawing.Brush b = new SolidBrush(_currentTheme.GetColor("ListItemBackColor")))
             {
                 // CornflowerBlue marks the focused state set by ShowFocus; only then are the top
@@ -96,7 +98,7 @@ namespace Torrimex.Navsuite.Common.UI
 		}
 
 		/// <summary>
-		/// Stays null until CurrentTheme is set; painting and ShowFocus depend on it.
+		/// Stays null until CurrentTheme is set; the focus marks and ShowFocus depend on it.
 		/// </summary>
 		private Theme _currentTheme = null;
 

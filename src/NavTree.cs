@@ -201,6 +201,8 @@ namespace Torrimex.Navsuite.Common.UI
 
         public void DeselectAllBranches()
         {
+            if (_branches == null) return;
+
             for (int i = 0; i < _branches.Length; i++ )
                 if (this._branches[i].Selected == true)
                     this._branches[i].Selected = false;
@@ -335,6 +337,8 @@ namespace Torrimex.Navsuite.Common.UI
 
         public void CollapseAll()
         {
+            if (_branches == null) return;
+
             foreach (NavTreeBranch branch in this._branches)
             {
                 branch.Expanded = false;

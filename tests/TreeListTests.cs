@@ -301,6 +301,29 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 			}
 		}
 
+		[Fact]
+		public void ListBoxWithoutAThemeDrawsItsPopUp()
+		{
+			using (Host host = new Host())
+			{
+				host.Show();
+				NavListBox box = new NavListBox();
+				box.ListKeyValues = Items(2);
+				Panel panel = new Panel();
+				panel.Controls.Add(box);
+				NavGenericDialog dlg = new NavGenericDialog("List");
+				dlg.SetAppControl(panel);
+				host.Open(dlg);
+				host.Press(Keys.Enter);
+				Control item = (Control)box.GetFocusManager().GetFocusableControls()[0];
+				using (Bitmap shot = new Bitmap(item.Width, item.Height))
+				{
+					item.DrawToBitmap(shot, item.ClientRectangle);
+				}
+				Assert.True(box.SelectionFormVisible);
+			}
+		}
+
 		private static string[,] Items(int count)
 		{
 			string[,] items = new string[count, 2];

@@ -46,9 +46,8 @@ namespace Torrimex.Navsuite.Common.UI
         {
             base.OnResize(e);
             int buttonWidth = ThemeController.Instance.CurrentTheme.GetDimension(ThemeDimension.ScrollButtonWidth);
-            // The size is taken from the parent rather than from this control, and part of that
-            // width is kept for the scroll buttons.
-            _TextBox.Size = new Size(Parent.Width - buttonWidth, Parent.Height);
+            // The text box fills this control, less the width kept for the scroll buttons.
+            _TextBox.Size = new Size(Width - buttonWidth, Height);
             _ButtonPanel.Location = new Point(_TextBox.Right, _TextBox.Top);
             _ButtonPanel.Size = new Size(buttonWidth, _TextBox.Height);
         }

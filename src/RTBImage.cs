@@ -53,7 +53,8 @@ namespace Torrimex.Navsuite.Common.UI
 		public string GetRichText(NavRichTextEditBox richTextBox)
 		{
 			string rtf = string.Empty;
-			rtf += GetImagePrefix(_Image, richTextBox.CreateGraphics());
+			using (Graphics g = richTextBox.CreateGraphics())
+				rtf += GetImagePrefix(_Image, g);
 			rtf += GetRtfImage(_Image, richTextBox.CreateGraphics());
 			rtf += "}";
 
@@ -63,6 +64,9 @@ namespace Torrimex.Navsuite.Common.UI
 		[DllImport("gdiplus.dll")]
 		private static extern uint GdipEmfToWmfBits(IntPtr _hEmf, uint _bufferSize, byte[] _buffer, 
 			int _mappingMode, EmfToWmfBitsFlags _flags);
+
+		[DllImport("gdi32.dll")]
+		private static extern bool DeleteEnhMetaFile(IntPtr _hEmf);
 
 		private string GetImagePrefix(Image _image, Graphics g)
 		{
@@ -124,6 +128,8 @@ namespace Torrimex.Navsuite.Common.UI
       
 				byte[] buffer = new byte[bufferSize];
 				GdipEmfToWmfBits(_hEmf, bufferSize, buffer, MM_ANISOTROPIC, EmfToWmfBitsFlags.EmfToWmfBitsFlagsDefault );
+				// The handle taken from the metafile is the caller's to delete.
+				DeleteEnhMetaFile(_hEmf);
       
 				// RTF embeds the picture bytes as two hexadecimal digits per byte.
 				for (int i=0; i < buffer.Length; ++i) 

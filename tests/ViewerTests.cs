@@ -52,6 +52,21 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 		}
 
 		[Fact]
+		public void TextBrowserSizedBeforeItsParentFillsItself()
+		{
+			PlainTextBrowser browser = new PlainTextBrowser();
+			browser.Size = new Size(300, 200);
+			using (Form form = new Form())
+			{
+				form.ClientSize = new Size(500, 300);
+				form.Controls.Add(browser);
+				form.Show();
+				Control text = DialogTests.Find<TextBox>(browser), buttons = DialogTests.Find<Panel>(browser);
+				Assert.Equal(new Rectangle(0, 0, 300, 200), Rectangle.Union(text.Bounds, buttons.Bounds));
+			}
+		}
+
+		[Fact]
 		public void TextBrowserCutsAWordLongerThanALineIntoFullLines()
 		{
 			PlainTextBrowser browser = new PlainTextBrowser();

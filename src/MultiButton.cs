@@ -901,6 +901,10 @@ namespace Torrimex.Navsuite.Common.UI
 						Text = LT.Get("NA");
 					_buttonTextEnabledColor = Color.Green;
 					Refresh();
+					// Taps are ignored until the press-disable timer, where there is one, restores
+					// the label and colour.
+					_pressDisabled = true;
+					_buttonPressDisableTimer?.Start();
 					return;
 				}
 				else
@@ -1096,6 +1100,9 @@ namespace Torrimex.Navsuite.Common.UI
 					(this.Width - sizeForFirstLine.Width) / 2 + supportingDrawingPointX, 
 					drawingPoint.Y + i * (sizeForFirstLine.Height + verticalSpacing));
 			}
+			// The brush and the fitted font are made for this paint alone.
+			currentTextBrush.Dispose();
+			textFont.Dispose();
 		}
 
 		private Font ShrinkTextToFit(Font textFont, string widestString, Graphics g)
@@ -1109,7 +1116,9 @@ namespace Torrimex.Navsuite.Common.UI
 			{
 				if (resultFont.Size <= 8)
 					break;
-				resultFont = new Font(resultFont.FontFamily, resultFont.Size-1, resultFont.Style);
+				Font largerFont = resultFont;
+				resultFont = new Font(largerFont.FontFamily, largerFont.Size-1, largerFont.Style);
+				largerFont.Dispose();
 			}
 			return resultFont;
 		}
@@ -1149,7 +1158,8 @@ namespace Torrimex.Navsuite.Common.UI
 				if (drawingPoint.Y < 0)
 					drawingPoint.Y = (this.Height - stringSize.Height) / 2;
 
-				g.DrawString(_additionalButtonText, aFont, new SolidBrush(textColor), drawingPoint.X, drawingPoint.Y);
+				using (SolidBrush textBrush = new SolidBrush(textColor))
+					g.DrawString(_additionalButtonText, aFont, textBrush, drawingPoint.X, drawingPoint.Y);
 			}
 		}
 
@@ -1174,7 +1184,7 @@ namespace Torrimex.Navsuite.Common.UI
 						// The circle is filled for the first child of a list or for the entry
 						// marked Current in a pop-up, and drawn hollow otherwise.
 						if (_currentSelectedChildIndex == 0 || _childStatus == ChildStatus.Current)
-							g.FillEllipse(new SolidBrush(Color.Black), offsetX, offsetY, radio, radio);
+							g.FillEllipse(Brushes.Black, offsetX, offsetY, radio, radio);
 						else
 							g.DrawEllipse(thePen, offsetX, offsetY, radio, radio);
 					}
@@ -1540,8 +1550,11 @@ namespace Torrimex.Navsuite.Common.UI
 				_focusLink = null;
 				_template = null;
 				_parentButton = null;
-				// Turning hold off stops and disposes the hold timer.
+				// Turning hold off stops and disposes the hold timer; the highlight and
+				// press-disable timers are stopped and released too.
 				ButtonHold = false;
+				UseHighlightTimer(0);
+				_buttonPressDisableTimer?.Dispose();
 
 				// Clearing the events drops subscriber references held by this button.
 				StateChanged = null;
@@ -1710,6 +1723,8 @@ namespace Torrimex.Navsuite.Common.UI
 
 		private void _buttonPressDisableTimer_Tick(object sender, EventArgs e)
 		{
+			Text = _buttonTextPreserve;
+			_buttonTextEnabledColor = _buttonTextEnabledColorPreserve;
 			this.Refresh();
 			_pressDisabled = false;
 			_buttonPressDisableTimer.Stop();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -39,6 +40,18 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 			foreach (string child in children)
 				btn.AddChild(new MultiButtonTemplate(child, ButtonState.Enabled, child, new Point(-1, -1)));
 			return btn;
+		}
+
+		/// <summary>Runs the body as a host whose settings name the product (Mono reads the
+		/// settings afresh from its configuration at each look-up).</summary>
+		private static void AsProduct(string product, Action body)
+		{
+			object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			Configuration config = (Configuration)system.GetType().GetProperty("Configuration", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(system);
+			KeyValueConfigurationCollection settings = ((AppSettingsSection)config.GetSection("appSettings")).Settings;
+			settings.Add("Product", product);
+			try { body(); }
+			finally { settings.Remove("Product"); }
 		}
 
 		private static void Mouse(Control c, string method, int x, int y)
@@ -245,6 +258,33 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				Assert.Equal(new[] { "OK", "Return" }, closes);
 				Assert.Same(key, fm.GetFocus());
 			}
+		}
+
+		[Fact]
+		public void UnavailableKeyShowsItsNoticeForAMoment()
+		{
+			AsProduct("Cyvofen", () =>
+			{
+				using (frmMain host = new frmMain())
+				{
+					MultiButton key = Key("Radar", ButtonType.Button);
+					key.NotImplemented = true;
+					Open(host, m =>
+					{
+						m.AddPanel("Main");
+						m.AddButton("Main", key, delegate { }, Point.Empty);
+					});
+					Color colour = key.ButtonTextEnabledColor;
+
+					Mouse(key, "OnMouseDown", 1, 1);
+					Mouse(key, "OnMouseDown", 1, 1);
+					Assert.Equal("Not|Available", key.Text);
+					for (DateTime end = DateTime.Now.AddSeconds(1); DateTime.Now < end; )
+						Application.DoEvents();
+					Assert.Equal("Radar", key.Text);
+					Assert.Equal(colour, key.ButtonTextEnabledColor);
+				}
+			});
 		}
 
 		private class MessageForm : SystemForm

@@ -69,8 +69,12 @@ namespace Torrimex.Navsuite.Common.UI
 				_value = value;
                 // The font is chosen before the text is assigned. The search always starts from
                 // the 20 pt _labelFont, so a shorter value grows back to full size instead of
-                // keeping an earlier reduced size.
+                // keeping an earlier reduced size. The font it replaces is released, unless it is
+                // _labelFont itself.
+                Font oldFont = lblValue.Font;
                 lblValue.Font = GetFontForLabel(_value, _labelFont, lblValue.Width);
+                if (oldFont != _labelFont && oldFont != lblValue.Font)
+                    oldFont.Dispose();
 				lblValue.Text = _value;
 			}
 		}
@@ -97,7 +101,11 @@ namespace Torrimex.Navsuite.Common.UI
                             size = g.MeasureString(labelText, newFont);
                             if (size.Width > width)
                             {
-                                newFont = new Font(newFont.FontFamily, newFont.Size - 1, newFont.Style);
+                                Font largerFont = newFont;
+                                newFont = new Font(largerFont.FontFamily, largerFont.Size - 1, largerFont.Style);
+                                // Only fonts made here are released; the caller's font is kept.
+                                if (largerFont != currentFont)
+                                    largerFont.Dispose();
                             }
                             else
                             {
@@ -901,16 +909,17 @@ namespace Torrimex.Navsuite.Common.UI
 		public bool HandleFocusRequest(FocusRequest req)
 		{
 			// Focus Up and Down requests go through the accelerating path rather than DoUp or
-			// DoDown. The highlight is moved to match the direction.
+			// DoDown, in the opposite direction on a reversed scale. The highlight is moved to
+			// match the request.
 			if ( req == FocusRequest.Up )
 			{
-				HandleScroll(-1);
+				HandleScroll(-1 * _reverse);
                 btnDown.SetHighlightOff();
                 btnUp.SetHighlightOn();
 			}
 			else if ( req == FocusRequest.Down )
 			{
-				HandleScroll(1);
+				HandleScroll(_reverse);
                 btnUp.SetHighlightOff();
                 btnDown.SetHighlightOn();
 			}

@@ -257,6 +257,12 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				((NavUpDown)fm.GetFocus()).Controls.OfType<MultiButton>().Single(b => b.IsReturn).HandleTickKey();
 				Assert.Equal(new[] { "OK", "Return" }, closes);
 				Assert.Same(key, fm.GetFocus());
+
+				// on the mobile product a reversed stepper steps the other way
+				key.SliderReverseScale = true;
+				AsProduct("mobile", () => key.HandleTickKey());
+				fm.GoFocus(FocusRequest.Up);
+				Assert.Equal("DOWN|1", steps.Last());
 			}
 		}
 

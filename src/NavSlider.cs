@@ -133,8 +133,8 @@ namespace Torrimex.Navsuite.Common.UI
 
 		/// <summary>
 		/// This form is for embedding the slider in a form. OK and Cancel are hidden, and the
-		/// layout is deferred to OnResize (_resize = true). No scale graphics exist until the first
-		/// resize, and painting depends on them.
+		/// layout is done by OnResize (_resize = true), which is run again once the range and
+		/// value are set, so the scale and thumb are built from them.
 		/// </summary>
 		public NavSlider(
 			float initialValue,
@@ -178,6 +178,7 @@ namespace Torrimex.Navsuite.Common.UI
 			SmallTickSuffix = smallTickSuffix;
 
 			_labelFormat = "f" + _numDecimalPlaces.ToString();
+			OnResize(EventArgs.Empty);
 
 			
 			MouseWheel += new MouseEventHandler(SliderAreaRect_MouseWheel);
@@ -499,7 +500,7 @@ namespace Torrimex.Navsuite.Common.UI
 
 			for (int tickIndex = 0; tickIndex < _scaleTickLabelPositions.Length; tickIndex++)
 			{
-				grfx.DrawString(_scaleTickLabelText[tickIndex], _scaleFont, new SolidBrush(Color.White), _scaleTickLabelPositions[tickIndex].X, _scaleTickLabelPositions[tickIndex].Y);
+				grfx.DrawString(_scaleTickLabelText[tickIndex], _scaleFont, Brushes.White, _scaleTickLabelPositions[tickIndex].X, _scaleTickLabelPositions[tickIndex].Y);
 			}
 		}
 
@@ -515,7 +516,7 @@ namespace Torrimex.Navsuite.Common.UI
 			float tickFrequencyPixels = (float)_scaleHeight / (float)_numSmallTicks;
 			_scaleTickLines = new System.Drawing.Drawing2D.GraphicsPath();
 			
-			int tickValue = 0;
+			float tickValue = 0;
 			int tickY = 0;
 			PointF scaleTickStart = PointF.Empty;
 			PointF scaleTickEnd = PointF.Empty;
@@ -531,13 +532,13 @@ namespace Torrimex.Navsuite.Common.UI
 				if(_reverse)
 				{
 					// Labels are numbered from the top of the scale: from the minimum when
-					// reversed, otherwise from the maximum. The int cast drops any fraction before
-					// formatting, so labels with decimal places always show zeros after the point.
-					tickValue = (int) ((_minimum + (tickIndex * _smallTickFrequency)) / _multiplier);
+					// reversed, otherwise from the maximum. With decimal places the fraction is
+					// kept, so a tick at 2.5 reads 2.5.
+					tickValue = (_minimum + (tickIndex * _smallTickFrequency)) / _multiplier;
 				}
 				else
 				{
-					tickValue = (int) ((_maximum - (tickIndex * _smallTickFrequency)) / _multiplier);
+					tickValue = (_maximum - (tickIndex * _smallTickFrequency)) / _multiplier;
 				}
 				
 				if (_numDecimalPlaces == 0)
@@ -765,7 +766,7 @@ namespace Torrimex.Navsuite.Common.UI
 
 			if (_sliding)
 			{
-				grfx.DrawRectangle(new Pen(Color.White), _slideFrame);
+				grfx.DrawRectangle(Pens.White, _slideFrame);
 				int midSlideY = _slideFrame.Top + _slideFrame.Height / 2;
 				grfx.DrawLine(_valueIndicatorPen, new Point(_slideFrame.Left + _slideFrame.Width, midSlideY), new Point(_slideFrame.Left - _slideFrame.Width, midSlideY));
 			}

@@ -293,6 +293,20 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 			});
 		}
 
+		[Fact]
+		public void EmbeddedSliderBuildsItsScaleFromItsRange()
+		{
+			using (Form form = new Form())
+			{
+				NavSlider slider = new NavSlider(2, 1, 2, 1, 0.5f, 0.1f, 0.5f, "", Theme, true, false);
+				form.Controls.Add(slider);
+				form.Show();
+				// the maximum sits at the top of the scale, and the ticks keep their fractions
+				Assert.Equal(slider.Controls["lblValue"].Bottom, slider.Controls["pnlThumb"].Top);
+				Assert.Equal(new[] { "2.0", "1.5", "1.0" }, typeof(NavSlider).GetField("_scaleTickLabelText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(slider));
+			}
+		}
+
 		private class MessageForm : SystemForm
 		{
 			public Control Content { get { return _backPanel; } }

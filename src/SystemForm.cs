@@ -103,6 +103,8 @@ namespace Torrimex.Navsuite.Common.UI
 
 		private System.Collections.ArrayList _HiddenControls = new ArrayList();
 
+		private Bitmap _scaledBackgroundImage;
+
 		#endregion
 
 		#region Constructor and Dispose
@@ -402,25 +404,27 @@ namespace Torrimex.Navsuite.Common.UI
 			//Refresh the background image based on new screen size
 			if (null != this.BackgroundImage)
 			{
-				// Rescales the background image to the new form size; the previous bitmap is not
-				// disposed here.
+				// Rescales the background image to the new form size; the bitmap made by the
+				// previous resize is disposed, the caller's own image is not.
 				Bitmap bitmap = new Bitmap(this.BackgroundImage, this.Size);
 				this.BackgroundImage = bitmap;
+				_scaledBackgroundImage?.Dispose();
+				_scaledBackgroundImage = bitmap;
 			}
 		}
 
         /// <summary>
         /// Only controls that are visible now are hidden and remembered, so HideMessage never shows
-        /// a control that was already hidden. Calling this twice without HideMessage replaces the
-        /// list, and the second pass finds nothing visible.
+        /// a control that was already hidden. Calling this again before HideMessage only updates
+        /// the message: the list is kept, and the message label is never added to it.
         /// </summary>
         protected void ShowMessage(string Message)
         {
-            _HiddenControls.Clear();
-            // The message label is hidden at this point, so it is not added to the list.
+            if (!_messageLabel.Visible)
+                _HiddenControls.Clear();
             foreach (Control ctrl in _backPanel.Controls)
             {
-                if (ctrl.Visible)
+                if (ctrl.Visible && ctrl != _messageLabel)
                 {
                     ctrl.Visible = false;
                     _HiddenControls.Add(ctrl);

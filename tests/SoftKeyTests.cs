@@ -341,10 +341,12 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				Assert.Equal(new[] { "OK", "Cancel" }, answers);
 
 				form.Message("Saved");
+				form.Message("Saved again");
 				Assert.False(content.Visible);
-				Assert.Contains(form.Content.Controls.Cast<Control>(), c => c.Visible && c.Text == "Saved");
+				Assert.Contains(form.Content.Controls.Cast<Control>(), c => c.Visible && c.Text == "Saved again");
 				form.Unmessage("MessagePanel");
 				Assert.True(content.Visible);
+				Assert.DoesNotContain(form.Content.Controls.Cast<Control>(), c => c.Visible && c != content);
 				Assert.True(ok.Visible);
 				form.Close();
 			}

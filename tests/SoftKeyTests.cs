@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -39,6 +40,18 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 			foreach (string child in children)
 				btn.AddChild(new MultiButtonTemplate(child, ButtonState.Enabled, child, new Point(-1, -1)));
 			return btn;
+		}
+
+		/// <summary>Runs the body as a host whose settings name the product (Mono reads the
+		/// settings afresh from its configuration at each look-up).</summary>
+		private static void AsProduct(string product, Action body)
+		{
+			object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			Configuration config = (Configuration)system.GetType().GetProperty("Configuration", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(system);
+			KeyValueConfigurationCollection settings = ((AppSettingsSection)config.GetSection("appSettings")).Settings;
+			settings.Add("Product", product);
+			try { body(); }
+			finally { settings.Remove("Product"); }
 		}
 
 		private static void Mouse(Control c, string method, int x, int y)
@@ -244,6 +257,53 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				((NavUpDown)fm.GetFocus()).Controls.OfType<MultiButton>().Single(b => b.IsReturn).HandleTickKey();
 				Assert.Equal(new[] { "OK", "Return" }, closes);
 				Assert.Same(key, fm.GetFocus());
+
+				// on the mobile product a reversed stepper steps the other way
+				key.SliderReverseScale = true;
+				AsProduct("mobile", () => key.HandleTickKey());
+				fm.GoFocus(FocusRequest.Up);
+				Assert.Equal("DOWN|1", steps.Last());
+			}
+		}
+
+		[Fact]
+		public void UnavailableKeyShowsItsNoticeForAMoment()
+		{
+			AsProduct("Cyvofen", () =>
+			{
+				using (frmMain host = new frmMain())
+				{
+					MultiButton key = Key("Radar", ButtonType.Button);
+					key.NotImplemented = true;
+					Open(host, m =>
+					{
+						m.AddPanel("Main");
+						m.AddButton("Main", key, delegate { }, Point.Empty);
+					});
+					Color colour = key.ButtonTextEnabledColor;
+
+					Mouse(key, "OnMouseDown", 1, 1);
+					Mouse(key, "OnMouseDown", 1, 1);
+					Assert.Equal("Not|Available", key.Text);
+					for (DateTime end = DateTime.Now.AddSeconds(1); DateTime.Now < end; )
+						Application.DoEvents();
+					Assert.Equal("Radar", key.Text);
+					Assert.Equal(colour, key.ButtonTextEnabledColor);
+				}
+			});
+		}
+
+		[Fact]
+		public void EmbeddedSliderBuildsItsScaleFromItsRange()
+		{
+			using (Form form = new Form())
+			{
+				NavSlider slider = new NavSlider(2, 1, 2, 1, 0.5f, 0.1f, 0.5f, "", Theme, true, false);
+				form.Controls.Add(slider);
+				form.Show();
+				// the maximum sits at the top of the scale, and the ticks keep their fractions
+				Assert.Equal(slider.Controls["lblValue"].Bottom, slider.Controls["pnlThumb"].Top);
+				Assert.Equal(new[] { "2.0", "1.5", "1.0" }, typeof(NavSlider).GetField("_scaleTickLabelText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(slider));
 			}
 		}
 
@@ -281,10 +341,12 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				Assert.Equal(new[] { "OK", "Cancel" }, answers);
 
 				form.Message("Saved");
+				form.Message("Saved again");
 				Assert.False(content.Visible);
-				Assert.Contains(form.Content.Controls.Cast<Control>(), c => c.Visible && c.Text == "Saved");
+				Assert.Contains(form.Content.Controls.Cast<Control>(), c => c.Visible && c.Text == "Saved again");
 				form.Unmessage("MessagePanel");
 				Assert.True(content.Visible);
+				Assert.DoesNotContain(form.Content.Controls.Cast<Control>(), c => c.Visible && c != content);
 				Assert.True(ok.Visible);
 				form.Close();
 			}

@@ -53,6 +53,10 @@ namespace Torrimex.Navsuite.Common.UI
 
 		private IFocusable _LastDialogControlFocus;
 
+		// The background image as the caller set it, and the rescaled copy made from it.
+		protected Image _background;
+		protected Bitmap _scaledBackground;
+
 		/// <summary>
 		/// The key is stored before InitializeComponent so it is set even if a derived override
 		/// reads it during construction; the back panel is added last and is the parent for the
@@ -353,10 +357,15 @@ namespace Torrimex.Navsuite.Common.UI
 
                 if (BackgroundImage != null)
                 {
-                    // The background image is rescaled to the dialog size on every resize, and the
-                    // rescaled bitmap replaces the old one.
-                    Bitmap b = new Bitmap(BackgroundImage, Size);
+                    // The caller's background image is rescaled to the dialog size on every resize;
+                    // the rescaled bitmap replaces the old copy, which is disposed.
+                    if (BackgroundImage != _scaledBackground)
+                        _background = BackgroundImage;
+                    Bitmap b = new Bitmap(_background, Size);
                     BackgroundImage = b;
+                    if (_scaledBackground != null)
+                        _scaledBackground.Dispose();
+                    _scaledBackground = b;
                 }
 
                 //This update allows our dialog's contents to appear in their correct orientation, within the 
@@ -365,9 +374,10 @@ namespace Torrimex.Navsuite.Common.UI
             }
             catch
             {
-                // Any layout failure is caught and only written to the console, so the dialog is
-                // left partly laid out and DialogRegionChanged may be skipped.
+                // A layout failure is written to the console and passed on to the caller, instead
+                // of leaving the dialog partly laid out without notice.
                 Console.WriteLine("NavDialog error");
+                throw;
             }
 		}
 
@@ -459,9 +469,9 @@ namespace Torrimex.Navsuite.Common.UI
 		{
 			FocusRequest req 	= FocusManager.ToFocusRequest(keyCode);
 			// When GoFocus finds no target, the setter stores null, and focus falls back to the
-			// menu's current panel.
+			// menu's current panel, if there is a menu.
 			DialogLastFocus 	= FocusManagerProvider.GetFocusManager().GoFocus(req);
-			if(DialogLastFocus == null)
+			if(DialogLastFocus == null && DialogMenu != null)
 			{
 				DialogMenu.CurrentPanel.SetFocus();
 			}
@@ -474,9 +484,9 @@ namespace Torrimex.Navsuite.Common.UI
 		/// <returns></returns>
 		public virtual Control GetControl(string controlName)
 		{
-			// The menu panels are searched before the back panel; the back panel match ignores
-			// case and only looks at its direct children.
-			Control retControl = DialogMenu.GetControl(controlName);
+			// The menu panels, if there is a menu, are searched before the back panel; the back
+			// panel match ignores case and only looks at its direct children.
+			Control retControl = DialogMenu != null ? DialogMenu.GetControl(controlName) : null;
 			if(retControl!=null)
 				return retControl;
 
@@ -547,7 +557,8 @@ namespace Torrimex.Navsuite.Common.UI
 		{
 			FocusManager fmgr = _FocusManagerProvider.GetFocusManager();
 			IFocusable currentFocus = fmgr.GetFocus();
-			if(currentFocus !=null)
+			// Without a menu there is nothing to toggle to, and the focus stays where it is.
+			if(currentFocus !=null && DialogMenu != null)
 			{
 				//If the currently focused object is in the backpanel
 				if(currentFocus.FocusCenter.X < _backPanel.Width)

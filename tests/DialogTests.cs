@@ -89,6 +89,47 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 		}
 
 		[Fact]
+		public void DialogWithoutMenuFindsItsControlsAndKeepsTheFocus()
+		{
+			using (frmMain host = new frmMain())
+			{
+				NavWaypointDetailsDialog dlg = new NavWaypointDetailsDialog("Bare");
+				dlg.CurrentTheme = ThemeController.Instance.CurrentTheme;
+				host.Controls.Add(dlg);
+				host.Show();
+				dlg.FocusManagerProvider = host;
+				FocusManager fm = host.GetFocusManager();
+				fm.SetFocusableControls(false, dlg.GetFocusableControls());
+				dlg.InitFocus(fm);
+				IFocusable focus = fm.GetFocus();
+				dlg.ToggleFocus();
+				dlg.DialogFocusTransfer(Keys.Up);
+				Assert.Same(focus, fm.GetFocus());
+				Assert.Same(Find<NavTextBox>(dlg), dlg.GetControl("_textBox1"));
+			}
+		}
+
+		[Fact]
+		public void ResizedBackgroundIsScaledFromTheOriginalAndTheOldCopyDisposed()
+		{
+			using (NavEditDialog dlg = new NavEditDialog())
+			{
+				Bitmap stripes = new Bitmap(200, 100);
+				for (int x = 0; x < 200; x++)
+					for (int y = 0; y < 100; y++)
+						stripes.SetPixel(x, y, x % 2 == 0 ? Color.Black : Color.White);
+				dlg.BackgroundImage = stripes;
+				dlg.Size = new Size(200, 100);
+				Image first = dlg.BackgroundImage;
+				dlg.Size = new Size(20, 10);
+				dlg.Size = new Size(200, 100);
+				Assert.Throws<ArgumentException>(() => first.Width);
+				Bitmap now = (Bitmap)dlg.BackgroundImage;
+				Assert.True(now.GetPixel(101, 50).GetBrightness() - now.GetPixel(100, 50).GetBrightness() > 0.5f);
+			}
+		}
+
+		[Fact]
 		public void MessageAnswersThroughResponseAfterClosing()
 		{
 			using (frmMain host = new frmMain())

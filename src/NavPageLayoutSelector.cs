@@ -93,7 +93,8 @@ namespace Torrimex.Navsuite.Common.UI
         public string SelectedPanelLabel
         {
             get { return _selectedPanel.Text; }
-            set { _selectedPanel.Text = value; }
+            // With no selected panel (no panels) there is no label to set.
+            set { if (_selectedPanel != null) _selectedPanel.Text = value; }
         }
         /// <summary>
         /// Null when the selected panel is not in the current list.
@@ -168,13 +169,16 @@ namespace Torrimex.Navsuite.Common.UI
         {
             int numPanels;            // number of panels required
 
-            // remove any existing panels
+            // remove any existing panels, with their fonts, and forget the focus one of them had
             foreach (Control c in _panels)
             {
                 c.MouseUp -= new MouseEventHandler(newPanel_MouseUp);
                 this.Controls.Remove(c);
+                c.Font.Dispose();
+                c.Dispose();
             }
             _panels.Clear();
+            _Focus = null;
 
             // Panel count per display type must match the indices LayoutPanels writes to. A type
             // that gets a count here but no layout case keeps its panels at their default size and
@@ -233,9 +237,8 @@ namespace Torrimex.Navsuite.Common.UI
             }
             LayoutPanels();
             // Always picks the first panel after a rebuild, so the previous selection is lost.
-            // With no panels (an unlisted display type and the bar off) the list is empty and this
-            // index throws.
-            _selectedPanel = _panels[0] as NavLabel;
+            // With no panels (an unlisted display type and the bar off) nothing is selected.
+            _selectedPanel = _panels.Count > 0 ? _panels[0] : null;
         }
 
         /// <summary>
@@ -377,8 +380,8 @@ namespace Torrimex.Navsuite.Common.UI
         private IFocusable _Focus;
 
         /// <summary>
-        /// Confirms the panel that last got focus. It returns false when nothing has had focus yet,
-        /// so the key can be handled elsewhere.
+        /// Confirms the panel that last got focus. It returns false when no panel has had focus
+        /// since the panels were last built, so the key can be handled elsewhere.
         /// </summary>
         public bool HandleTickKey()
         {

@@ -136,6 +136,10 @@ namespace Torrimex.Navsuite.Common.UI
         /// </summary>
         public void ShowEditPagePanel(DisplayType pageLayout, string pageTitle, ApplicationViewList[] apps)
         {
+            // Both grids are emptied first, so a reopened editor lists only the apps given and
+            // none of them selected.
+            _gridViews.DeleteAllRows();
+            _gridApps.DeleteAllRows();
             _wizPage = WizardPage.Editor;
             SetupEditPagePanelControlLayout();
             _textBoxName.Content = pageTitle;
@@ -553,10 +557,12 @@ namespace Torrimex.Navsuite.Common.UI
             }
             else
             {
-                // Deselecting assumes a panel is selected, because the index is cast without a
-                // check.
-                _selectedApps[(int)_layoutSelector.SelectedPanelIndex] = null;
-                _selectedViews[(int)_layoutSelector.SelectedPanelIndex] = string.Empty;
+                // With no panel selected there is no slot to clear.
+                if (_layoutSelector.SelectedPanelIndex != null)
+                {
+                    _selectedApps[(int)_layoutSelector.SelectedPanelIndex] = null;
+                    _selectedViews[(int)_layoutSelector.SelectedPanelIndex] = string.Empty;
+                }
                 _layoutSelector.SelectedPanelLabel = LT.Get("Select Content");
                 _selectedAppRowIndex = null;
             }
@@ -613,14 +619,16 @@ namespace Torrimex.Navsuite.Common.UI
                         ((NavGridRow)_gridApps.Rows[(int)_selectedAppRowIndex]).Cells[0].Text +
                         "\n[" + ((NavGridRow)_gridViews.Rows[e.SelectedRowIndex]).Cells[0].Text + "]";
                     // The view row's code, not its display text, is what gets saved.
-                    _selectedViews[(int)_layoutSelector.SelectedPanelIndex] = 
-                        ((NavGridRow)_gridViews.Rows[e.SelectedRowIndex]).Code;
+                    if (_layoutSelector.SelectedPanelIndex != null)
+                        _selectedViews[(int)_layoutSelector.SelectedPanelIndex] = 
+                            ((NavGridRow)_gridViews.Rows[e.SelectedRowIndex]).Code;
                 }
                 else
                 {
                     _layoutSelector.SelectedPanelLabel =
                         ((NavGridRow)_gridApps.Rows[(int)_selectedAppRowIndex]).Cells[0].Text;
-                    _selectedViews[(int)_layoutSelector.SelectedPanelIndex] = string.Empty;
+                    if (_layoutSelector.SelectedPanelIndex != null)
+                        _selectedViews[(int)_layoutSelector.SelectedPanelIndex] = string.Empty;
                 }
                 SetSaveButtonState();
             }

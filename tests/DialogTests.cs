@@ -478,6 +478,22 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				Assert.Equal(new string[] { "", "Radar.Head" }, dlg.SelectedViews);
 				Assert.Equal("Night", dlg.PageName);
 				Assert.False(dlg.InstrumentsBarOn);
+
+				// reopened on another layout with other apps: only those listed, and the tick selects
+				// no removed panel
+				NavPageLayoutSelector selector = Find<NavPageLayoutSelector>(dlg);
+				dlg.ShowEditPagePanel(DisplayType.SinglePanel, "Again", new ApplicationViewList[] { apps[1] });
+				Assert.Equal(2, appGrid.Rows.Count);
+				selector.HandleTickKey();
+				Assert.Equal(0, selector.SelectedPanelIndex);
+				// an unlisted layout has no panels: apps and views are picked and dropped without one
+				dlg.ShowEditPagePanel((DisplayType)5, "None", apps);
+				appGrid.SetRowSelected(2, true, true);
+				NavGrid views = Find<NavGrid>(dlg, g => g.Name == "Views");
+				views.SetRowSelected(1, true, true);
+				views.SetRowSelected(1, false, true);
+				appGrid.SetRowSelected(2, false, true);
+				Assert.Equal(0, selector.NumPanels);
 			}
 		}
 	}

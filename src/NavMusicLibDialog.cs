@@ -169,20 +169,21 @@ namespace Torrimex.Navsuite.Common.UI
 					if (this._albumArtPictureBox.Image != null)
 					{
 						// The image is disposed before being dropped so the file handle or bitmap
-						// it holds is released.
-						this._albumArtPictureBox.Image.Dispose();
+						// it holds is released; the shared default image is only dropped.
+						if (this._albumArtPictureBox.Image != IL.GetBitmap(_imagePathBase+".Entertainment.DefaultImageLarge.jpg"))
+							this._albumArtPictureBox.Image.Dispose();
 						this._albumArtPictureBox.Image = null;
 					}
 				}
 				else
 				{
 					Image img;
+					Image old = this._albumArtPictureBox.Image;
 					try
 					{
 						FileInfo fi = new FileInfo(value);
 						if (fi.Exists)
 						{
-							// The previous image is replaced without being disposed.
 							img = Image.FromFile(value);
 							this._albumArtPictureBox.Image = img;
 						}
@@ -199,6 +200,10 @@ namespace Torrimex.Navsuite.Common.UI
 						img = IL.GetBitmap(_imagePathBase+".Entertainment.DefaultImageLarge.jpg");
 						this._albumArtPictureBox.Image = img;
 					}
+					// The previous image is disposed, releasing its file, unless it is the shared
+					// default image.
+					if (old != null && old != IL.GetBitmap(_imagePathBase+".Entertainment.DefaultImageLarge.jpg"))
+						old.Dispose();
 				}
 			}
 		}

@@ -189,7 +189,8 @@ namespace Torrimex.Navsuite.Common.UI
 			_grid.Location = new Point(0, 0);
 			_grid.Size = new Size(_gridPanel.Width, _availableRegion.Height - _gridLabel.Height);
 		
-			_gridScrollButtons.Location = new Point(_grid.Right, _gridLabel.Top);
+			// The buttons sit in the back panel, right of the grid's panel.
+			_gridScrollButtons.Location = new Point(_gridPanel.Right, _gridLabel.Top);
 			_gridScrollButtons.Size = new Size(_currentTheme.GetDimension(ThemeDimension.ButtonHeight), _availableRegion.Height);
 
 			// The text fields sit to the right of the scroll buttons and fill the rest of the
@@ -1076,7 +1077,8 @@ namespace Torrimex.Navsuite.Common.UI
 			int index = _grid.CurrentSelectedRowIndex;
 			if (keyCode == Keys.Down)
 			{
-				if (index < RowCount)
+				// The last row's index is RowCount with a header and RowCount - 1 without one.
+				if (index < RowCount - (_grid.HasHeader ? 0 : 1))
 				{
 					++index;
 					// With a header, an index of -1 (nothing selected) becomes 0 here and is

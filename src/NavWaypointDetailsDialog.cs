@@ -391,7 +391,8 @@ namespace Torrimex.Navsuite.Common.UI
 			_TDsBox.Size			= new Size(_availableRegion.Width-_textBox1.Width,(int)(_textBox1.Height*1.5));
 			_imageBox.Size			= _positionBox.Size;
 			_labelList1.Size		= new Size(_textBox1.Width,_textBox1.Height*5);
-			_labelList2.Size		= _labelList1.Size;
+			// The right list, beside the left one, takes the width the left list leaves.
+			_labelList2.Size		= new Size(_availableRegion.Width-_labelList1.Width,_labelList1.Height);
 
 
 			//textboxes and positionbox should be fixed on the screen

@@ -337,6 +337,7 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 			using (frmMain host = new frmMain())
 			{
 				NavWaypointDetailsDialog wpt = Open(host, new NavWaypointDetailsDialog("Waypoint"), "Back");
+				Assert.Null(Find<NavLabelList>(wpt, l => l.Right > l.Parent.Width));
 				wpt.TextBox1Content = "WPT001";
 				GlobePoint start = new GlobePoint(new Angle(50, 30, true), new Angle(1, 15, false));
 				wpt.TextBox3Content = start;
@@ -409,6 +410,21 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				Edit(host, Find<NavTextBox>(dlg, t => t.Name == "_textBoxTrack"), "Song two");
 				Assert.Equal("Song two", track);
 				Assert.Equal("Song two", dlg.TrackText);
+
+				// new art disposes the old, but never the shared default image
+				string file = System.IO.Path.GetTempFileName();
+				using (Bitmap art = new Bitmap(4, 4))
+					art.Save(file);
+				PictureBox box = Find<PictureBox>(dlg);
+				dlg.AlbumArt = file;
+				Image first = box.Image;
+				dlg.AlbumArt = file;
+				Assert.Throws<ArgumentException>(() => first.Width);
+				dlg.AlbumArt = "/no/such.jpg";
+				dlg.AlbumArt = "";
+				dlg.AlbumArt = "/no/such.jpg";
+				Assert.Equal(Torrimex.Navsuite.Common.ImageLoader.IL.GetBitmap(AppSettingsHelper.ImageResourceBasePath + ".Entertainment.DefaultImageLarge.jpg").Width, box.Image.Width);
+				System.IO.File.Delete(file);
 			}
 		}
 

@@ -374,10 +374,9 @@ namespace Torrimex.Navsuite.Common.UI
             }
             catch
             {
-                // A layout failure is written to the console and passed on to the caller, instead
-                // of leaving the dialog partly laid out without notice.
+                // Any layout failure is caught and only written to the console, so the dialog is
+                // left partly laid out and DialogRegionChanged may be skipped.
                 Console.WriteLine("NavDialog error");
-                throw;
             }
 		}
 

@@ -89,6 +89,47 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 		}
 
 		[Fact]
+		public void DialogWithoutMenuFindsItsControlsAndKeepsTheFocus()
+		{
+			using (frmMain host = new frmMain())
+			{
+				NavWaypointDetailsDialog dlg = new NavWaypointDetailsDialog("Bare");
+				dlg.CurrentTheme = ThemeController.Instance.CurrentTheme;
+				host.Controls.Add(dlg);
+				host.Show();
+				dlg.FocusManagerProvider = host;
+				FocusManager fm = host.GetFocusManager();
+				fm.SetFocusableControls(false, dlg.GetFocusableControls());
+				dlg.InitFocus(fm);
+				IFocusable focus = fm.GetFocus();
+				dlg.ToggleFocus();
+				dlg.DialogFocusTransfer(Keys.Up);
+				Assert.Same(focus, fm.GetFocus());
+				Assert.Same(Find<NavTextBox>(dlg), dlg.GetControl("_textBox1"));
+			}
+		}
+
+		[Fact]
+		public void ResizedBackgroundIsScaledFromTheOriginalAndTheOldCopyDisposed()
+		{
+			using (NavEditDialog dlg = new NavEditDialog())
+			{
+				Bitmap stripes = new Bitmap(200, 100);
+				for (int x = 0; x < 200; x++)
+					for (int y = 0; y < 100; y++)
+						stripes.SetPixel(x, y, x % 2 == 0 ? Color.Black : Color.White);
+				dlg.BackgroundImage = stripes;
+				dlg.Size = new Size(200, 100);
+				Image first = dlg.BackgroundImage;
+				dlg.Size = new Size(20, 10);
+				dlg.Size = new Size(200, 100);
+				Assert.Throws<ArgumentException>(() => first.Width);
+				Bitmap now = (Bitmap)dlg.BackgroundImage;
+				Assert.True(now.GetPixel(101, 50).GetBrightness() - now.GetPixel(100, 50).GetBrightness() > 0.5f);
+			}
+		}
+
+		[Fact]
 		public void MessageAnswersThroughResponseAfterClosing()
 		{
 			using (frmMain host = new frmMain())
@@ -296,6 +337,7 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 			using (frmMain host = new frmMain())
 			{
 				NavWaypointDetailsDialog wpt = Open(host, new NavWaypointDetailsDialog("Waypoint"), "Back");
+				Assert.Null(Find<NavLabelList>(wpt, l => l.Right > l.Parent.Width));
 				wpt.TextBox1Content = "WPT001";
 				GlobePoint start = new GlobePoint(new Angle(50, 30, true), new Angle(1, 15, false));
 				wpt.TextBox3Content = start;
@@ -368,6 +410,21 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				Edit(host, Find<NavTextBox>(dlg, t => t.Name == "_textBoxTrack"), "Song two");
 				Assert.Equal("Song two", track);
 				Assert.Equal("Song two", dlg.TrackText);
+
+				// new art disposes the old, but never the shared default image
+				string file = System.IO.Path.GetTempFileName();
+				using (Bitmap art = new Bitmap(4, 4))
+					art.Save(file);
+				PictureBox box = Find<PictureBox>(dlg);
+				dlg.AlbumArt = file;
+				Image first = box.Image;
+				dlg.AlbumArt = file;
+				Assert.Throws<ArgumentException>(() => first.Width);
+				dlg.AlbumArt = "/no/such.jpg";
+				dlg.AlbumArt = "";
+				dlg.AlbumArt = "/no/such.jpg";
+				Assert.Equal(Torrimex.Navsuite.Common.ImageLoader.IL.GetBitmap(AppSettingsHelper.ImageResourceBasePath + ".Entertainment.DefaultImageLarge.jpg").Width, box.Image.Width);
+				System.IO.File.Delete(file);
 			}
 		}
 
@@ -437,6 +494,22 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				Assert.Equal(new string[] { "", "Radar.Head" }, dlg.SelectedViews);
 				Assert.Equal("Night", dlg.PageName);
 				Assert.False(dlg.InstrumentsBarOn);
+
+				// reopened on another layout with other apps: only those listed, and the tick selects
+				// no removed panel
+				NavPageLayoutSelector selector = Find<NavPageLayoutSelector>(dlg);
+				dlg.ShowEditPagePanel(DisplayType.SinglePanel, "Again", new ApplicationViewList[] { apps[1] });
+				Assert.Equal(2, appGrid.Rows.Count);
+				selector.HandleTickKey();
+				Assert.Equal(0, selector.SelectedPanelIndex);
+				// an unlisted layout has no panels: apps and views are picked and dropped without one
+				dlg.ShowEditPagePanel((DisplayType)5, "None", apps);
+				appGrid.SetRowSelected(2, true, true);
+				NavGrid views = Find<NavGrid>(dlg, g => g.Name == "Views");
+				views.SetRowSelected(1, true, true);
+				views.SetRowSelected(1, false, true);
+				appGrid.SetRowSelected(2, false, true);
+				Assert.Equal(0, selector.NumPanels);
 			}
 		}
 	}

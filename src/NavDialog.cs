@@ -54,8 +54,8 @@ namespace Torrimex.Navsuite.Common.UI
 		private IFocusable _LastDialogControlFocus;
 
 		// The background image as the caller set it, and the rescaled copy made from it.
-		protected Image _background;
-		protected Bitmap _scaledBackground;
+		private Image _background;
+		private Bitmap _scaledBackground;
 
 		/// <summary>
 		/// The key is stored before InitializeComponent so it is set even if a derived override
@@ -293,6 +293,24 @@ namespace Torrimex.Navsuite.Common.UI
 		}
 
 		/// <summary>
+		/// Rescales the caller's background image, if any, to the dialog size; the rescaled bitmap
+		/// replaces the old copy, which is disposed.
+		/// </summary>
+		protected void ScaleBackgroundImage()
+		{
+			if (BackgroundImage != null)
+			{
+				if (BackgroundImage != _scaledBackground)
+					_background = BackgroundImage;
+				Bitmap b = new Bitmap(_background, Size);
+				BackgroundImage = b;
+				if (_scaledBackground != null)
+					_scaledBackground.Dispose();
+				_scaledBackground = b;
+			}
+		}
+
+		/// <summary>
 		/// Dialog resizes - override this if you wish to handle any specific resizing, but
 		/// make sure you call your base first.
 		/// </summary>
@@ -355,18 +373,7 @@ namespace Torrimex.Navsuite.Common.UI
                     _availableRegion.Size = new Size(_backPanel.Width - (CONTROL_BORDER_WIDTH * 2), _backPanel.Height - (CONTROL_BORDER_WIDTH * 2));
                 }
 
-                if (BackgroundImage != null)
-                {
-                    // The caller's background image is rescaled to the dialog size on every resize;
-                    // the rescaled bitmap replaces the old copy, which is disposed.
-                    if (BackgroundImage != _scaledBackground)
-                        _background = BackgroundImage;
-                    Bitmap b = new Bitmap(_background, Size);
-                    BackgroundImage = b;
-                    if (_scaledBackground != null)
-                        _scaledBackground.Dispose();
-                    _scaledBackground = b;
-                }
+                ScaleBackgroundImage();
 
                 //This update allows our dialog's contents to appear in their correct orientation, within the 
                 //fixed region of our dialog boundary.

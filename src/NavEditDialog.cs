@@ -242,18 +242,7 @@ namespace Torrimex.Navsuite.Common.UI
             _availableRegion.Location = new Point(4, 4);
             _availableRegion.Width = _backPanel.Width - 8;
             _availableRegion.Height = _backPanel.Height - 8;
-            if (BackgroundImage != null)
-            {
-                // Rescales the caller's background to the new size on each resize, which creates
-                // a new bitmap every time; the previous copy is disposed.
-                if (BackgroundImage != _scaledBackground)
-                    _background = BackgroundImage;
-                Bitmap b = new Bitmap(_background, Size);
-                BackgroundImage = b;
-                if (_scaledBackground != null)
-                    _scaledBackground.Dispose();
-                _scaledBackground = b;
-            }
+            ScaleBackgroundImage();
         }
 
         private void SetBoundaryVariables()

@@ -2024,7 +2024,7 @@ namespace Torrimex.Navsuite.Common.UI
 							e.Graphics.DrawImage(image, imageBounds);
 							// a scaled copy or an image read from disk is drawn once; the cell's own
 							// image and the loader's cached one stay
-							if (cell.ImagePath != string.Empty || image != cell.CellImage && (cell.CellImageLoaderKey == string.Empty || image != IL.GetBitmap(cell.CellImageLoaderKey)))
+							if (image != cell.CellImage && (cell.CellImageLoaderKey == string.Empty || image != IL.GetBitmap(cell.CellImageLoaderKey)))
 								image.Dispose();
 						}
 						e.Graphics.DrawLine(p, new Point(rowLeft + cell.Width , rowTop), new Point(rowLeft + cell.Width, rowTop + _rowHeight));
@@ -2165,7 +2165,7 @@ namespace Torrimex.Navsuite.Common.UI
 							e.Graphics.DrawImage(image, imageBounds);
 							// a scaled copy or an image read from disk is drawn once; the cell's own
 							// image and the loader's cached one stay
-							if (cell.ImagePath != string.Empty || image != cell.CellImage && (cell.CellImageLoaderKey == string.Empty || image != IL.GetBitmap(cell.CellImageLoaderKey)))
+							if (image != cell.CellImage && (cell.CellImageLoaderKey == string.Empty || image != IL.GetBitmap(cell.CellImageLoaderKey)))
 								image.Dispose();
 						}
 						e.Graphics.DrawLine(p, new Point(rowLeft + cell.Width, rowTop), new Point(rowLeft + cell.Width, rowTop + _rowHeight));

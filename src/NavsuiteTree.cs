@@ -271,6 +271,8 @@ namespace Torrimex.Navsuite.Common.UI
             //Get the selected control and remove it from the controls
             IFocusable selectedControl = null;
             FocusManager fm = FocusManager.FindFocusManager(_Parent);
+            // The old rows, disposed once cleared, as every rebuild makes new ones.
+            ArrayList oldRows = new ArrayList(this.Controls);
             
             if (fm != null)
             {
@@ -278,11 +280,9 @@ namespace Torrimex.Navsuite.Common.UI
                 // Old row controls are taken out of the focus manager before they are cleared, and
                 // the focused one is remembered so focus can be moved onto its rebuilt twin
                 // afterwards.
-                fm.RemoveControls(new ArrayList(this.Controls));
+                fm.RemoveControls(oldRows);
             }
             
-            // The old rows are disposed once cleared, as every rebuild makes new ones.
-            ArrayList oldRows = new ArrayList(this.Controls);
             this.Controls.Clear();
             foreach (Control oldRow in oldRows)
             {

@@ -32,17 +32,24 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 			return null;
 		}
 
+		/// <summary>A tree dialog with the branches b0, b1, ...</summary>
+		private static NavTreeDialog Branches(int count)
+		{
+			NavTreeDialog dlg = new NavTreeDialog("Tree");
+			for (int b = 0; b < count; b++)
+			{
+				dlg.TreeAddBranch("b" + b);
+			}
+			return dlg;
+		}
+
 		[Fact]
 		public void TreeDialogPicksOneLeafByKeypad()
 		{
 			using (Host host = new Host())
 			{
 				host.Show();
-				NavTreeDialog dlg = new NavTreeDialog("Tree");
-				for (int b = 0; b < 6; b++)
-				{
-					dlg.TreeAddBranch("b" + b);
-				}
+				NavTreeDialog dlg = Branches(6);
 				for (int i = 0; i < 12; i++)
 				{
 					dlg.TreeAddLeafToBranch(0, "c" + i, "l" + i);
@@ -88,11 +95,7 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 			using (Host host = new Host())
 			{
 				host.Show();
-				NavTreeDialog dlg = new NavTreeDialog("Tree");
-				for (int b = 0; b < 20; b++)
-				{
-					dlg.TreeAddBranch("b" + b);
-				}
+				NavTreeDialog dlg = Branches(20);
 				dlg.TreeGenerateStructure();
 				host.Open(dlg);
 				NavsuiteTree tree = Host.Find<NavsuiteTree>(dlg);
@@ -272,11 +275,7 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				box.ListKeyValues = Items(30);
 				NavListboxItemSelectedArgs chosen = null;
 				box.ItemSelected += delegate(object sender, NavListboxItemSelectedArgs e) { chosen = e; };
-				Panel panel = new Panel();
-				panel.Controls.Add(box);
-				NavGenericDialog dlg = new NavGenericDialog("List");
-				dlg.SetAppControl(panel);
-				host.Open(dlg);
+				OpenList(host, box);
 
 				host.Press(Keys.Enter);
 				Assert.True(box.SelectionFormVisible);
@@ -309,11 +308,7 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				host.Show();
 				NavListBox box = new NavListBox();
 				box.ListKeyValues = Items(2);
-				Panel panel = new Panel();
-				panel.Controls.Add(box);
-				NavGenericDialog dlg = new NavGenericDialog("List");
-				dlg.SetAppControl(panel);
-				host.Open(dlg);
+				OpenList(host, box);
 				host.Press(Keys.Enter);
 				Control item = (Control)box.GetFocusManager().GetFocusableControls()[0];
 				using (Bitmap shot = new Bitmap(item.Width, item.Height))
@@ -322,6 +317,16 @@ namespace Torrimex.Navsuite.Common.UI.Tests
 				}
 				Assert.True(box.SelectionFormVisible);
 			}
+		}
+
+		/// <summary>Opens a generic dialog whose content panel holds the list box.</summary>
+		private static void OpenList(Host host, Control box)
+		{
+			Panel panel = new Panel();
+			panel.Controls.Add(box);
+			NavGenericDialog dlg = new NavGenericDialog("List");
+			dlg.SetAppControl(panel);
+			host.Open(dlg);
 		}
 
 		private static string[,] Items(int count)

@@ -77,8 +77,7 @@ namespace Torrimex.Navsuite.Common.UI
 					break;
 			}
 
-			IFocusable f = controls[next];
-			return f;
+			return controls[next];
 		}
 	}
 }

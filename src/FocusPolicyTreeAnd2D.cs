@@ -18,9 +18,7 @@ namespace Torrimex.Navsuite.Common.UI
             if (current == -1)
                 current = 0;
 
-            int next = current;
-
-            IFocusable c = controls[next];
+            IFocusable c = controls[current];
             if (c is NavsuiteTreeBranchControl || c is NavsuiteTreeLeafControl)
             {
                 if (req != FocusRequest.Right)

@@ -1039,7 +1039,7 @@ namespace Torrimex.Navsuite.Common.UI
 				// side's share. For example, a width of 100, a proportion of 0.4 and a Right
 				// sector give an area 40 wide; a 20-wide line lands at X = (40 - 20) / 2 + 60 =
 				// 70.
-				int theOverrideWidth = (int)((float)this.Width * _buttonTextOverrideProportion) ;
+				int theOverrideWidth = (int)(this.Width * _buttonTextOverrideProportion) ;
 				switch (_buttonTextOverrideSector)
 				{
 					case ButtonSector.Left:
@@ -1069,8 +1069,8 @@ namespace Torrimex.Navsuite.Common.UI
 				// The block height is the line heights plus the gaps between them. With the
 				// example above that is 2 * 15 + 1 * 10 = 40, so the centred Y is (60 - 40) / 2 =
 				// 10.
-				int theTotalMultilineTextHeight = (int)((float)lines.Length * sizeForFirstLine.Height) + (lastIndex * verticalSpacing);
-				int theOverrideHeight = (int)((float)this.Height * _buttonTextOverrideProportion);
+				int theTotalMultilineTextHeight = (int)(lines.Length * sizeForFirstLine.Height) + (lastIndex * verticalSpacing);
+				int theOverrideHeight = (int)(this.Height * _buttonTextOverrideProportion);
 				switch (_buttonTextOverrideSector)
 				{
 					case ButtonSector.Top:
@@ -1177,16 +1177,16 @@ namespace Torrimex.Navsuite.Common.UI
 					Pen thePen = new Pen(Color.Black, 2);
 					try
 					{
-						int radio = this.Height/4;
+						int diameter = this.Height/4;
 
-						offsetX = (this.Width - radio)/2;
+						offsetX = (this.Width - diameter)/2;
 						offsetY = (this.Height*2)/3;
 						// The circle is filled for the first child of a list or for the entry
 						// marked Current in a pop-up, and drawn hollow otherwise.
 						if (_currentSelectedChildIndex == 0 || _childStatus == ChildStatus.Current)
-							g.FillEllipse(Brushes.Black, offsetX, offsetY, radio, radio);
+							g.FillEllipse(Brushes.Black, offsetX, offsetY, diameter, diameter);
 						else
-							g.DrawEllipse(thePen, offsetX, offsetY, radio, radio);
+							g.DrawEllipse(thePen, offsetX, offsetY, diameter, diameter);
 					}
 					finally
 					{
@@ -1314,7 +1314,7 @@ namespace Torrimex.Navsuite.Common.UI
 			// children the array holds four buttons and Cancel sits at index 3.
 			MultiButton[] btns = new MultiButton[_children.Count + 1];
 			MultiButton btn = null;
-			string fontKey = string.Empty;
+			string themeKey = string.Empty;
 
 			// Menu children are built only from the theme, so a Menu button needs CurrentTheme set
 			// before it opens.
@@ -1331,16 +1331,16 @@ namespace Torrimex.Navsuite.Common.UI
 				// A key left empty on the child falls back to this button's key. Otherwise the
 				// child button's own key is used, which the template constructor copied from the
 				// child.
-				fontKey = child.KeyFontMain == string.Empty ? _keyFontMain : btn.KeyFontMain;
-				btn.ButtonTextOverrideFont = _currentTheme.GetFont(fontKey);
-				fontKey = child.KeyFontValue == string.Empty ? _keyFontValue : btn.KeyFontValue;
-				btn.AdditionalButtonTextFont = _currentTheme.GetFont(fontKey);
-				fontKey = child.KeyTextColorEnabled == string.Empty ? _keyTextColorEnabled : btn.KeyTextColorEnabled;
-				btn.ButtonTextEnabledColor = _currentTheme.GetColor(fontKey);
-				fontKey = child.KeyTextColorDisabled == string.Empty ? _keyTextColorDisabled : btn.KeyTextColorDisabled;
-				btn.ButtonTextDisabledColor = _currentTheme.GetColor(fontKey);
-				fontKey = child.KeyAdditionalTextColorEnabled == string.Empty ? _keyAdditionalTextColorEnabled : btn.KeyAdditionalTextColorEnabled;
-				btn.AdditionalButtonTextColor = _currentTheme.GetColor(fontKey);
+				themeKey = child.KeyFontMain == string.Empty ? _keyFontMain : btn.KeyFontMain;
+				btn.ButtonTextOverrideFont = _currentTheme.GetFont(themeKey);
+				themeKey = child.KeyFontValue == string.Empty ? _keyFontValue : btn.KeyFontValue;
+				btn.AdditionalButtonTextFont = _currentTheme.GetFont(themeKey);
+				themeKey = child.KeyTextColorEnabled == string.Empty ? _keyTextColorEnabled : btn.KeyTextColorEnabled;
+				btn.ButtonTextEnabledColor = _currentTheme.GetColor(themeKey);
+				themeKey = child.KeyTextColorDisabled == string.Empty ? _keyTextColorDisabled : btn.KeyTextColorDisabled;
+				btn.ButtonTextDisabledColor = _currentTheme.GetColor(themeKey);
+				themeKey = child.KeyAdditionalTextColorEnabled == string.Empty ? _keyAdditionalTextColorEnabled : btn.KeyAdditionalTextColorEnabled;
+				btn.AdditionalButtonTextColor = _currentTheme.GetColor(themeKey);
 
 				btn.Size = size;
 

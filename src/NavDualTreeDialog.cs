@@ -297,7 +297,7 @@ namespace Torrimex.Navsuite.Common.UI
             _treeLabelRight.TextAlign = ContentAlignment.MiddleLeft;
 
             _treeScrollButtonsLeft.ButtonClicked +=
-                new NavScrollButtonClickedDelegate(_treeLeftScrollButtons_ButtonClicked);
+                new NavScrollButtonClickedDelegate(_treeScrollButtonsLeft_ButtonClicked);
             _treeScrollButtonsRight.ButtonClicked +=
                 new NavScrollButtonClickedDelegate(_treeScrollButtonsRight_ButtonClicked);
         }
@@ -319,9 +319,9 @@ namespace Torrimex.Navsuite.Common.UI
 
             this.SuspendLayout();
             _treeLabelLeft.Location = _availableRegion.Location;
-            _treeLabelLeft.Size = new Size(((int)((float)_availableRegion.Width * 0.5f)) -
+            _treeLabelLeft.Size = new Size((int)(_availableRegion.Width * 0.5f) -
                 _currentTheme.GetDimension(ThemeDimension.Gap3),
-                ((int)((float)_availableRegion.Height * 0.1f)));
+                (int)(_availableRegion.Height * 0.1f));
 
             _treeLeft.Location = new Point(_treeLabelLeft.Left, _treeLabelLeft.Bottom);
             _treeLeft.Size = new Size(_treeLabelLeft.Width, _availableRegion.Height - _treeLabelLeft.Height);
@@ -371,7 +371,7 @@ namespace Torrimex.Navsuite.Common.UI
         /// Maps each scroll button to a tree scroll action. Any unrecognised button falls back to
         /// scrolling to the top.
         /// </summary>
-        private void _treeLeftScrollButtons_ButtonClicked(object sender, NavScrollButtonClickedEventArgs e)
+        private void _treeScrollButtonsLeft_ButtonClicked(object sender, NavScrollButtonClickedEventArgs e)
         {
             switch(e.Button)
             {

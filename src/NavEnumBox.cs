@@ -287,7 +287,7 @@ namespace Torrimex.Navsuite.Common.UI
 			{
 				// The cast assumes this box always sits directly inside a NavEnumGroup; any other
 				// parent makes the cast throw.
-				return (NavEnumGroup)(object)this.Parent;
+				return (NavEnumGroup)this.Parent;
 			}
 		}
 

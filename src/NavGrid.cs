@@ -26,11 +26,11 @@ namespace Torrimex.Navsuite.Common.UI
 			// Subscriptions are serialised by locking the grid instance, so handlers may be added
 			// from other threads.
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { dl += value; }
+			add { _rowSelected += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { dl -= value; }
+			remove { _rowSelected -= value; }
 		}
-        private GridRowClickedEventHandler dl;
+        private GridRowClickedEventHandler _rowSelected;
 		#endregion
 
 		#region Declarations
@@ -551,9 +551,9 @@ namespace Torrimex.Navsuite.Common.UI
 
             // The synchronised wrapper locks each call only; the enumeration as a whole is not
             // locked. Every row with a matching code is updated.
-            System.Collections.ArrayList aList = System.Collections.ArrayList.Synchronized(Rows);
+            System.Collections.ArrayList rowsSync = System.Collections.ArrayList.Synchronized(Rows);
 
-            foreach (NavGridRow row in aList)
+            foreach (NavGridRow row in rowsSync)
             {
                 if (row.Code.Equals(code))
                 {
@@ -587,15 +587,15 @@ namespace Torrimex.Navsuite.Common.UI
             int rowIndex,
             string[] rowText)
         {
-            System.Collections.ArrayList aList = System.Collections.ArrayList.Synchronized(_rows);
+            System.Collections.ArrayList rowsSync = System.Collections.ArrayList.Synchronized(_rows);
 
-            if ((rowIndex >= 0) && (rowIndex < aList.Count))
+            if ((rowIndex >= 0) && (rowIndex < rowsSync.Count))
             {
                 for (int j = 0; j < _numColumns; j++)
                 {
                     if (rowText != null && rowText.Length > j)
                     {
-                        ((NavGridRow)aList[rowIndex]).Cells[j].Text = rowText[j];
+                        ((NavGridRow)rowsSync[rowIndex]).Cells[j].Text = rowText[j];
                     }
                 }
 
@@ -610,11 +610,11 @@ namespace Torrimex.Navsuite.Common.UI
 		/// <param name="code">Code of row to delete</param>
 		public void DeleteRow(string code)
 		{
-			System.Collections.ArrayList aList = System.Collections.ArrayList.Synchronized(Rows);
+			System.Collections.ArrayList rowsSync = System.Collections.ArrayList.Synchronized(Rows);
 
-			for (int j = 0; j < aList.Count; j++)
+			for (int j = 0; j < rowsSync.Count; j++)
 			{
-				if (((NavGridRow)aList[j]).Code.Equals(code))
+				if (((NavGridRow)rowsSync[j]).Code.Equals(code))
 				{
 					this.DeleteRow(j);
 					return;
@@ -946,9 +946,9 @@ namespace Torrimex.Navsuite.Common.UI
 			}
 
 			// The header row, if any, is kept; only rows after it are removed.
-			int rowsToDelete = this.FirstNonHeaderRowIndex();
+			int firstRowToDelete = this.FirstNonHeaderRowIndex();
 
-			_rows.RemoveRange(rowsToDelete, _rows.Count - rowsToDelete);
+			_rows.RemoveRange(firstRowToDelete, _rows.Count - firstRowToDelete);
 			_currentSelectedRowIndex = -1;
 			_currentTopRowIndex = -1;
 			_selectedRowCodes.Clear();
@@ -1287,7 +1287,7 @@ namespace Torrimex.Navsuite.Common.UI
 		/// </summary>
 		private void CalculateCellWidthsAndLefts()
 		{
-			float cumulativeWidth = 0;
+			float cumulativeProportion = 0;
 
 			for (int i = 0; i < _numColumns; i++)
 			{
@@ -1297,7 +1297,7 @@ namespace Torrimex.Navsuite.Common.UI
 					// any rounding loss and proportions that do not add up to 1 are absorbed
 					// there. With a width of 640 and proportions 0.3 and 0.3, the widths are 192
 					// and 448.
-					_cellWidths[i] = (int)(this.Width * (1 - cumulativeWidth));
+					_cellWidths[i] = (int)(this.Width * (1 - cumulativeProportion));
 				}
 				else
 				{
@@ -1307,9 +1307,9 @@ namespace Torrimex.Navsuite.Common.UI
 				// Left positions come from the running total of proportions, not from the sum of
 				// the truncated widths, so each left is at most one pixel away from the previous
 				// right edge.
-				_cellLefts[i] = (int)(cumulativeWidth * this.Width);
+				_cellLefts[i] = (int)(cumulativeProportion * this.Width);
 
-				cumulativeWidth += _columnProportions[i];
+				cumulativeProportion += _columnProportions[i];
 			}
 		}
 
@@ -1614,11 +1614,11 @@ namespace Torrimex.Navsuite.Common.UI
 				}
 			}
 	
-			if (raiseEvent && dl != null)
+			if (raiseEvent && _rowSelected != null)
 			{
 				// The count passed to the handler is taken after the previous selection has been
 				// removed, so in single-select mode it is 0 or 1.
-				dl(this, new GridRowSelectedEventArgs(_selectedRowCodes.Count, rowIndex, rowCode, selected));
+				_rowSelected(this, new GridRowSelectedEventArgs(_selectedRowCodes.Count, rowIndex, rowCode, selected));
 			}
 
 		}
@@ -1819,13 +1819,13 @@ namespace Torrimex.Navsuite.Common.UI
 			}
 		}
 
-        #region SetImageSize for CellImageLoaderKey and ImagePath
+        #region GetScaledImage for CellImageLoaderKey and ImagePath
         /// <summary>
         /// The image is loaded from disk or from the image loader and scaled again on every paint,
         /// once for each cell that has an image. An image read from disk is disposed once scaled;
         /// the paint routine disposes what it is given after drawing it.
         /// </summary>
-        private Image SetImageSize(string ImageKey, bool resourceFile, int maxHeight, int maxWidth)
+        private Image GetScaledImage(string ImageKey, bool resourceFile, int maxHeight, int maxWidth)
         {
             try
             {
@@ -1896,7 +1896,7 @@ namespace Torrimex.Navsuite.Common.UI
 
             return null;
         }
-        private Image SetImageSize(Image newImage, int maxHeight, int maxWidth)
+        private Image GetScaledImage(Image newImage, int maxHeight, int maxWidth)
         {
             try
             {
@@ -1998,15 +1998,15 @@ namespace Torrimex.Navsuite.Common.UI
 						// failed load that returns null.
 						if (cell.ImagePath != string.Empty)
 						{
-							image = this.SetImageSize(cell.ImagePath, false, cellBounds.Height, cellBounds.Width);
+							image = this.GetScaledImage(cell.ImagePath, false, cellBounds.Height, cellBounds.Width);
 						}
 						else if (cell.CellImageLoaderKey != string.Empty)
 						{
-							image = this.SetImageSize(cell.CellImageLoaderKey, true, cellBounds.Height, cellBounds.Width);
+							image = this.GetScaledImage(cell.CellImageLoaderKey, true, cellBounds.Height, cellBounds.Width);
 						}
 						else if (cell.CellImage != null)
 						{
-							image = this.SetImageSize(cell.CellImage, cellBounds.Height, cellBounds.Width);
+							image = this.GetScaledImage(cell.CellImage, cellBounds.Height, cellBounds.Width);
 						}
 						if (image != null)
 						{
@@ -2085,9 +2085,9 @@ namespace Torrimex.Navsuite.Common.UI
 					{
                         cellBounds = new Rectangle(rowLeft, rowTop, cell.Width - 1, _rowHeight - 1);
                         textBounds = new RectangleF(rowLeft, rowTop, cell.Width - 1, _rowHeight - 1);
-						Brush backGround, foreGround;
-						backGround = null;
-						foreGround = null;
+						Brush textBrush, fillBrush;
+						textBrush = null;
+						fillBrush = null;
 
 						bool focus = _showFocus && j == _focusIndex;
 						
@@ -2096,18 +2096,16 @@ namespace Torrimex.Navsuite.Common.UI
 						// Theme colours only reach the header and the image backing.
 						if (currentRow.Selected)
 						{
-							foreGround = backBrush;
-							backGround = focus ? Brushes.CornflowerBlue : Brushes.White;
+							fillBrush = backBrush;
+							textBrush = focus ? Brushes.CornflowerBlue : Brushes.White;
 						}
 						else
 						{
-							foreGround = focus ? Brushes.CornflowerBlue : Brushes.White;
-							backGround = currentRow.Selectable ? Brushes.Black : Brushes.Silver;
+							fillBrush = focus ? Brushes.CornflowerBlue : Brushes.White;
+							textBrush = currentRow.Selectable ? Brushes.Black : Brushes.Silver;
 						}
 
-						// The variable named foreGround holds the fill brush, and backGround holds
-						// the text brush.
-						e.Graphics.FillRectangle(foreGround, cellBounds);
+						e.Graphics.FillRectangle(fillBrush, cellBounds);
 						if (cell.Text != string.Empty)
 						{
 							PointF point = textBounds.Location;
@@ -2127,27 +2125,27 @@ namespace Torrimex.Navsuite.Common.UI
 								case CellAlign.Right:
 									// For right alignment, text wider than the cell starts at the
 									// cell's left edge instead.
-									float y = textBounds.Width - e.Graphics.MeasureString(displayText, cellFont).Width;
-									if (y < 0)
-										y = 0;
-									point = new PointF(textBounds.Left + y, textBounds.Y);
+									float rightOffset = textBounds.Width - e.Graphics.MeasureString(displayText, cellFont).Width;
+									if (rightOffset < 0)
+										rightOffset = 0;
+									point = new PointF(textBounds.Left + rightOffset, textBounds.Y);
 									break;
 							}
-							e.Graphics.DrawString(displayText, cellFont, backGround, point);
+							e.Graphics.DrawString(displayText, cellFont, textBrush, point);
 						}
 						
 						Image image = null;
 						if (cell.ImagePath != string.Empty)
 						{
-							image = this.SetImageSize(cell.ImagePath, false, cellBounds.Height, cellBounds.Width);
+							image = this.GetScaledImage(cell.ImagePath, false, cellBounds.Height, cellBounds.Width);
 						}
 						else if (cell.CellImageLoaderKey != string.Empty)
 						{
-							image = this.SetImageSize(cell.CellImageLoaderKey, true, cellBounds.Height, cellBounds.Width);
+							image = this.GetScaledImage(cell.CellImageLoaderKey, true, cellBounds.Height, cellBounds.Width);
 						}
 						else if (cell.CellImage != null)
 						{
-							image = this.SetImageSize(cell.CellImage, cellBounds.Height, cellBounds.Width);
+							image = this.GetScaledImage(cell.CellImage, cellBounds.Height, cellBounds.Width);
 						}
 						if (image != null)
 						{
@@ -2236,9 +2234,7 @@ namespace Torrimex.Navsuite.Common.UI
                 // converted to screen coordinates through the parent. It is Point.Empty when there
                 // is no parent.
                 p.Offset(this.Width - _ArtificialWidth, ycoord);
-                Point ret = (Parent == null) ? Point.Empty : Parent.PointToScreen(p);
-                
-                return ret;
+                return (Parent == null) ? Point.Empty : Parent.PointToScreen(p);
             }
         }
 
@@ -2347,11 +2343,11 @@ namespace Torrimex.Navsuite.Common.UI
         {
             // _focusIndex has to point at an existing row here; with no rows, or an index of -1,
             // this throws.
-            NavGridRow temp = (NavGridRow)_rows[_focusIndex];
+            NavGridRow focusedRow = (NavGridRow)_rows[_focusIndex];
 
-            if (temp.Selectable)
+            if (focusedRow.Selectable)
             {
-                SetRowSelected(_focusIndex, !temp.Selected, true);
+                SetRowSelected(_focusIndex, !focusedRow.Selected, true);
             }
 
             return true;

@@ -49,9 +49,9 @@ namespace Torrimex.Navsuite.Common.UI {
         }
 
         protected override IFocusable GetFirstButton() {
-            IFocusable x = base.GetFirstButton();
-            if (x != null) {
-                return x;
+            IFocusable firstButton = base.GetFirstButton();
+            if (firstButton != null) {
+                return firstButton;
             }
             // When the base dialog has no first button, focus falls to the current panel of the
             // dialog menu.

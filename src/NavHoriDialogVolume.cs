@@ -205,7 +205,7 @@ namespace Torrimex.Navsuite.Common.UI
 			{
 				// The starting value comes from the field set in the constructor, which is why the
 				// constructor stores the volumes before any slider exists.
-				_MusicJukeBoxSlider = new NavSlider((float)_MusicVolume, 0, 100, 0, 10, 1, 10, "%", _currentTheme, true, false);
+				_MusicJukeBoxSlider = new NavSlider(_MusicVolume, 0, 100, 0, 10, 1, 10, "%", _currentTheme, true, false);
 
 				_MusicJukeBoxSlider.Title					= LT.Get("Music");
 				_MusicJukeBoxSlider.ValueChangedSlideMouseUp		+= new ValueChangedEventHandler (_MusicJukeBoxSlider_ValueChangedSlideMouseUp);
@@ -217,7 +217,7 @@ namespace Torrimex.Navsuite.Common.UI
 			
 			if (_VideoJukeBoxSlider == null)
 			{
-				_VideoJukeBoxSlider = new NavSlider ((float)_VideoVolume, 0,100,0,10,1,10,"%", _currentTheme, true, false);
+				_VideoJukeBoxSlider = new NavSlider (_VideoVolume, 0,100,0,10,1,10,"%", _currentTheme, true, false);
 
 				_VideoJukeBoxSlider.Title					= LT.Get("Video");
 				_VideoJukeBoxSlider.ValueChangedSlideMouseUp		+= new ValueChangedEventHandler (_VideoJukeBoxSlider_ValueChangedSlideMouseUp);
@@ -229,7 +229,7 @@ namespace Torrimex.Navsuite.Common.UI
 			// 音量 DVD スライダ追加 .
 			if (_DVDSlider == null)
 			{
-				_DVDSlider = new NavSlider ((float)_DVDVolume, 0,100,0,10,1,10,"%", _currentTheme, true, false);
+				_DVDSlider = new NavSlider (_DVDVolume, 0,100,0,10,1,10,"%", _currentTheme, true, false);
 
 				_DVDSlider.Title					= LT.Get("DVD");
 				_DVDSlider.ValueChangedSlideMouseUp	+= new ValueChangedEventHandler (_DVDSlider_ValueChangedSlideMouseUp);
@@ -241,7 +241,7 @@ namespace Torrimex.Navsuite.Common.UI
 			// 音量 CD スライダ追加 .
 			if (_CDSlider == null)
 			{
-				_CDSlider = new NavSlider ((float)_CDVolume, 0,100,0,10,1,10,"%", _currentTheme, true, false);
+				_CDSlider = new NavSlider (_CDVolume, 0,100,0,10,1,10,"%", _currentTheme, true, false);
 
 				_CDSlider.Title						= LT.Get("CD");
 				_CDSlider.ValueChangedSlideMouseUp	+= new ValueChangedEventHandler (_CDSlider_ValueChangedSlideMouseUp);

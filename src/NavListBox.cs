@@ -317,7 +317,7 @@ namespace Torrimex.Navsuite.Common.UI
 			// 6 pairs and a 40 pixel high control, the popup is 240 pixels high and one item wide.
 			int height = 0;
 			int items = 0;
-			int columns = 0;
+			int rows = 0;
 			_ItemHeight = this.Height;
 			_ItemWidth = CalculateItemWidth();
 
@@ -334,10 +334,10 @@ namespace Torrimex.Navsuite.Common.UI
 			_selectionForm.Dock = DockStyle.None;
 			_selectionForm.AutoScroll = false;
 
-			columns = items;
+			rows = items;
 			items = 1;
 
-			height = _ItemHeight * columns;
+			height = _ItemHeight * rows;
 
 			_selectionForm.Size = new Size(_ItemWidth * items, height);
 			AddListBoxItems(_ItemWidth, _ItemHeight);
@@ -610,18 +610,18 @@ namespace Torrimex.Navsuite.Common.UI
 		{
 			base.SetUpPopup();
 
-			NavScroller _scroller = new NavScroller(CurrentTheme);
-			_scroller.Location = new Point(_ItemWidth, 0);
-			_scroller.Maximum = ListKeyValues.Length / 2;
-            _scroller.ScrollerChanged += new ScrollerValueChangedDelegate(_scroller_ScrollerChanged);
-			_scroller.ScrollerClosed += new ScrollerValueChangedCloseDelegate(_scroller_ScrollerClosed);
+			NavScroller scroller = new NavScroller(CurrentTheme);
+			scroller.Location = new Point(_ItemWidth, 0);
+			scroller.Maximum = ListKeyValues.Length / 2;
+            scroller.ScrollerChanged += new ScrollerValueChangedDelegate(_scroller_ScrollerChanged);
+			scroller.ScrollerClosed += new ScrollerValueChangedCloseDelegate(_scroller_ScrollerClosed);
 
-			_selectionForm.Size = new Size(_ItemWidth + _scroller.Width, _scroller.Height);
-			_selectionForm.Controls.Add(_scroller);
+			_selectionForm.Size = new Size(_ItemWidth + scroller.Width, scroller.Height);
+			_selectionForm.Controls.Add(scroller);
 
 			// The item controls are sized for the full list, while the scroller's height limits
 			// how many rows are visible, e.g. 200 / 40 gives 5.
-			_MaxVisibleItems = _scroller.Height / _ItemHeight;
+			_MaxVisibleItems = scroller.Height / _ItemHeight;
 		}
 
 		// Close the popup when the scrollbar is closed

@@ -197,12 +197,11 @@ namespace Torrimex.Navsuite.Common.UI
                 this.numberPanel.Controls.Add(btn);
             }
 
-            MultiButton sign = this.btnSign;
-            sign.Text = "+/-";
-            sign.Name = "btnSign";
-            sign.Size = new System.Drawing.Size(75, 44);
-            sign.IsFocusable = false;
-            this.numberPanel.Controls.Add(sign);
+            this.btnSign.Text = "+/-";
+            this.btnSign.Name = "btnSign";
+            this.btnSign.Size = new System.Drawing.Size(75, 44);
+            this.btnSign.IsFocusable = false;
+            this.numberPanel.Controls.Add(this.btnSign);
 
             this._backPanel.Controls.Add(this.numberPanel);
             this.Name = "NavNumberEditForm";
@@ -347,9 +346,9 @@ namespace Torrimex.Navsuite.Common.UI
 
             // Five button widths leave four gaps, but only three columns are placed; for width 624
             // the gap is (624-520)/4 = 26.
-            int margin = (int)(numberPanel.Width - button1.Width * 5) / 4;
+            int margin = (numberPanel.Width - button1.Width * 5) / 4;
             // The rows below the number editor share the remaining height in four gaps.
-            int vmargin = (int)(numberPanel.Height - numEditor.Bottom - button1.Height * 4) / 4;
+            int vmargin = (numberPanel.Height - numEditor.Bottom - button1.Height * 4) / 4;
             int top = numEditor.Bottom;
 
             button7.Location = new Point( margin, top );

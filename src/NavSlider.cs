@@ -125,7 +125,7 @@ namespace Torrimex.Navsuite.Common.UI
 			_LastMove = DateTime.Now;
 			_Step = 1;
 			
-			MouseWheel += new MouseEventHandler(SliderAreaRect_MouseWheel);
+			MouseWheel += new MouseEventHandler(NavSlider_MouseWheel);
 			_MouseWheelTimer = new System.Windows.Forms.Timer();
 			_MouseWheelTimer.Interval = 500;
 			_MouseWheelTimer.Tick += new EventHandler(_MouseWheelTimer_Tick);
@@ -181,7 +181,7 @@ namespace Torrimex.Navsuite.Common.UI
 			OnResize(EventArgs.Empty);
 
 			
-			MouseWheel += new MouseEventHandler(SliderAreaRect_MouseWheel);
+			MouseWheel += new MouseEventHandler(NavSlider_MouseWheel);
 			_MouseWheelTimer = new System.Windows.Forms.Timer();
 			_MouseWheelTimer.Interval = 500;
 			_MouseWheelTimer.Tick += new EventHandler(_MouseWheelTimer_Tick);
@@ -483,7 +483,7 @@ namespace Torrimex.Navsuite.Common.UI
 					// reversed.
 					_value = _maximum + _minimum - _value; 
 				}
-				float actualValue = (float) _value / _multiplier;
+				float actualValue = _value / _multiplier;
                 lblValue.Text = Math.Round(actualValue, _numDecimalPlaces).ToString(_format, LT.NumberFmt);
 				
 				this.Invalidate(_sliderAreaRect);
@@ -577,7 +577,7 @@ namespace Torrimex.Navsuite.Common.UI
 
 		private void ResetControls()
 		{
-			float actualValue = (float) _value / _multiplier;
+			float actualValue = _value / _multiplier;
             lblValue.Text = Math.Round(actualValue, _numDecimalPlaces).ToString(_format, LT.NumberFmt);
 
 			int scaleValue = 0;
@@ -594,7 +594,7 @@ namespace Torrimex.Navsuite.Common.UI
 			// thumb's centre sits on the value. For example, with a range of 100, a scaleValue of
 			// 25 and _scaleHeight 400, the centre lands 100 px below the scale start. A range of
 			// zero leaves the division with no defined position.
-			int thumbPos = _scaleOffset + _sliderAreaRect.Y + (int)(((float)(scaleValue) / Range()) * (float)_scaleHeight) - (pnlThumb.Height / 2) ;
+			int thumbPos = _scaleOffset + _sliderAreaRect.Y + (int)(((float)(scaleValue) / Range()) * _scaleHeight) - (pnlThumb.Height / 2) ;
 			pnlThumb.Location = new Point(pnlThumb.Location.X, thumbPos);
 			_slideFrame.Location = new Point(pnlThumb.Location.X + 1, pnlThumb.Location.Y + 1);
 			this.Invalidate(_sliderAreaRect);
@@ -662,7 +662,7 @@ namespace Torrimex.Navsuite.Common.UI
             btnCancel.ButtonTextOverrideFont = _currentTheme.GetFont("BtnTextFontMainDefault");
         }
 
-		private void SliderAreaRect_MouseWheel(object sender, MouseEventArgs e)
+		private void NavSlider_MouseWheel(object sender, MouseEventArgs e)
 		{
 			// A wheel notch reports a Delta of 120, so each notch moves by one LargeChange. A
 			// fraction of a notch is truncated toward zero.
@@ -692,11 +692,8 @@ namespace Torrimex.Navsuite.Common.UI
 
 		private PointF GetScaleValuePosition(Graphics grfx, PointF tickMarkEndPoint, string scaleValue)
 		{
-			SizeF labelSize = System.Drawing.SizeF.Empty;
-			PointF labelPosition = PointF.Empty;
-			labelSize = grfx.MeasureString(scaleValue, _scaleFont);
-			labelPosition = new System.Drawing.PointF(tickMarkEndPoint.X - labelSize.Width, tickMarkEndPoint.Y - (labelSize.Height / 2));
-			return labelPosition;
+			SizeF labelSize = grfx.MeasureString(scaleValue, _scaleFont);
+			return new System.Drawing.PointF(tickMarkEndPoint.X - labelSize.Width, tickMarkEndPoint.Y - (labelSize.Height / 2));
 		}
 
 		/// <summary>
@@ -829,8 +826,7 @@ namespace Torrimex.Navsuite.Common.UI
 			get { return _smallChange / _multiplier; }
 			set 
 			{ 
-				float smallChange = value * _multiplier;
-				_smallChange = Convert.ToInt32(smallChange);
+				_smallChange = Convert.ToInt32(value * _multiplier);
 			}
 		}
 

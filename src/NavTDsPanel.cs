@@ -39,7 +39,7 @@ namespace Torrimex.Navsuite.Common.UI
             NavEnumBox[] digits;
             // P1 - T
             digits = NavEnumGroup.CreateControls(pos.TDa.ToString(FormatString, LT.NumberFmt), _size);
-            NavEnumBox box = digits[4]; box.Name = "entryA";
+            digits[4].Name = "entryA";
             // No group validator is given, so sign and carry validation at the group level stay
             // inactive for these groups.
             _TDa = new NavEnumGroup(digits, null);
@@ -53,7 +53,7 @@ namespace Torrimex.Navsuite.Common.UI
 
             // P2 - T
             digits = NavEnumGroup.CreateControls(pos.TDb.ToString(FormatString, LT.NumberFmt), _size);
-            box = digits[4]; box.Name = "entryB";
+            digits[4].Name = "entryB";
             _TDb = new NavEnumGroup(digits, null);
             _TDb.Font = _font;
             _TDb.Size = new Size(_size.Width * digits.Length, _size.Height);

@@ -552,15 +552,13 @@ namespace Torrimex.Navsuite.Common.UI
 		{
 			base.RefreshTheme ();
 
-			// The casts assume the theme returns a Color or a Font for these keys. A missing or
-			// mistyped entry throws here.
-			_busyLabel.BackColor = (Color)_currentTheme.GetColor("DialogTitleBackColor");
-			_busyLabel.ForeColor = (Color)_currentTheme.GetColor("DialogTitleForeColor");
-			_busyLabel.Font = (Font)_currentTheme.GetFont("DialogTitleFont");
+			_busyLabel.BackColor = _currentTheme.GetColor("DialogTitleBackColor");
+			_busyLabel.ForeColor = _currentTheme.GetColor("DialogTitleForeColor");
+			_busyLabel.Font = _currentTheme.GetFont("DialogTitleFont");
 
-			_percentageLabel.BackColor= (Color)_currentTheme.GetColor("DialogTitleBackColor");
-			_percentageLabel.ForeColor= (Color)_currentTheme.GetColor("DialogTitleForeColor");
-			_percentageLabel.Font= (Font)_currentTheme.GetFont("DialogTitleFont");
+			_percentageLabel.BackColor= _currentTheme.GetColor("DialogTitleBackColor");
+			_percentageLabel.ForeColor= _currentTheme.GetColor("DialogTitleForeColor");
+			_percentageLabel.Font= _currentTheme.GetFont("DialogTitleFont");
 		}
 
 		#endregion
@@ -915,7 +913,7 @@ namespace Torrimex.Navsuite.Common.UI
 				NavGridRow r = (NavGridRow)_grid.Rows[i];
 				if(r.Code == code)
 				{
-					returnString = ((NavGridRow)_grid.Rows[i]).Cells[columnIndex].Text;
+					returnString = r.Cells[columnIndex].Text;
 				}
 			}
 			return returnString;
@@ -1208,7 +1206,7 @@ namespace Torrimex.Navsuite.Common.UI
 				// dictionary therefore drops off the list.
 				EmptyGrid();
 
-				int _rowToSelect = -1;
+				int rowToSelect = -1;
 
 				BeginAdd();
 
@@ -1227,18 +1225,18 @@ namespace Torrimex.Navsuite.Common.UI
 					{
 						// Offset by one because the header row sits at grid index 0. The first
 						// data row is index 1, so key index j maps to grid row j + 1.
-						_rowToSelect = j + 1;
+						rowToSelect = j + 1;
 					}
 				}
 
 				// When no key matches, the index stays -1 and the call deselects rather than
 				// selects. A match always gives 1 or more, so the "> 0" test only picks between
 				// select and deselect.
-				SetRowSelected(_rowToSelect, _rowToSelect > 0, true);
+				SetRowSelected(rowToSelect, rowToSelect > 0, true);
 
 				// Passes the index of the row just above the selection, or -1 when nothing is
 				// selected. With the selection at grid row 3, for example, the value passed is 2.
-				EndAdd(_rowToSelect == -1 ? -1 : _rowToSelect - 1);
+				EndAdd(rowToSelect == -1 ? -1 : rowToSelect - 1);
 
 				// Set last, inside the lock, so the next timer tick counts this refill as fresh
 				// data and keeps the rows.

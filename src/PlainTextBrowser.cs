@@ -99,8 +99,8 @@ namespace Torrimex.Navsuite.Common.UI
         /// </summary>
         private int GetCharsPerLine(Graphics g)
         {
-            string XYZ = _AllCapital ? "FFFFNNNN" : "ffffnnnn";
-            SizeF sizeF = g.MeasureString(XYZ, _TextBox.Font);
+            string sample = _AllCapital ? "FFFFNNNN" : "ffffnnnn";
+            SizeF sizeF = g.MeasureString(sample, _TextBox.Font);
             int charsPerLine = (int)(_TextBox.Width / (sizeF.Width / 8));
             return charsPerLine;
         }
@@ -207,9 +207,9 @@ namespace Torrimex.Navsuite.Common.UI
                 {
                     // End sets top to int.MaxValue, and this clamp turns it into the last starting
                     // position allowed.
-                    int maxLines = _Lines.Length - _LinesPerPage;
-                    if (top > maxLines)
-                        top = maxLines;
+                    int maxTop = _Lines.Length - _LinesPerPage;
+                    if (top > maxTop)
+                        top = maxTop;
                 }
 
                 _Top = top;

@@ -40,7 +40,7 @@ namespace Torrimex.Navsuite.Common.UI
 			if (_Image.Width > maxWidth)
 			{
 				float imgRatio = (float)_Image.Height / (float)_Image.Width;
-				int newHeight = (int)((float)maxWidth * imgRatio);
+				int newHeight = (int)(maxWidth * imgRatio);
 				_Image = new Bitmap(_Image, maxWidth, newHeight);
 			}
 		}

@@ -588,26 +588,26 @@ namespace Torrimex.Navsuite.Common.UI
             }
         }
 
-        private Font AdjustFontSizeToFit(Label tempLabel, Font font)
+        private Font AdjustFontSizeToFit(Label label, Font font)
         {
-            if (tempLabel.Text == null || tempLabel.Text.Length == 0)
+            if (label.Text == null || label.Text.Length == 0)
                 return font;
 
             // The working size is rounded down so each step below lowers it by whole points.
             Font tmpFont = new Font(font.FontFamily,(float) Math.Floor(font.Size), font.Style);
             SizeF newSize;
 
-            using (Graphics g = tempLabel.CreateGraphics())
+            using (Graphics g = label.CreateGraphics())
             {
-                String widestStr = StringHelper.FindWidestString(tmpFont, tempLabel.Text.Split(' '), g);
+                String widestStr = StringHelper.FindWidestString(tmpFont, label.Text.Split(' '), g);
                 SizeF widestSize = g.MeasureString(widestStr, tmpFont);
 
-                newSize = g.MeasureString(tempLabel.Text, tmpFont);
+                newSize = g.MeasureString(label.Text, tmpFont);
                 // Shrinks the font until the widest single word fits the label width and the
                 // text's measured area is within 80% of the label area. It stops at 8pt even if
                 // the text still doesn't fit.
-                while (widestSize.Width > tempLabel.Width
-                    || newSize.Width * newSize.Height > tempLabel.Width * tempLabel.Height * 0.8)
+                while (widestSize.Width > label.Width
+                    || newSize.Width * newSize.Height > label.Width * label.Height * 0.8)
                 {
                     if (tmpFont.Size <= 8)
                     {
@@ -617,7 +617,7 @@ namespace Torrimex.Navsuite.Common.UI
                     tmpFont.Dispose();
                     tmpFont = smallerFont;
                     widestSize = g.MeasureString(widestStr, tmpFont);
-                    newSize = g.MeasureString(tempLabel.Text, tmpFont);
+                    newSize = g.MeasureString(label.Text, tmpFont);
                 }
             }
 
@@ -673,19 +673,19 @@ namespace Torrimex.Navsuite.Common.UI
 
             if (sub != null)
             {
-                bool removeSub = false;
+                bool childHandled = false;
                 foreach (Control c in sub.Controls)
                 {
                     IFocusableOpaque fo = c as IFocusableOpaque;
 
                     if (fo != null && fo.HandleCrossKey())
                     {
-                        removeSub = true;
+                        childHandled = true;
                         break;
                     }
                 }
 
-                if (!removeSub && !sub.DoReturn())
+                if (!childHandled && !sub.DoReturn())
                 {
                     _parent.RemoveSubpanel();
                 }
@@ -801,7 +801,6 @@ namespace Torrimex.Navsuite.Common.UI
                 IFocusable f = c as IFocusable;
                 if (f is MultiButton)
                 {
-                    MultiButton mb = (MultiButton)f;
                     IFocusable result = focusMgr.SetFocus(f);
                     if (result == f)
                     {

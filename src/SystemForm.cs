@@ -392,9 +392,9 @@ namespace Torrimex.Navsuite.Common.UI
 			_backPanel.Size = new Size((int)(_formRight - (_formLeft + (2 * borderSpacer))), (int)(_formBottom - (_formTop + (2*borderSpacer)))); 
 
 			// A 4-pixel inset inside the back panel; for a 632x532 panel this gives 624x524.
-			_availableRegion.Location = new Point(4,4);
-			_availableRegion.Width = _backPanel.Width - 8;
-			_availableRegion.Height = _backPanel.Height - 8;
+			_availableRegion.Location = new Point(CONTROL_BORDER_WIDTH, CONTROL_BORDER_WIDTH);
+			_availableRegion.Width = _backPanel.Width - (CONTROL_BORDER_WIDTH * 2);
+			_availableRegion.Height = _backPanel.Height - (CONTROL_BORDER_WIDTH * 2);
 
 			// The label is centred with a tenth of free space on each side; for 624x524 it sits at
 			// (62,52) and is 499x419.

@@ -629,8 +629,8 @@ namespace Torrimex.Navsuite.Common.UI
                     return;
                 }
 
-                FocusManager focus = this.FocusManagerProvider.GetFocusManager();
-                if (focus != null)
+                FocusManager focusManager = this.FocusManagerProvider.GetFocusManager();
+                if (focusManager != null)
                 {
                     SuspendLayout();
 

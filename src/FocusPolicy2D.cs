@@ -33,7 +33,7 @@ namespace Torrimex.Navsuite.Common.UI
 
 		private FocusPolicy1DVertical _1D;
 
-		public FocusPolicy2D() : this (3, 3000)
+		public FocusPolicy2D() : this (3, SAFE_LIMIT)
 		{
 		}
 
@@ -46,8 +46,7 @@ namespace Torrimex.Navsuite.Common.UI
 			_Factor = factor;
 			_Limit = limit;
 			_1D = new FocusPolicy1DVertical ();
-			int Width  = Application.OpenForms["frmMain"].Width;
-			_MenuX = Width - ThemeController.Instance.CurrentTheme.GetSize(ThemeSize.Menu).Width;
+			_MenuX = Application.OpenForms["frmMain"].Width - ThemeController.Instance.CurrentTheme.GetSize(ThemeSize.Menu).Width;
 
 		}
 		

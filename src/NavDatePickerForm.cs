@@ -511,8 +511,8 @@ namespace Torrimex.Navsuite.Common.UI
         private void PositionButtons()
         {
             // Size/position the output boxes
-            int dtboxWidth = (int)((float)keyPadPanel.Width * 0.3F);
-            int hgap = (int)((float)keyPadPanel.Width * 0.025F);
+            int dtboxWidth = (int)(keyPadPanel.Width * 0.3F);
+            int hgap = (int)(keyPadPanel.Width * 0.025F);
             // The panel is split into twelve equal rows: year boxes, year buttons, two month rows
             // and four date rows use eight, and the gaps take up the rest.
             int rowHeight = keyPadPanel.Height/12;

@@ -239,9 +239,9 @@ namespace Torrimex.Navsuite.Common.UI
 
             //account for the 'Available drawing area' box being 4px in from
             //the edges of the page and having rounded corners at the bottom
-            _availableRegion.Location = new Point(4, 4);
-            _availableRegion.Width = _backPanel.Width - 8;
-            _availableRegion.Height = _backPanel.Height - 8;
+            _availableRegion.Location = new Point(CONTROL_BORDER_WIDTH, CONTROL_BORDER_WIDTH);
+            _availableRegion.Width = _backPanel.Width - (CONTROL_BORDER_WIDTH * 2);
+            _availableRegion.Height = _backPanel.Height - (CONTROL_BORDER_WIDTH * 2);
             ScaleBackgroundImage();
         }
 

@@ -56,12 +56,12 @@ namespace Torrimex.Navsuite.Common.UI
 					if( imgHeight > pbImage.Height)
 					{
 						imgHeight = pbImage.Height;
-						imgWidth = (int)((float)imgHeight/ratio);
+						imgWidth = (int)(imgHeight/ratio);
 					}
 					if( imgWidth > pbImage.Width)
 					{
 						imgWidth = pbImage.Width;
-						imgHeight = (int)((float)imgWidth* ratio);
+						imgHeight = (int)(imgWidth* ratio);
 					}
 				}
 				else
@@ -69,12 +69,12 @@ namespace Torrimex.Navsuite.Common.UI
 					if( imgWidth > pbImage.Width)
 					{
 						imgWidth = pbImage.Width;
-						imgHeight = (int)((float)imgWidth* ratio);
+						imgHeight = (int)(imgWidth* ratio);
 					}
 					if( imgHeight > pbImage.Height)
 					{
 						imgHeight = pbImage.Height;
-						imgWidth = (int)((float)imgHeight/ratio);
+						imgWidth = (int)(imgHeight/ratio);
 					}
 				}
 				// Stores a resized copy, so LabelImage returns a new bitmap rather than the
@@ -193,7 +193,7 @@ namespace Torrimex.Navsuite.Common.UI
 			base.OnResize(e);
 			// Picture takes the configured share of width from the left edge and the caption fills
 			// the rest.
-			this.pbImage.Width = (int)((float)this.Width*this._imageWidth);
+			this.pbImage.Width = (int)(this.Width*this._imageWidth);
 			this.pbImage.Location = new Point(0,0);
 			this.lblTitle.Width = this.Width - this.pbImage.Width;
 			this.lblTitle.Location = new Point(this.pbImage.Width, 0);

@@ -27,7 +27,7 @@ namespace Torrimex.Navsuite.Common.UI
 	/// </summary>
 	public class NavNumericBox : NavTextBoxBase, INavModalEditor
 	{
-		private NavTextboxContentChangedEventHandler ct;
+		private NavTextboxContentChangedEventHandler _contentChanged;
 		private MultiButton _btnOk;
 		private MultiButton _btnCancel;
 		private NavNumericPanel _pnlNumberEditor;
@@ -43,8 +43,8 @@ namespace Torrimex.Navsuite.Common.UI
 		/// </summary>
 		public event NavTextboxContentChangedEventHandler ContentChanged
 		{
-			add { ct += value;  }
-			remove { ct -= value; }
+			add { _contentChanged += value;  }
+			remove { _contentChanged -= value; }
 		}
 
         /// <summary>
@@ -301,8 +301,8 @@ namespace Torrimex.Navsuite.Common.UI
 			// listeners see the new text and the normal layout.
 			Content = s;
 			SetEditorPanel(false);
-			if (ct!=null)
-				ct(this, new NavTextboxContentChangedArgs(s));
+			if (_contentChanged!=null)
+				_contentChanged(this, new NavTextboxContentChangedArgs(s));
 		}
 
 		private void EditFormClosed(object sender, EventArgs e)
@@ -316,8 +316,8 @@ namespace Torrimex.Navsuite.Common.UI
 			string s = value.Value.ToString(LT.NumberFmt);
 			Content = s;
 			SetEditorDialog ( false );
-			if (ct!=null)
-				ct(this, new NavTextboxContentChangedArgs(s));
+			if (_contentChanged!=null)
+				_contentChanged(this, new NavTextboxContentChangedArgs(s));
 		}
 
 		/// <summary>
@@ -372,15 +372,12 @@ namespace Torrimex.Navsuite.Common.UI
 				_pnlNumberEditor.Location = lblContent.Location;
 				_pnlNumberEditor.Size = lblContent.Size;
 
-				MultiButton okBtn = _btnOk;
-				MultiButton cancelBtn = _btnCancel;
-
-				cancelBtn.Location = btnEdit.Location;
+				_btnCancel.Location = btnEdit.Location;
 				// In the inline layout the edit button's area is split in half, with cancel on
 				// the left and ok on the right.
-				cancelBtn.Size = new Size(btnEdit.Width/2, btnEdit.Height);
-				okBtn.Location = new Point(cancelBtn.Right, btnEdit.Top);
-				okBtn.Size = cancelBtn.Size;
+				_btnCancel.Size = new Size(btnEdit.Width/2, btnEdit.Height);
+				_btnOk.Location = new Point(_btnCancel.Right, btnEdit.Top);
+				_btnOk.Size = _btnCancel.Size;
 			}
 		}
 

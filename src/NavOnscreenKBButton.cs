@@ -127,9 +127,7 @@ namespace Torrimex.Navsuite.Common.UI
                 bgBrush.Dispose();
 
             // Draw the character centred on the button.
-            string s=Character.ToString();
-            // Text is measured and drawn, not s; both always match Character after the setters
-            // run.
+            // Text is measured and drawn; it always matches Character after the setters run.
             SizeF size = g.MeasureString(this.Text, this.Font);
             PointF pointf = new PointF((Width - size.Width) / 2, (Height - size.Height) / 2);
             g.DrawString(Text, this.Font, Brushes.Black, pointf);

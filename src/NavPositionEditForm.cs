@@ -455,19 +455,19 @@ namespace Torrimex.Navsuite.Common.UI
 		/// Hides or shows the keypad and the toggle key together; the soft-key buttons are left as
 		/// they are.
 		/// </summary>
-		internal void UseButtons(bool p)
+		internal void UseButtons(bool visible)
 		{
-			button0.Visible = p;
-			button1.Visible = p;
-			button2.Visible = p;
-			button3.Visible = p;
-			button4.Visible = p;
-			button5.Visible = p;
-			button6.Visible = p;
-			button7.Visible = p;
-			button8.Visible = p;
-			button9.Visible = p;
-			btnToggleNSEW.Visible = p;
+			button0.Visible = visible;
+			button1.Visible = visible;
+			button2.Visible = visible;
+			button3.Visible = visible;
+			button4.Visible = visible;
+			button5.Visible = visible;
+			button6.Visible = visible;
+			button7.Visible = visible;
+			button8.Visible = visible;
+			button9.Visible = visible;
+			btnToggleNSEW.Visible = visible;
 		}
 	}
 

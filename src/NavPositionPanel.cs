@@ -423,13 +423,13 @@ namespace Torrimex.Navsuite.Common.UI
             }
             set
             {
-                NauticalFormatProvider ci = NauticalFormatProvider.Instance;
+                NauticalFormatProvider provider = NauticalFormatProvider.Instance;
                 // All four groups are written whatever the current format, so switching format
                 // never shows stale values.
-                _ctlLat1.ForceContent(string.Format(ci, "{0:ns.Latitude.Dec}", value.LatDeg));
-                _ctlLon1.ForceContent(string.Format(ci, "{0:ns.Longitude.Dec}", value.LonDeg));
-                _ctlLat2.ForceContent(string.Format(ci, "{0:ns.Latitude.DegMins}", value.LatDeg));
-                _ctlLon2.ForceContent(string.Format(ci, "{0:ns.Longitude.DegMins}", value.LonDeg));
+                _ctlLat1.ForceContent(string.Format(provider, "{0:ns.Latitude.Dec}", value.LatDeg));
+                _ctlLon1.ForceContent(string.Format(provider, "{0:ns.Longitude.Dec}", value.LonDeg));
+                _ctlLat2.ForceContent(string.Format(provider, "{0:ns.Latitude.DegMins}", value.LatDeg));
+                _ctlLon2.ForceContent(string.Format(provider, "{0:ns.Longitude.DegMins}", value.LonDeg));
             }
         }
 

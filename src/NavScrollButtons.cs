@@ -64,9 +64,7 @@ namespace Torrimex.Navsuite.Common.UI
         /// Refreshes the theme
         /// </summary>
         private void RefreshTheme() {
-            // The cast to object makes this a reference check, so any == operator defined on Theme
-            // is not used.
-            if ((object)_currentTheme == null) {
+            if (_currentTheme == null) {
                 return;
             }
             // Each button takes three images, keyed as base name plus "Down" for pressed and
@@ -259,7 +257,7 @@ namespace Torrimex.Navsuite.Common.UI
         public void NotifyFocus(IFocusable focusChild, bool gotFocus) {
             // The cast throws if the child is not a MultiButton; a lost focus from any child
             // clears the focus, even if another child holds it.
-            if (gotFocus) _focus = (MultiButton)(object)focusChild;
+            if (gotFocus) _focus = (MultiButton)focusChild;
             else _focus = null;
         }
 

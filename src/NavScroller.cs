@@ -122,7 +122,7 @@ namespace Torrimex.Navsuite.Common.UI
 		int _upAccelerationFactor = 1;
 		int _downAccelerationFactor = 1;
 		bool _currentDirectionUp = true;
-		int maxInterval = 10;
+		int maxAccelerationFactor = 10;
 
 		/// <summary>
 		/// Gets or sets the Maximum Acceleration factor.
@@ -131,14 +131,14 @@ namespace Torrimex.Navsuite.Common.UI
 		{
 			get
 			{
-				return maxInterval;
+				return maxAccelerationFactor;
 			}
 			set
 			{
 				// Zero and negative values are ignored, so the factor cap is always at least 1.
 				if (value > 0)
 				{
-					this.maxInterval = value;
+					this.maxAccelerationFactor = value;
 				} // if
 			}
 		}
@@ -1051,7 +1051,7 @@ namespace Torrimex.Navsuite.Common.UI
 								else 
 								{
 									//Increase the acceleration factor
-									if (_upAccelerationFactor < maxInterval)
+									if (_upAccelerationFactor < maxAccelerationFactor)
 									{
 										_upAccelerationFactor++;
 									}
@@ -1108,7 +1108,7 @@ namespace Torrimex.Navsuite.Common.UI
 								else 
 								{
 									//Increase the acceleration factor
-									if (_downAccelerationFactor < maxInterval)
+									if (_downAccelerationFactor < maxAccelerationFactor)
 									{
 										_downAccelerationFactor++;
 									}

@@ -876,17 +876,17 @@ namespace Torrimex.Navsuite.Common.UI
 
         public int MaxAccelerationFactor
         {
-            get { return maxInterval; }
+            get { return maxAccelerationFactor; }
             set
             {
                 if (value > 0)
-                    maxInterval = value;
+                    maxAccelerationFactor = value;
             }
         }
 
         private DateTime lastEventTime = DateTime.MinValue;
         private TimeSpan eventDifference = TimeSpan.MinValue;
-        private int maxInterval = 10;
+        private int maxAccelerationFactor = 10;
 
         public bool Reverse 
         {

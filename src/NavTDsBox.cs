@@ -89,11 +89,11 @@ namespace Torrimex.Navsuite.Common.UI
                 // Inside a tree the editor covers the tree's visible window; otherwise it covers
                 // the parent's client area, at the explicit edit location when one is set, or else
                 // at the grandparent's client origin in screen coordinates.
-                NavTree n = this.Parent.Parent as NavTree;
-                if (null != n)
+                NavTree tree = this.Parent.Parent as NavTree;
+                if (null != tree)
                 {
-                    edit_form.Location = n.VisibleWindowLocation;
-                    edit_form.Size = new Size(n.Width, n.VisibleWindowHeight);
+                    edit_form.Location = tree.VisibleWindowLocation;
+                    edit_form.Size = new Size(tree.Width, tree.VisibleWindowHeight);
                 }
                 else
                 {

@@ -131,7 +131,7 @@ namespace Torrimex.Navsuite.Common.UI
 
             // Labels take the top share of the height, e.g. 456 * 0.10 = 45 pixels, and sit side
             // by side at their preferred width.
-            int labelHeight = (int)((float)this.Height * _tabHeightProportion);
+            int labelHeight = (int)(this.Height * _tabHeightProportion);
             int labelLeft = 0;
 
             for (int x = 0; x < this._panelLabels.Length; x++)

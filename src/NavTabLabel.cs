@@ -12,7 +12,7 @@ namespace Torrimex.Navsuite.Common.UI
 	public class NavTabLabel : System.Windows.Forms.Label
 	{
 		private System.ComponentModel.Container components = null;
-		private NavTabLabelClickedEventHandler cs;
+		private NavTabLabelClickedEventHandler _labelClicked;
 
 		/// <summary>
 		/// Code starts empty rather than null.
@@ -26,12 +26,12 @@ namespace Torrimex.Navsuite.Common.UI
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				cs += value;
+				_labelClicked += value;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				cs -= value;
+				_labelClicked -= value;
 			}
 		}
 
@@ -57,10 +57,9 @@ namespace Torrimex.Navsuite.Common.UI
 			base.OnClick (e);
 			// The event is only raised when someone has subscribed. It carries the label's current
 			// Code.
-			if (cs != null)
+			if (_labelClicked != null)
 			{
-				NavTabLabelClickedArgs tdc = new NavTabLabelClickedArgs(this._code);
-				cs(this,tdc);
+				_labelClicked(this, new NavTabLabelClickedArgs(this._code));
 			}
 		}
 

@@ -61,38 +61,38 @@ namespace Torrimex.Navsuite.Common.UI
         protected override void btnEdit_Click(object sender, MultiChangedEventArgs e)
         {
             // construct the text editing pop up
-            NavTextboxEditDialog _editForm = new NavTextboxEditDialog(lblContent.Text);
-            _editForm.DialogMenu = new SoftKeyMenu();
+            NavTextboxEditDialog editForm = new NavTextboxEditDialog(lblContent.Text);
+            editForm.DialogMenu = new SoftKeyMenu();
 
             // custom error message (if provided)
             if (_ErrorMessage != string.Empty)
-                _editForm.ErrorMessage = _ErrorMessage;
+                editForm.ErrorMessage = _ErrorMessage;
             
             // are we doing a standard validation pass
             if (ValidationType != ValidationType.None)
-                _editForm.ValidationType = ValidationType;
+                editForm.ValidationType = ValidationType;
             // or a custom one?
             else if (_ValidationString != string.Empty)
-                _editForm.ValidationString = _ValidationString;
+                editForm.ValidationString = _ValidationString;
 
             // do form maintenance before showing it
-            _editForm.Cursor = this.Cursor;
+            editForm.Cursor = this.Cursor;
             // Both handlers are added to a dialog created on every edit-button press, so each
             // press wires a fresh pair to a fresh dialog.
-            _editForm.ContentChanged += new NavTextboxContentChangedEventHandler(_editForm_ContentChanged);
-            _editForm.EditFormClosed += new EditFormClosedDelegate(_editForm_EditFormClosed);
+            editForm.ContentChanged += new NavTextboxContentChangedEventHandler(_editForm_ContentChanged);
+            editForm.EditFormClosed += new EditFormClosedDelegate(_editForm_EditFormClosed);
             // Size and location come from the current theme, so a theme change only takes effect
             // the next time the editor opens.
-            _editForm.Size = _currentTheme.GetSize(ThemeSize.StandardForm);
-            _editForm.Location = _currentTheme.GetLocation(ThemeLocation.Print);
-            _editForm.CurrentTheme = _currentTheme;
+            editForm.Size = _currentTheme.GetSize(ThemeSize.StandardForm);
+            editForm.Location = _currentTheme.GetLocation(ThemeLocation.Print);
+            editForm.CurrentTheme = _currentTheme;
             // Runs after CurrentTheme is assigned, so the soft-key menu is built with this
             // control's theme.
-            _editForm.SetupSoftKeyMenu();
+            editForm.SetupSoftKeyMenu();
 
             // The editor is handed to the base class here; both handlers below call CloseEditor to
             // end that session.
-            OpenEditor(_editForm);
+            OpenEditor(editForm);
         }
 
         #region Form Event Handlers

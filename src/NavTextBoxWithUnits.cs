@@ -60,50 +60,50 @@ namespace Torrimex.Navsuite.Common.UI
         protected override void btnEdit_Click(object sender, MultiChangedEventArgs e)
         {
             // construct the text editing pop up
-            NavTextboxEditDialog _editForm = new NavTextboxEditDialog(_Value);
-            _editForm.DialogMenu = new SoftKeyMenu();
+            NavTextboxEditDialog editForm = new NavTextboxEditDialog(_Value);
+            editForm.DialogMenu = new SoftKeyMenu();
 
             // custom error message (if provided)
             if (this.ErrorMessage != string.Empty)
-                _editForm.ErrorMessage = this.ErrorMessage;
+                editForm.ErrorMessage = this.ErrorMessage;
 
             // are we doing a standard validation pass
             if (this.ValidationType != ValidationType.None)
-                _editForm.ValidationType = this.ValidationType;
+                editForm.ValidationType = this.ValidationType;
             // or a custom one?
             else if (this.ValidationString != string.Empty)
-                _editForm.ValidationString = this.ValidationString;
+                editForm.ValidationString = this.ValidationString;
 
             // do form maintenance before showing it
-            _editForm.Cursor = this.Cursor;
-            _editForm.ContentChanged += new NavTextboxContentChangedEventHandler(_editForm_ContentChanged);
-            _editForm.EditFormClosed += new EditFormClosedDelegate(_editForm_EditFormClosed);
+            editForm.Cursor = this.Cursor;
+            editForm.ContentChanged += new NavTextboxContentChangedEventHandler(_editForm_ContentChanged);
+            editForm.EditFormClosed += new EditFormClosedDelegate(_editForm_EditFormClosed);
 
             // When this box sits two levels inside a NavTree, the editor covers the tree's visible
             // window; otherwise it fills the immediate parent.
-            NavTree _tree = this.Parent.Parent as NavTree;
-            if (_tree != null)
+            NavTree tree = this.Parent.Parent as NavTree;
+            if (tree != null)
             {
-                _editForm.Location = _tree.VisibleWindowLocation;
-                _editForm.Size = new Size(_tree.Width, _tree.VisibleWindowHeight);
+                editForm.Location = tree.VisibleWindowLocation;
+                editForm.Size = new Size(tree.Width, tree.VisibleWindowHeight);
             }
             else
             {
                 // Parent must be set here, since Parent.ClientSize and PointToScreen are read
                 // without a null check.
-                _editForm.Size = this.Parent.ClientSize;
+                editForm.Size = this.Parent.ClientSize;
                 // An empty _editFormLocation means no location was set, so the editor is placed at
                 // the parent's client origin in screen coordinates.
                 if (_editFormLocation == Point.Empty)
-                    _editForm.Location = this.Parent.PointToScreen(this.Parent.ClientRectangle.Location);
+                    editForm.Location = this.Parent.PointToScreen(this.Parent.ClientRectangle.Location);
                 else
-                    _editForm.Location = _editFormLocation;
+                    editForm.Location = _editFormLocation;
             }
 
             // The theme is assigned before SetupSoftKeyMenu, the same order NavTextBox uses.
-            _editForm.CurrentTheme = _currentTheme;
-            _editForm.SetupSoftKeyMenu();
-            OpenEditor(_editForm);
+            editForm.CurrentTheme = _currentTheme;
+            editForm.SetupSoftKeyMenu();
+            OpenEditor(editForm);
         }
 
         #region Form Event Handlers

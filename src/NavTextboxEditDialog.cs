@@ -92,7 +92,7 @@ namespace Torrimex.Navsuite.Common.UI
 		#region Statics
 
 		//Special character sets
-		internal static char[,] _abcLayout = new char[5,10]
+		internal static char[,] _abcLayout = new char[NUM_BUTTON_ROWS, NUM_BUTTON_COLUMNS]
 			{
 				{'a', 'b', 'c', 'd', 'e', 'f', 'g', 'h', 'i', 'j'},
 				{'k', 'l', 'm', 'n', 'o', 'p', 'q', 'r', 's', 't'},
@@ -101,7 +101,7 @@ namespace Torrimex.Navsuite.Common.UI
 				{'(', ')', '<', '>', '/', '-', '+', '*', '=', '#'}
 			};
 
-		internal static char[,] _usLayout = new char[5,10]
+		internal static char[,] _usLayout = new char[NUM_BUTTON_ROWS, NUM_BUTTON_COLUMNS]
 			{
 				{'q', 'w', 'e', 'r', 't', 'y', 'u', 'i', 'o', 'p'},
 				{'a', 's', 'd', 'f', 'g', 'h', 'j', 'k', 'l', ';'},
@@ -156,12 +156,12 @@ namespace Torrimex.Navsuite.Common.UI
 			// the rest. The softkey value is set to match.
 			if( AppSettingsHelper.Product == ProductCode.IS )
 			{
-				_keyboard = (char[,]) _abcLayout;
+				_keyboard = _abcLayout;
 				btnSelectVKeyboard.SetValue("abc");
 			}
 			else
 			{
-				_keyboard = (char[,]) _usLayout;
+				_keyboard = _usLayout;
 				btnSelectVKeyboard.SetValue("qwerty");
 			}
 			//
@@ -574,14 +574,14 @@ namespace Torrimex.Navsuite.Common.UI
 			}
 
 			// The function keys are two character keys wide and leave out the gaps.
-			Size dslgSize = new Size(keySize.Width * 2, keySize.Height);
-			btnBackspace.Size = dslgSize;
-			btnDelete.Size = dslgSize;
-			btnSpace.Size = dslgSize;
-			btnShift.Size = dslgSize;
-			btnMoreChars.Size = dslgSize;
-			btnLeftArrow.Size = dslgSize;
-			btnRightArrow.Size = dslgSize;
+			Size functionKeySize = new Size(keySize.Width * 2, keySize.Height);
+			btnBackspace.Size = functionKeySize;
+			btnDelete.Size = functionKeySize;
+			btnSpace.Size = functionKeySize;
+			btnShift.Size = functionKeySize;
+			btnMoreChars.Size = functionKeySize;
+			btnLeftArrow.Size = functionKeySize;
+			btnRightArrow.Size = functionKeySize;
 
 			// The wide function keys sit one row below the 5 rows of character keys, and the arrow
 			// keys one row below those, starting under Space.
@@ -603,7 +603,7 @@ namespace Torrimex.Navsuite.Common.UI
 		private void OnSelectVKeyboard(Object sender, MultiChangedEventArgs e)
 		{
 			btnSelectVKeyboard.SetValue(e.EventTemplate.DomainData);
-			_keyboard = (e.EventTemplate.DomainData == "abc") ? (char[,]) _abcLayout : (char[,]) _usLayout;
+			_keyboard = (e.EventTemplate.DomainData == "abc") ? _abcLayout : _usLayout;
 			// Changing layout turns shift, more-characters and caps lock off, the caps lock softkey
 			// included.
 			_moreCharsClicked = _shiftClicked = _capsLockOn = false;

@@ -376,7 +376,7 @@ namespace Torrimex.Navsuite.Common.UI
 
 			// Adds the leaf offset height twice, once above and once below the leaves. For example
 			// a 60 high title, 3 leaves of 50 and an offset height of 5 give 60 + 150 + 10 = 220.
-			_sizeExpanded		= new Size(LeafSize.Width, lblTitle.Height + LeafSize.Height * (this.Controls.Count - 2) + 2 * _leafOffset.Height);
+			_sizeExpanded		= new Size(LeafSize.Width, lblTitle.Height + LeafSize.Height * (this.Controls.Count - NUM_HEADER_CONTROLS) + 2 * _leafOffset.Height);
 		}
 
 		private void ResizeLabel()

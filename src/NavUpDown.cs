@@ -32,7 +32,7 @@ namespace Torrimex.Navsuite.Common.UI
 
 		private int _upAccelerationFactor = 1;
 		private int _downAccelerationFactor = 1;
-		private int _maxInterval = 10;
+		private int _maxAccelerationFactor = 10;
 	
 
 
@@ -43,14 +43,14 @@ namespace Torrimex.Navsuite.Common.UI
 		{
 			get						
 			{ 
-				return _maxInterval; 
+				return _maxAccelerationFactor; 
 			}
 			set						
 			{ 
 				// Zero and negative values are ignored, and the previous maximum is kept.
 				if (value > 0 )
 				{
-					_maxInterval = value; 
+					_maxAccelerationFactor = value; 
 				}
 			}
 		}
@@ -688,7 +688,7 @@ namespace Torrimex.Navsuite.Common.UI
             this.Controls.Add(this.lblValue);
             this.Name = "NavUpDown";
             this.Size = new System.Drawing.Size(112, 523);
-            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.NavSlider_KeyDown);
+            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.NavUpDown_KeyDown);
             this.ResumeLayout(false);
 
         }
@@ -763,7 +763,7 @@ namespace Torrimex.Navsuite.Common.UI
 		/// <summary>
 		/// Response to function key presses, for navigation using function keys.
 		/// </summary>
-		private void NavSlider_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
+		private void NavUpDown_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
 			switch(e.KeyCode)
 			{
@@ -835,8 +835,7 @@ namespace Torrimex.Navsuite.Common.UI
 			// _Step only ever holds whole numbers from doubling or the cap, so Floor does not
 			// change it. It only turns the double into an int for the text.
 			int step = (int)Math.Floor(_Step);
-            string string_direction = step < 0 ? "UP|" : "DOWN|";
-            ChangeValue(string_direction + Math.Abs(step));
+            ChangeValue((step < 0 ? "UP|" : "DOWN|") + Math.Abs(step));
 
 			// The time is stamped after the event is raised, so a slow handler does not count
 			// toward the 750 ms gap.

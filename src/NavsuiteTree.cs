@@ -301,7 +301,7 @@ namespace Torrimex.Navsuite.Common.UI
 
             int displayTopBranchIndex = 0;
             int displayTopLeafIndex = 0;
-            int branchCount = 0;
+            int rowIndex = 0;
             int branch = 0;
             int leaf = 0;
             bool topBranchFound = false;
@@ -316,14 +316,14 @@ namespace Torrimex.Navsuite.Common.UI
                 // Row counter reaching _TopRowIndex on a branch header means the page starts with
                 // that header; -1 in displayTopLeafIndex tells the drawing loop to emit the header
                 // before any leaves.
-                if (branchCount == _TopRowIndex)
+                if (rowIndex == _TopRowIndex)
                 {
                     displayTopBranchIndex = branch;
                     topBranchFound = true;
                     break;
                 }
 
-                branchCount++;
+                rowIndex++;
 
                 // if this branch is expanded, check its leaves
                 if (eachBranch.Expanded)
@@ -335,7 +335,7 @@ namespace Torrimex.Navsuite.Common.UI
                         // is skipped and drawing begins at this leaf. Example: with branch 0
                         // expanded holding 3 leaves and _TopRowIndex 2, the top row is leaf 1 of
                         // branch 0.
-                        if (branchCount == _TopRowIndex)
+                        if (rowIndex == _TopRowIndex)
                         {
                             displayTopBranchIndex = branch;
                             displayTopLeafIndex = leaf;
@@ -343,7 +343,7 @@ namespace Torrimex.Navsuite.Common.UI
                             break;
                         }
 
-                        branchCount++;
+                        rowIndex++;
                         leaf++;
                     }
                 }
@@ -357,7 +357,7 @@ namespace Torrimex.Navsuite.Common.UI
 
             for (int i = displayTopBranchIndex; controlsDisplayed < controlsToDisplayCount && i < _branches.Count; i++)
             {
-                NavsuiteTreeBranch currentBranch = (NavsuiteTreeBranch)this._branches[i];
+                NavsuiteTreeBranch currentBranch = this._branches[i];
 
                 // first, display the branch item at the top of the tree
                 if (displayTopLeafIndex == -1)
@@ -701,7 +701,7 @@ namespace Torrimex.Navsuite.Common.UI
                 else
                 {
                     // get total number of items in tree 
-                    int branchCount = 0;
+                    int rowCount = 0;
                     // Counts the rows up to and including the last child of the expanded branch.
                     // Example: branches 0 and 1 each expanded with 2 leaves, and e.Index 1, gives
                     // 6.
@@ -710,23 +710,23 @@ namespace Torrimex.Navsuite.Common.UI
                         NavsuiteTreeBranch tempBranch = _branches[i];
                         if (tempBranch.Expanded)
                         {
-                            branchCount += tempBranch.Leaves.Count;
+                            rowCount += tempBranch.Leaves.Count;
                         }
-                        branchCount++;
+                        rowCount++;
                     }
                     int countItemsVisible = CountItemsVisible();
 
                     // make sure it is not larger than number of all items
-                    if (branchCount > countItemsVisible)
+                    if (rowCount > countItemsVisible)
                     {
-                        branchCount = countItemsVisible;
+                        rowCount = countItemsVisible;
                     }
 
-                    if (branchCount > (_TopRowIndex + _rowsInPage))
+                    if (rowCount > (_TopRowIndex + _rowsInPage))
                     {
                         // if newbranch + its children fall outside the current page, scroll it so that the
                         // last item in the page is the last child of the current branch
-                        _TopRowIndex = branchCount - _rowsInPage;
+                        _TopRowIndex = rowCount - _rowsInPage;
                     }
                 }
             }
@@ -834,16 +834,16 @@ namespace Torrimex.Navsuite.Common.UI
             {
                 // The largest top row that keeps a full last page; it can be negative for short
                 // lists, and then scrolling down always returns false.
-                int countItemsVisible = CountItemsVisible() - _rowsInPage;
+                int maxTopRowIndex = CountItemsVisible() - _rowsInPage;
 
-                if (_TopRowIndex >= countItemsVisible)
+                if (_TopRowIndex >= maxTopRowIndex)
                 {
                     return false;
                 }
                 _TopRowIndex += rows;
-                if (_TopRowIndex > countItemsVisible)
+                if (_TopRowIndex > maxTopRowIndex)
                 {
-                    _TopRowIndex = countItemsVisible;
+                    _TopRowIndex = maxTopRowIndex;
                 }
             }
             else
@@ -882,16 +882,13 @@ namespace Torrimex.Navsuite.Common.UI
         /// </summary>
         public void ScrollToIndex(int index)
         {
-            int difference;
             if (index > _TopRowIndex)
             {
-                difference = index - _TopRowIndex;
-                ScrollRows(-1, difference);
+                ScrollRows(-1, index - _TopRowIndex);
             }
             else if (index < _TopRowIndex)
             {
-                difference = _TopRowIndex - index;
-                ScrollRows(1, difference);
+                ScrollRows(1, _TopRowIndex - index);
             }
         }
 

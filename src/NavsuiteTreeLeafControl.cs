@@ -73,52 +73,52 @@ namespace Torrimex.Navsuite.Common.UI
             get { return pbImage.Image; }
             set
             {
-                int theoreticalH, maxW;
+                int imgHeight, imgWidth;
 
                 // The image is scaled to fit inside pbImage while keeping its aspect ratio. Its
                 // height, width and the box size must all be nonzero, because aspectRatio is
                 // divided by.
-                theoreticalH = value.Height;
-                maxW = value.Width;
+                imgHeight = value.Height;
+                imgWidth = value.Width;
 
-                float aspectRatio = (float)theoreticalH / (float)maxW;
+                float aspectRatio = (float)imgHeight / (float)imgWidth;
 
                 // For a tall image, height is clamped first and then width; for a wide image,
                 // width first and then height. Each second clamp keeps the ratio from the first.
-                if (theoreticalH >= maxW)
+                if (imgHeight >= imgWidth)
                 {
-                    if (theoreticalH > pbImage.Height)
+                    if (imgHeight > pbImage.Height)
                     {
-                        theoreticalH = pbImage.Height;
+                        imgHeight = pbImage.Height;
                         // Example: a 200x100 image in a 117x64 box has a ratio of 0.5. Width is
                         // clamped to 117 and height becomes 58; 58 is under 64, so the result is
                         // 117x58.
-                        maxW = (int)(theoreticalH / aspectRatio);
+                        imgWidth = (int)(imgHeight / aspectRatio);
                     }
-                    if (maxW > pbImage.Width)
+                    if (imgWidth > pbImage.Width)
                     {
-                        maxW = pbImage.Width;
-                        theoreticalH = (int)(maxW * aspectRatio);
+                        imgWidth = pbImage.Width;
+                        imgHeight = (int)(imgWidth * aspectRatio);
                     }
                 }
                 else
                 {
-                    if (maxW > pbImage.Width)
+                    if (imgWidth > pbImage.Width)
                     {
-                        maxW = pbImage.Width;
-                        theoreticalH = (int)(maxW * aspectRatio);
+                        imgWidth = pbImage.Width;
+                        imgHeight = (int)(imgWidth * aspectRatio);
                     }
-                    if (theoreticalH > pbImage.Height)
+                    if (imgHeight > pbImage.Height)
                     {
-                        theoreticalH = pbImage.Height;
-                        maxW = (int)(theoreticalH / aspectRatio);
+                        imgHeight = pbImage.Height;
+                        imgWidth = (int)(imgHeight / aspectRatio);
                     }
                 }
 
                 // Builds a new resized bitmap from the source image, so pbImage never holds the
                 // caller's image itself, and the copy it replaces is disposed.
                 Image oldImage = pbImage.Image;
-                pbImage.Image = new Bitmap(value, new Size(maxW, theoreticalH));
+                pbImage.Image = new Bitmap(value, new Size(imgWidth, imgHeight));
                 if (oldImage != null)
                     oldImage.Dispose();
             }
@@ -274,9 +274,7 @@ namespace Torrimex.Navsuite.Common.UI
         {
             // Parent must be a NavsuiteTree; any other parent makes this cast throw.
             NavsuiteTree tree = (NavsuiteTree)this.Parent;
-            bool gotFocus = tree.Focus(this, req);
-
-            return gotFocus;
+            return tree.Focus(this, req);
         }
 
         /// <summary>

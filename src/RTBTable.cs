@@ -111,23 +111,23 @@ namespace Torrimex.Navsuite.Common.UI
 				// Each cell gets an equal share of the box width in pixels; the right edges are
 				// written in units 14 times that.
 				int cellWidth = richTextBox.Width/row.CellCount;
-				int imageCellwidth = 14*cellWidth;
+				int rtfCellWidth = 14*cellWidth;
 				
-				string[] imgCellPostions = new string[row.CellCount];
+				string[] cellPositions = new string[row.CellCount];
 				
 				for(int k = 0; k < row.CellCount; k++)
 				{
 					// Cell right edges accumulate, for example width 300 with 3 cells gives 100
 					// each and edges 1400, 2800 and 4200.
-					cellPosition +=imageCellwidth;
-					imgCellPostions[k] = cellPosition.ToString();
+					cellPosition +=rtfCellWidth;
+					cellPositions[k] = cellPosition.ToString();
 				}
 				
 				tabText += rowHeader;
 
-				foreach(string width in imgCellPostions)
+				foreach(string position in cellPositions)
 				{
-					tabText += cellHeader + width;
+					tabText += cellHeader + position;
 				}
 
 				int cellCount = 0;

@@ -170,8 +170,7 @@ namespace Torrimex.Navsuite.Common.UI
 					{
 						// The image is disposed before being dropped so the file handle or bitmap
 						// it holds is released; the shared default image is only dropped.
-						if (this._albumArtPictureBox.Image != IL.GetBitmap(_imagePathBase+".Entertainment.DefaultImageLarge.jpg"))
-							this._albumArtPictureBox.Image.Dispose();
+						DisposeAlbumArt(this._albumArtPictureBox.Image);
 						this._albumArtPictureBox.Image = null;
 					}
 				}
@@ -200,12 +199,19 @@ namespace Torrimex.Navsuite.Common.UI
 						img = IL.GetBitmap(_imagePathBase+".Entertainment.DefaultImageLarge.jpg");
 						this._albumArtPictureBox.Image = img;
 					}
-					// The previous image is disposed, releasing its file, unless it is the shared
-					// default image.
-					if (old != null && old != IL.GetBitmap(_imagePathBase+".Entertainment.DefaultImageLarge.jpg"))
-						old.Dispose();
+					DisposeAlbumArt(old);
 				}
 			}
+		}
+
+		/// <summary>
+		/// Disposes album art that is being dropped, releasing its file, unless it is the shared
+		/// default image.
+		/// </summary>
+		private void DisposeAlbumArt(Image image)
+		{
+			if (image != null && image != IL.GetBitmap(_imagePathBase+".Entertainment.DefaultImageLarge.jpg"))
+				image.Dispose();
 		}
 
 		private NavLabel _treeLabel = new NavLabel();
